@@ -606,7 +606,7 @@ namespace UsbApp
             sld.ShowDialog();
             path = sld.FileName;
 
-            if (path.IndexOf(":") < 0)
+            if (path == "")
                 return;
             FileStream fs = new FileStream(path, FileMode.Create);
             fs.Flush();
@@ -709,7 +709,7 @@ namespace UsbApp
             sld.ShowDialog();
             path = sld.FileName;
 
-            if (path.IndexOf(":") < 0)
+            if (path == "")
                 return;
             FileStream save_lab_file = new FileStream(path, FileMode.Create);
             byte[] SsendBuffer = new byte[512];
