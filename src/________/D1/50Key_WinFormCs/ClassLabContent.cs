@@ -214,17 +214,16 @@ namespace UsbApp
             using (Font f = new Font("宋体", ref_font_px * 0.9f, FontStyle.Regular, GraphicsUnit.Pixel))
             using (StringFormat fmt = new StringFormat(StringFormat.GenericTypographic))
             {
-                fmt.Alignment = StringAlignment.Center;
-                fmt.LineAlignment = StringAlignment.Center;
-                fmt.FormatFlags |= StringFormatFlags.NoClip | StringFormatFlags.NoWrap;
                 foreach (char c in text)
                 {
                     int cells = (c < 0x80) ? 1 : 2;
                     float ref_w = ref_font_px / 2 * cells;
+                    string s = c.ToString();
+                    SizeF m = g.MeasureString(s, f, PointF.Empty, fmt);
                     GraphicsState st = g.Save();
                     g.TranslateTransform(x, y);
                     g.ScaleTransform(cell_w * cells / ref_w, cell_h / ref_font_px);
-                    g.DrawString(c.ToString(), f, Brushes.Black, new RectangleF(0, 0, ref_w, ref_font_px), fmt);
+                    g.DrawString(s, f, Brushes.Black, (ref_w - m.Width) / 2, (ref_font_px - m.Height) / 2, fmt);
                     g.Restore(st);
                     x += cell_w * cells;
                 }
