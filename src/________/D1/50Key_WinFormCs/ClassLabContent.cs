@@ -133,6 +133,12 @@ namespace UsbApp
             return (a / 90) * 90;
         }
 
+        /// <summary>左上角在 panLabDisp 上的像素位置 (拖动时 X_pos/Y_pos 带小数, 画在整像素上)</summary>
+        PointF Origin()
+        {
+            return new PointF((float)Math.Floor(x_pos_offset + X_pos), (float)Math.Floor(y_pos_offset + Y_pos));
+        }
+
         /// <summary>画在 panLabDisp 上的区域 (像素)</summary>
         public RectangleF DispRect()
         {
@@ -142,7 +148,8 @@ namespace UsbApp
             {
                 s = new SizeF(s.Height, s.Width);
             }
-            return new RectangleF(x_pos_offset + X_pos, y_pos_offset + Y_pos, s.Width, s.Height);
+            PointF o = Origin();
+            return new RectangleF(o.X, o.Y, s.Width, s.Height);
         }
 
         public bool CheckSelectLabIndex(Point p)
@@ -162,7 +169,8 @@ namespace UsbApp
             }
             SizeF s = ContentSize();
             GraphicsState state = g.Save();
-            g.TranslateTransform(x_pos_offset + X_pos, y_pos_offset + Y_pos);
+            PointF o = Origin();
+            g.TranslateTransform(o.X, o.Y);
             switch (NormAngle())
             {
                 case 90:
@@ -178,6 +186,7 @@ namespace UsbApp
                     g.RotateTransform(270);
                     break;
             }
+            g.IntersectClip(new RectangleF(0, 0, s.Width, s.Height));//只画在自己的区域内, 与点选区域一致
 
             if (select_flag)
             {
