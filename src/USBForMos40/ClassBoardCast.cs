@@ -8,7 +8,7 @@ namespace UsbApp
     class ClassBoardCast
     {   //此类完成局域网内UDP广播功能   
         UdpClient bcUdpClient;
-        IPEndPoint bcIPEndPoint = new IPEndPoint((IPAddress.Parse("255.255.255.255")), 6000);
+        IPEndPoint bcIPEndPoint = new IPEndPoint((IPAddress.Parse(System.Configuration.ConfigurationManager.AppSettings["BroadcastAddress"])), 6000);
 
         public string localIP = "";
 

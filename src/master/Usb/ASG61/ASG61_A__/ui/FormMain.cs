@@ -9,7 +9,6 @@ using System.Threading;
 using System.Diagnostics;
 using System.Drawing.Imaging;
 using UsbApp;
-using Microsoft.Reporting.WinForms;//加载擅长控件WinForms（用于打印报表）
 using System.Data.OleDb;
 
 namespace UsbApp

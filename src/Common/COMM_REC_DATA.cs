@@ -1,0 +1,14 @@
+namespace UsbApp
+{
+    //接收帧缓冲
+    public struct COMM_REC_DATA
+    {
+        public byte[] buf;
+        public int len;
+        public COMM_REC_DATA(int x)
+        {
+            buf = new byte[512];
+            len = x;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace UsbApp
+{
+    //发送缓冲
+    public struct COMM_SEND_DATA
+    {
+        public byte[] buf;
+        public int len;
+        public COMM_SEND_DATA(int x)
+        {
+            buf = new byte[2048];
+            len = x;
+        }
+    }
+}

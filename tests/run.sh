@@ -1,0 +1,18 @@
+#!/bin/bash
+# Installs what a new machine lacks, starts the display and the PDF printer, builds UsbApp and runs its tests under Mono.
+set -e
+cd "$(dirname "$0")/.."
+if ! command -v mono >/dev/null || ! command -v sqlite3 >/dev/null || ! command -v Xvfb >/dev/null || ! command -v cupsd >/dev/null; then
+  apt-get update -q
+  DEBIAN_FRONTEND=noninteractive apt-get install -y -q mono-devel libmono-sqlite4.0-cil sqlite3 fonts-wqy-zenhei \
+    xvfb xdotool imagemagick cups cups-bsd printer-driver-cups-pdf locales >/dev/null
+fi
+locale -a | grep -qi zh_CN.gbk || localedef -i zh_CN -f GBK zh_CN.GBK
+export DISPLAY=${DISPLAY:-:99}
+pgrep -x Xvfb >/dev/null || { Xvfb "$DISPLAY" -screen 0 1280x1024x24 >/dev/null 2>&1 & sleep 2; }
+pgrep -x cupsd >/dev/null || { cupsd; sleep 2; }
+lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
+lpadmin -d PDF
+dotnet build tests/UsbApp.Tests -c Release -nologo -v q
+cd tests/UsbApp.Tests/bin/Release/net48
+LANG=zh_CN.GBK MONO_IOMAP=all mono xunit.console.exe UsbApp.Tests.dll -parallel none -noappdomain | tee /tmp/usbapp-tests.log
