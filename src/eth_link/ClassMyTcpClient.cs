@@ -271,7 +271,7 @@ namespace UsbApp
                             class_eth_state.SetIpState(tcp_client_index, ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][202]);
                             tcp_state = MyCommState.COMM_NULL_STATE;
                             comm_data_operate_type = op_type;
-                            if (comm_data_operate_type == MyTag.COMM_DATA_UPDATE_PRG)
+                            if (comm_data_operate_type == MyTag.COMM_DATA_UPDATE_PRG || comm_data_operate_type == MyTag.COMM_DATA_WRITE_SHORT_KEY || comm_data_operate_type == MyTag.COMM_DATA_READ_SHORT_KEY)
                             {
                                 cur_frame_no = 0;
                             }
@@ -439,7 +439,7 @@ namespace UsbApp
                     {
                         if (comm_ack_ok_state == 1)
                         {
-                            if (cur_frame_no < 5)
+                            if (cur_frame_no < 6)
                             {
                                 cur_frame_no = cur_frame_no + 1;
                                 tcp_state = MyCommState.COMM_SETUP_DATA_STATE;
@@ -475,7 +475,7 @@ namespace UsbApp
                     {
                         if (comm_ack_ok_state == 1)
                         {
-                            if (cur_frame_no < 5)
+                            if (cur_frame_no < 6)
                             {
                                 cur_frame_no = cur_frame_no + 1;
                                 tcp_state = MyCommState.COMM_SETUP_DATA_STATE;
@@ -554,6 +554,53 @@ namespace UsbApp
                                 else
                                 {
                                     class_eth_state.SetIpState(tcp_client_index, "下载小票失败");
+                                    tcp_state = MyCommState.COMM_NULL_STATE;
+                                    comm_data_operate_type = MyTag.COMM_DATA_NULL;
+                                }
+                            }
+                        }
+                    }
+                    else if (comm_data_operate_type == MyTag.COMM_DATA_READ_PAPER)//读取小票
+                    {
+                        if (comm_ack_ok_state == 1)
+                        {
+                            comm_delay = 0;
+                            re_send_count = 0;
+                            if (comm_wait_cmd == MyCommWaitCmd.CMD_READ_PAPER_PARA_TYPE)
+                            {
+                                cur_frame_no = 1;
+                                comm_wait_cmd = MyCommWaitCmd.CMD_READ_SPECIAL_TYPE;
+                                tcp_state = MyCommState.COMM_SETUP_DATA_STATE;
+                            }
+                            else if (comm_wait_cmd == MyCommWaitCmd.CMD_READ_SPECIAL_TYPE)
+                            {
+                                if (cur_frame_no < 9)
+                                {
+                                    cur_frame_no = cur_frame_no + 1;
+                                    tcp_state = MyCommState.COMM_SETUP_DATA_STATE;
+                                }
+                                else
+                                {
+                                    tcp_state = MyCommState.COMM_NULL_STATE;
+                                    comm_data_operate_type = MyTag.COMM_DATA_NULL;
+                                    class_eth_state.SetIpState(tcp_client_index, ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][252]);
+                                }
+                            }
+                        }
+                        else
+                        {
+                            comm_delay = comm_delay + 1;
+                            if (comm_delay > 400)
+                            {
+                                comm_delay = 0;
+                                if (re_send_count < 3)
+                                {
+                                    tcp_state = MyCommState.COMM_RESEND_STATE;
+                                    re_send_count = re_send_count + 1;
+                                }
+                                else
+                                {
+                                    class_eth_state.SetIpState(tcp_client_index, ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][193]);
                                     tcp_state = MyCommState.COMM_NULL_STATE;
                                     comm_data_operate_type = MyTag.COMM_DATA_NULL;
                                 }
@@ -1400,6 +1447,32 @@ namespace UsbApp
                 tcp_send_buf.buf[data_send_len++] = MyTag.TAG_ETX;
                 tcp_send_buf.len = data_send_len;
             }
+            else if (comm_data_type == MyTag.COMM_DATA_READ_PAPER)//读取小票
+            {
+                if (comm_wait_cmd == 0)
+                {
+                    class_eth_state.SetIpState(tcp_client_index, ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][250]);
+                    comm_wait_cmd = MyCommWaitCmd.CMD_READ_PAPER_PARA_TYPE;
+                    tcp_send_buf.buf[data_send_len++] = 33;
+                    tcp_send_buf.buf[data_send_len++] = 48;
+                    tcp_send_buf.buf[data_send_len++] = comm_wait_cmd;
+                    tcp_send_buf.buf[data_send_len++] = MyTag.TAG_CR;
+                    tcp_send_buf.buf[data_send_len++] = MyTag.TAG_LF;
+                    tcp_send_buf.buf[data_send_len++] = MyTag.TAG_ETX;
+                }
+                else if (comm_wait_cmd == MyCommWaitCmd.CMD_READ_SPECIAL_TYPE)
+                {
+                    class_eth_state.SetIpState(tcp_client_index, ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][154] + frame_no.ToString());
+                    tcp_send_buf.buf[data_send_len++] = 33;
+                    tcp_send_buf.buf[data_send_len++] = 48;
+                    tcp_send_buf.buf[data_send_len++] = 87;
+                    tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no / 0x0a) + '0');
+                    tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no % 0x0a) + '0');
+                    tcp_send_buf.buf[data_send_len++] = MyTag.TAG_CR;
+                    tcp_send_buf.buf[data_send_len++] = MyTag.TAG_LF;
+                }
+                tcp_send_buf.len = data_send_len;
+            }
             else if (comm_data_type == MyTag.COMM_DATA_READ_PARA)//读取电子秤参数
             {
                 str_value = ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][158];
@@ -2012,6 +2085,51 @@ namespace UsbApp
             }
         }
         /// <summary>
+        /// 处理读取小票文本帧的解析
+        /// </summary>
+        /// <param name="pFrame">小票文本帧</param>
+        private void ProcessReadPaperStrFrame(byte[] pFrame)
+        {
+            int var_tmp = 0, index = 0, loc = 0;
+            byte szlen;
+            string temp;
+            byte[] src_loc = new byte[0x100];
+            byte[] dst_loc = new byte[0x100];
+
+            var_tmp = (pFrame[2] - 0x30) * 10 + (pFrame[3] - 0x30);
+            loc = 5;
+            if (var_tmp <= 16)
+            {
+                for (; loc < 128 + 5; loc += 2)
+                {
+                    if (pFrame[loc] == 66) break;
+                    src_loc[index++] = (byte)((pFrame[loc] - 0x30) * 10 + (pFrame[loc + 1] - 0x30));
+                }
+                temp = "";
+                src_loc[index] = 0;
+                if (src_loc[0] != 0 || src_loc[1] != 0)
+                {
+                    szlen = Comm.FullToHalf(src_loc, dst_loc);
+                    temp = System.Text.Encoding.Default.GetString(dst_loc, 0, szlen);
+                }
+                frm_main.UpdateGridPaperStr(var_tmp, temp);
+            }
+        }
+        /// <summary>
+        /// 处理读取小票字体帧的解析
+        /// </summary>
+        /// <param name="pFrame">小票字体帧</param>
+        private void ProcessReadPaperparaFrame(byte[] pFrame)
+        {
+            int var_tmp = 2;
+            byte[] temp = new byte[9];
+            for (int x = 0; x < 9; x++)
+            {
+                temp[x] = (byte)((pFrame[var_tmp++] - 0x30) * 10 + (pFrame[var_tmp++] - 0x30));
+            }
+            frm_main.UPdateGridPaperPara(temp);
+        }
+        /// <summary>
         /// 处理读取系统参数读取的帧的解析
         /// </summary>
         /// <param name="pFrame">读取系统参数帧</param>
@@ -2348,6 +2466,20 @@ namespace UsbApp
                                 {
                                     ProcessReadSysParaFrame(tcp_rec_buf.buf);
                                     comm_ack_ok_state = 1;
+                                }
+                                else if (comm_wait_cmd == MyCommWaitCmd.CMD_READ_PAPER_PARA_TYPE)//读取小票字体
+                                {
+                                    ProcessReadPaperparaFrame(tcp_rec_buf.buf);
+                                    comm_ack_ok_state = 1;
+                                }
+                                else if (comm_wait_cmd == MyCommWaitCmd.CMD_READ_SPECIAL_TYPE)//读取小票文本
+                                {
+                                    val_tmp = (tcp_rec_buf.buf[2] - '0') * 10 + (tcp_rec_buf.buf[3] - '0');
+                                    if (val_tmp == cur_frame_no)
+                                    {
+                                        ProcessReadPaperStrFrame(tcp_rec_buf.buf);
+                                        comm_ack_ok_state = 1;
+                                    }
                                 }
                                 else if (comm_wait_cmd == MyCommWaitCmd.CMD_READ_LAB_PARA)//读取机型参数
                                 {
