@@ -1,11 +1,66 @@
 using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using UsbApp;
 using Xunit;
 
 namespace UsbApp.Tests
 {
+    // Job 17: label design.
     public class LabelDesignTests
     {
+        static string Layout()
+        {
+            return Ui.Run(() => ClassLabContent.lab_wid + "x" + ClassLabContent.lab_height + ";" + string.Join(";",
+                ClassGloalVar.grpCalssLabContent.Select((c, i) => c.disp_flag ? i + ":" + c.Font_index + "," + c.X_pos + "," + c.Y_pos + "," + c.Height : "")));
+        }
+
+        // Types the path into the file dialog the program opened and presses its Save/Open button.
+        static void AnswerFileDialog(FormMain f, string path)
+        {
+            Form dlg = Ui.WaitForm<Form>(except: f);
+            Ui.Run(() =>
+            {
+                dlg.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = path;
+                ((Button)dlg.AcceptButton).PerformClick();
+            });
+            Assert.True(Ui.WaitFor(() => !dlg.Visible));
+        }
+
+        [Fact]
+        public void LabFile_SaveAsThenNewThenOpenGivesBackTheSameLayout()
+        {
+            FormMain f = Ui.Main;
+            string path = Path.Combine(Path.GetTempPath(), "usbapp-test.lab");
+            File.Delete(path);
+            Ui.Run(() =>
+            {
+                ClassLabContent.lab_wid = 50;
+                ClassLabContent.lab_height = 35;
+                foreach (ClassLabContent c in ClassGloalVar.grpCalssLabContent) c.disp_flag = false;
+                ClassLabContent name = ClassGloalVar.grpCalssLabContent[0], code = ClassGloalVar.grpCalssLabContent[23], text = ClassGloalVar.grpCalssLabContent[40];
+                name.disp_flag = true; name.Font_index = 6; name.X_pos = 16; name.Y_pos = 8;
+                code.disp_flag = true; code.Font_index = 1; code.Height = 36; code.X_pos = 24; code.Y_pos = 160;
+                text.disp_flag = true; text.Font_index = 1; text.X_pos = 200; text.Y_pos = 80;
+            });
+            string saved = Layout();
+
+            Ui.Click(f, "btnSaveAsLab_Click");
+            AnswerFileDialog(f, path);
+            Assert.True(Ui.WaitFor(() => File.Exists(path) && new FileInfo(path).Length == 366));
+
+            Ui.Click(f, "btnNewLab_Click");
+            AnswerFileDialog(f, Path.Combine(Path.GetTempPath(), "usbapp-test-new.lab"));
+            Assert.True(Ui.WaitFor(() => ClassGloalVar.grpCalssLabContent.All(c => !c.disp_flag)));
+
+            Ui.Click(f, "btnOpenLab_Click");
+            AnswerFileDialog(f, path);
+            Assert.True(Ui.WaitFor(() => ClassGloalVar.grpCalssLabContent[40].disp_flag));
+            Assert.Equal(saved, Layout());
+            Assert.Equal(true, Ui.Run(() => f.dataGridLab.Rows[23].Cells[0].Value));
+        }
+
         [Fact]
         public void FontNumberRoundTripsAndBadNumbersLeaveAValidFont()
         {
