@@ -460,7 +460,7 @@ namespace UsbApp
                 sld.FileName = "";
                 sld.ShowDialog();
                 path = sld.FileName;
-                if (path.IndexOf(":") < 0) return; //被点了取消
+                if (path == "") return; //被点了取消
                 try
                 {
                     Microsoft.Office.Interop.Excel.Application excel = null;

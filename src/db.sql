@@ -1,0 +1,81 @@
+-- db.sql: schema and first-start rows of db.mdb, the program's database.
+-- The program was written for an Access (Jet) file; here db.mdb is an SQLite file built from this text
+-- (see stubs/OleDb). Every column the code casts with (string) is TEXT and never NULL.
+
+-- Goods (PLU list). Column order = dataGridPlu column order. ID runs 1..N in grid order.
+CREATE TABLE PluTab (
+  ID        INTEGER PRIMARY KEY,
+  PluName   TEXT NOT NULL DEFAULT '',
+  PluCode   TEXT NOT NULL DEFAULT '',
+  PluPrice  TEXT NOT NULL DEFAULT '0.00',
+  PriceMode TEXT NOT NULL DEFAULT '称重',
+  PluTerm   TEXT NOT NULL DEFAULT '10',
+  OffsetW   TEXT NOT NULL DEFAULT '0',
+  Code13    TEXT NOT NULL DEFAULT '',
+  ShopN     TEXT NOT NULL DEFAULT '1'
+);
+
+-- Label program of the designer, rewritten on exit (one byte a row).
+CREATE TABLE LabTab (Id INTEGER PRIMARY KEY, Val INTEGER NOT NULL DEFAULT 0);
+
+-- Factory default label (one byte a row, Id 1..366); rows at the end of this file.
+CREATE TABLE DefLabTab (Id INTEGER PRIMARY KEY, Val INTEGER NOT NULL DEFAULT 0);
+
+-- Shortcut key -> PLU number (text).
+CREATE TABLE FastTab (KeyNo INTEGER PRIMARY KEY, PluNo TEXT NOT NULL DEFAULT '1');
+
+-- Receipt lines (PNo 1..9: Size, Memo) and label texts (PNo 1..32: T_info; 17..32 ASCII only).
+CREATE TABLE PaperTab (
+  PNo    INTEGER PRIMARY KEY,
+  Size   TEXT NOT NULL DEFAULT '不打印',
+  Memo   TEXT NOT NULL DEFAULT '',
+  T_info TEXT NOT NULL DEFAULT ''
+);
+
+-- Code set of the scale (index of cboCodeSet, as text).
+CREATE TABLE SysParaTab (PNo INTEGER PRIMARY KEY, CodeSet TEXT NOT NULL DEFAULT '0');
+
+-- Communication mode: '0' USB, '1' Ethernet.
+CREATE TABLE CommModeTab (No INTEGER PRIMARY KEY, CommMode TEXT NOT NULL DEFAULT '0');
+
+-- UI language: '0' Chinese, '1' English.
+CREATE TABLE LanguageTab (Id INTEGER PRIMARY KEY, Flag TEXT NOT NULL DEFAULT '0');
+
+-- Sale records read from the scale. SaleTime is text "20yy-MM-dd  HH:mm:ss" (two spaces).
+CREATE TABLE SaleRecordTab (
+  ID         INTEGER PRIMARY KEY AUTOINCREMENT,
+  SaleTime   TEXT, PluNo TEXT, PluName TEXT, PluWeight TEXT, PluMode TEXT, SaleType TEXT,
+  UnitPrice  TEXT, TotalPrice TEXT, WipeZero TEXT, Discount TEXT, DevNo TEXT
+);
+
+-- First-start rows.
+INSERT INTO SysParaTab VALUES (1, '0');
+INSERT INTO CommModeTab VALUES (0, '0');
+INSERT INTO LanguageTab VALUES (1, '0');
+
+-- 10 goods, as the program's own 生成 (make PLU) writes them.
+INSERT INTO PluTab VALUES
+  (1, '商品1', '0000001', '1.00', '称重', '10', '0', '1234567890005', '1'),
+  (2, '商品2', '0000002', '2.00', '称重', '10', '0', '1234567890005', '1'),
+  (3, '商品3', '0000003', '3.00', '称重', '10', '0', '1234567890005', '1'),
+  (4, '商品4', '0000004', '4.00', '称重', '10', '0', '1234567890005', '1'),
+  (5, '商品5', '0000005', '5.00', '称重', '10', '0', '1234567890005', '1'),
+  (6, '商品6', '0000006', '6.00', '称重', '10', '0', '1234567890005', '1'),
+  (7, '商品7', '0000007', '7.00', '称重', '10', '0', '1234567890005', '1'),
+  (8, '商品8', '0000008', '8.00', '称重', '10', '0', '1234567890005', '1'),
+  (9, '商品9', '0000009', '9.00', '称重', '10', '0', '1234567890005', '1'),
+  (10, '商品10', '0000010', '10.00', '称重', '10', '0', '1234567890005', '1');
+
+-- Shortcut keys 1..189 -> PLU 1..189.
+WITH RECURSIVE k(n) AS (SELECT 1 UNION ALL SELECT n + 1 FROM k WHERE n < 189)
+INSERT INTO FastTab SELECT n, CAST(n AS TEXT) FROM k;
+
+-- Receipt / label text lines 1..32; line 1 (title) printed in the standard font.
+WITH RECURSIVE k(n) AS (SELECT 1 UNION ALL SELECT n + 1 FROM k WHERE n < 32)
+INSERT INTO PaperTab (PNo) SELECT n FROM k;
+UPDATE PaperTab SET Size = '标准字体' WHERE PNo = 1;
+UPDATE PaperTab SET T_info = CASE PNo WHEN 2 THEN '净重' WHEN 4 THEN '元' WHEN 5 THEN '毛重' WHEN 6 THEN '金额'
+  WHEN 11 THEN '天' WHEN 12 THEN '日期' WHEN 14 THEN '保质期' ELSE '' END;
+
+-- ==== DefLabTab: factory default label (366 rows: Id 1..366, Val = byte) ====
+-- Filled by the label work (layout: notes on ClassGloalVar.MakeSaveLabInfoData). Keep this section last.
