@@ -138,6 +138,7 @@ namespace UsbApp
             // 
             // ColSel
             // 
+            this.ColSel.HeaderText = "";
             this.ColSel.Name = "ColSel";
             this.ColSel.Width = 40;
             // 
