@@ -16,6 +16,8 @@ namespace UsbApp
         private List<DataGridViewRow> print_rows = new List<DataGridViewRow>();
         private int cur_print_row;
         private int cur_page_no;
+        private float[] col_w;//每列打印宽度
+        private Font base_font;
         private Font print_font;
 
         private System.Drawing.Printing.PrintDocument printDoc;
@@ -63,14 +65,7 @@ namespace UsbApp
                     }
                 }
             }
-            print_font = new Font(grid_print.Font.FontFamily, 9f);
-            try
-            {
-                printDoc.DefaultPageSettings.Landscape = print_cols.Count > 8;
-            }
-            catch (InvalidPrinterException)
-            {
-            }
+            base_font = new Font(grid_print.Font.FontFamily, 9f);
             ppcPreview.Document = printDoc;
         }
 
@@ -84,62 +79,81 @@ namespace UsbApp
         {
             cur_print_row = 0;
             cur_page_no = 0;
+            col_w = null;//页面设置可能已改, 重新计算列宽
+        }
+
+        /// <summary>
+        /// 按表头和内容的宽度分配列宽, 放不下时缩小字体
+        /// </summary>
+        private void FitColumns(Graphics g, float page_w)
+        {
+            col_w = new float[print_cols.Count];
+            float total = 0;
+            for (int i = 0; i < print_cols.Count; i++)
+            {
+                float w = g.MeasureString(print_cols[i].HeaderText, base_font).Width;
+                foreach (DataGridViewRow row in print_rows)
+                {
+                    w = Math.Max(w, g.MeasureString(CellText(row, print_cols[i]), base_font).Width);
+                }
+                col_w[i] = w + 6;
+                total += col_w[i];
+            }
+            float k = total > 0 ? page_w / total : 1f;
+            for (int i = 0; i < col_w.Length; i++)
+            {
+                col_w[i] *= k;
+            }
+            if (print_font != null)
+            {
+                print_font.Dispose();
+            }
+            print_font = new Font(base_font.FontFamily, base_font.Size * Math.Min(1f, k));
         }
 
         private void printDoc_PrintPage(object sender, PrintPageEventArgs e)
         {
             Graphics g = e.Graphics;
-            Rectangle bounds = e.MarginBounds;
+            RectangleF bounds = ClassPrintText.PageBounds(printDoc, e);
             cur_page_no++;
-
-            int total_w = 0;
-            foreach (DataGridViewColumn col in print_cols)
+            if (col_w == null)
             {
-                total_w += col.Width;
+                FitColumns(g, bounds.Width);
             }
-            float scale = total_w > 0 ? (float)bounds.Width / total_w : 1f;
             float row_h = print_font.GetHeight(g) * 1.6f;
             float foot_h = row_h;
 
-            StringFormat sf = new StringFormat();
-            sf.Alignment = StringAlignment.Center;
-            sf.LineAlignment = StringAlignment.Center;
-            sf.Trimming = StringTrimming.EllipsisCharacter;
-            sf.FormatFlags = StringFormatFlags.NoWrap;
-
             float y = bounds.Top;
             //表头
-            DrawRow(g, bounds.Left, y, row_h, scale, null, sf, true);
+            DrawRow(g, bounds.Left, y, row_h, null);
             y += row_h;
             //数据行
             while (cur_print_row < print_rows.Count && y + row_h <= bounds.Bottom - foot_h)
             {
-                DrawRow(g, bounds.Left, y, row_h, scale, print_rows[cur_print_row], sf, false);
+                DrawRow(g, bounds.Left, y, row_h, print_rows[cur_print_row]);
                 y += row_h;
                 cur_print_row++;
             }
             //页码
-            g.DrawString("- " + cur_page_no + " -", print_font, Brushes.Black,
-                new RectangleF(bounds.Left, bounds.Bottom - foot_h, bounds.Width, foot_h), sf);
+            ClassPrintText.DrawCentered(g, "- " + cur_page_no + " -", print_font, Brushes.Black,
+                new RectangleF(bounds.Left, bounds.Bottom - foot_h, bounds.Width, foot_h), false);
 
             e.HasMorePages = cur_print_row < print_rows.Count;
-            sf.Dispose();
         }
 
-        private void DrawRow(Graphics g, float x, float y, float h, float scale, DataGridViewRow row, StringFormat sf, bool header)
+        private void DrawRow(Graphics g, float x, float y, float h, DataGridViewRow row)
         {
-            foreach (DataGridViewColumn col in print_cols)
+            for (int i = 0; i < print_cols.Count; i++)
             {
-                float w = col.Width * scale;
-                RectangleF r = new RectangleF(x, y, w, h);
-                if (header)
+                RectangleF r = new RectangleF(x, y, col_w[i], h);
+                if (row == null)//表头
                 {
                     g.FillRectangle(Brushes.Gainsboro, r);
                 }
                 g.DrawRectangle(Pens.Black, r.X, r.Y, r.Width, r.Height);
-                string text = header ? col.HeaderText : CellText(row, col);
-                g.DrawString(text, print_font, Brushes.Black, r, sf);
-                x += w;
+                string text = row == null ? print_cols[i].HeaderText : CellText(row, print_cols[i]);
+                ClassPrintText.DrawCentered(g, text, print_font, Brushes.Black, r, false);
+                x += col_w[i];
             }
         }
 
@@ -163,6 +177,7 @@ namespace UsbApp
                 dlg.UseEXDialog = true;
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
+                    printDoc.PrintController = new StandardPrintController();//预览控件换上的是预览用的控制器
                     printDoc.Print();
                 }
             }
@@ -179,9 +194,13 @@ namespace UsbApp
             {
                 components.Dispose();
             }
-            if (disposing && print_font != null)
+            if (disposing && base_font != null)
             {
-                print_font.Dispose();
+                base_font.Dispose();
+                if (print_font != null)
+                {
+                    print_font.Dispose();
+                }
             }
             base.Dispose(disposing);
         }

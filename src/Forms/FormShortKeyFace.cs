@@ -71,13 +71,8 @@ namespace UsbApp
         private void printDoc_PrintPage(object sender, PrintPageEventArgs e)
         {
             Graphics g = e.Graphics;
-            Rectangle bounds = e.MarginBounds;
+            RectangleF bounds = ClassPrintText.PageBounds(printDoc, e);
             float cell = (float)bounds.Width / KEY_COLS;
-
-            StringFormat sf_name = new StringFormat();
-            sf_name.Alignment = StringAlignment.Center;
-            sf_name.LineAlignment = StringAlignment.Center;
-            sf_name.Trimming = StringTrimming.EllipsisCharacter;
 
             for (int k = 0; k < key_name.Length; k++)
             {
@@ -88,10 +83,9 @@ namespace UsbApp
                 SizeF sz = g.MeasureString(key_plu_no[k], font_no);
                 g.DrawString(key_plu_no[k], font_no, Brushes.Gray, r.Right - sz.Width - 2, r.Bottom - sz.Height - 2);
                 RectangleF r_name = RectangleF.Inflate(r, -4, -font_no.GetHeight(g));
-                g.DrawString(key_name[k], font_name, Brushes.Black, r_name, sf_name);
+                ClassPrintText.DrawCentered(g, key_name[k], font_name, Brushes.Black, r_name, true);
             }
             e.HasMorePages = false;
-            sf_name.Dispose();
         }
 
         private void btnPageSet_Click(object sender, EventArgs e)
@@ -114,6 +108,7 @@ namespace UsbApp
                 dlg.UseEXDialog = true;
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
+                    printDoc.PrintController = new StandardPrintController();//预览控件换上的是预览用的控制器
                     printDoc.Print();
                 }
             }
