@@ -1,0 +1,199 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using UsbApp;
+using Xunit;
+
+namespace UsbApp.Tests
+{
+    // Jobs served by the dialogs FormMain opens: 6 生成, 12 打印面贴, 13 查询 / 清空销售数据库, 20 用户管理, 21 区位码, 22 关于.
+    public class DialogJobsTests
+    {
+        static T C<T>(Form d, string name) where T : Control { return (T)d.Controls.Find(name, true)[0]; }
+
+        static DataTable Tab(string sql, string name) { return ClassDataRecord.GetTabel(sql, name); }
+
+        static string[] Col(DataGridView g, int col)
+        {
+            return Ui.Run(() => g.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow && r.Cells[0].Value != null)
+                .Select(r => Convert.ToString(r.Cells[col].Value)).ToArray());
+        }
+
+        // Answers the next box the program opens (a MessageBox, or the print dialog) with its OK button.
+        static void AnswerOk(Form except)
+        {
+            Button ok = null;
+            Assert.True(Ui.WaitFor(() =>
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f.Visible && f != except && !(f is FormMain))
+                    {
+                        ok = FindOk(f);
+                        if (ok != null) return true;
+                    }
+                }
+                return false;
+            }));
+            Ui.Run(() => ok.PerformClick());
+        }
+
+        static Button FindOk(Control c)
+        {
+            foreach (Control x in c.Controls)
+            {
+                if (x is Button && (x.Text == "OK" || x.Text == "确定") && x.Visible) return (Button)x;
+                Button b = FindOk(x);
+                if (b != null) return b;
+            }
+            return null;
+        }
+
+        static void AddSale(FormMain f, string time, string plu, string dev)
+        {
+            f.ExecuteAccessNonQuery("insert into SaleRecordTab (SaleTime,PluNo,PluName,PluWeight,PluMode,SaleType,UnitPrice,TotalPrice,WipeZero,Discount,DevNo) values ('"
+                + time + "','" + plu + "','苹果','1.000','计重','销售','2.00','2.00','0','100','" + dev + "')");
+        }
+
+        [Fact]
+        public void MakePlu_AsksTheCountAndPutsThatManyPlusInTheGridAndPluTab()
+        {
+            FormMain f = Ui.Main;
+            Ui.Click(f, "btnMakePlu_Click");
+            FormPluNum d = Ui.WaitForm<FormPluNum>();
+            Ui.Run(() => { C<TextBox>(d, "txtPluNum").Text = "5"; C<Button>(d, "btnOk").PerformClick(); });
+            Assert.True(Ui.WaitClosed<FormPluNum>());
+            Assert.True(Ui.WaitClosed<FormCommState>());
+            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, Col(f.dataGridPlu, 0));
+            Assert.Equal(new[] { "1", "2", "3", "4", "5" },
+                Tab("select * from db.PluTab Order by ID", "PluTab").Rows.Cast<DataRow>().Select(r => r["ID"].ToString()).ToArray());
+        }
+
+        [Fact]
+        public void QueryRecord_ShowsTheRecordsOfTheChosenDaysPluRangeAndScale()
+        {
+            FormMain f = Ui.Main;
+            f.ExecuteAccessNonQuery("Delete * from SaleRecordTab");
+            AddSale(f, "2026-01-05  08:00:00", "3", "1");
+            AddSale(f, "2026-01-05  23:59:59", "4", "2");
+            AddSale(f, "2026-01-06  00:00:01", "3", "1");
+            AddSale(f, "2026-01-05  09:00:00", "8", "1");
+            DataGridView grid = Ui.Field<DataGridView>(f, "gridSaleRecord");
+            foreach (string dev in new[] { "All", "2" })
+            {
+                Ui.Click(f, "btnQueryRecord_Click");
+                FormQueryRecord d = Ui.WaitForm<FormQueryRecord>();
+                Ui.Run(() =>
+                {
+                    C<DateTimePicker>(d, "dtpStart").Value = new DateTime(2026, 1, 5);
+                    C<DateTimePicker>(d, "dtpEnd").Value = new DateTime(2026, 1, 5);
+                    C<TextBox>(d, "txtStartPlu").Text = "1";
+                    C<TextBox>(d, "txtEndPlu").Text = "5";
+                    C<ComboBox>(d, "cboDev").Text = dev;
+                    C<Button>(d, "btnOk").PerformClick();
+                });
+                Assert.True(Ui.WaitClosed<FormQueryRecord>());
+                Assert.Equal(dev == "All" ? new[] { "3", "4" } : new[] { "4" }, Col(grid, 1));
+            }
+        }
+
+        [Fact]
+        public void ClearAllRecords_KeepsThemOnAWrongCodeAndEmptiesSaleRecordTabOn1234()
+        {
+            FormMain f = Ui.Main;
+            AddSale(f, "2026-01-05  08:00:00", "3", "1");
+            int before = Tab("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count;
+            Ui.Click(f, "btnClrAllRecord_Click");
+            FormClrAllRecord d = Ui.WaitForm<FormClrAllRecord>();
+
+            Ui.Run(() => C<TextBox>(d, "txtCode").Text = "4321");
+            Ui.Post(() => C<Button>(d, "btnOk").PerformClick());
+            AnswerOk(d);
+            Assert.Equal(before, Tab("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count);
+
+            Ui.Run(() => C<TextBox>(d, "txtCode").Text = "1234");
+            Ui.Post(() => C<Button>(d, "btnOk").PerformClick());
+            AnswerOk(d);
+            Assert.True(Ui.WaitClosed<FormClrAllRecord>());
+            Assert.Equal(0, Tab("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count);
+        }
+
+        [Fact]
+        public void KeyFace_PrintsEachKeyWithTheNameOfItsPlu()
+        {
+            FormMain f = Ui.Main;
+            string plu = Col(f.dataGridPlu, 0)[1];
+            string name = Col(f.dataGridPlu, 1)[1];
+            f.ExecuteAccessNonQuery("update FastTab set PluNo='" + plu + "' where KeyNo=1");
+            string dir = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+            DateTime start = DateTime.Now.AddSeconds(-1);
+
+            Ui.Click(f, "btnPrintShortKeyFace_Click");
+            FormShortKeyFace d = Ui.WaitForm<FormShortKeyFace>();
+            Ui.Post(() => C<Button>(d, "btnPrint").PerformClick());
+            AnswerOk(d);
+            string pdf = null;
+            Assert.True(Ui.WaitFor(() => (pdf = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.pdf")
+                .FirstOrDefault(p => File.GetLastWriteTime(p) >= start && new FileInfo(p).Length > 0) : null) != null, 60000));
+            Ui.Run(() => d.Close());
+
+            Process p2 = Process.Start(new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+            string text = p2.StandardOutput.ReadToEnd();
+            p2.WaitForExit();
+            Assert.Contains(name, text);
+        }
+
+        [Fact]
+        public void Users_AddedAndDeletedAreKeptInUserTab()
+        {
+            FormMain f = Ui.Main;
+            Ui.Click(f, "mniUserManger_Click");
+            FormUser d = Ui.WaitForm<FormUser>();
+            Ui.Run(() =>
+            {
+                C<TextBox>(d, "txtName").Text = "张三"; C<TextBox>(d, "txtPass").Text = "111"; C<Button>(d, "btnAdd").PerformClick();
+                C<TextBox>(d, "txtName").Text = "lisi"; C<TextBox>(d, "txtPass").Text = "222"; C<Button>(d, "btnAdd").PerformClick();
+                DataGridView g = C<DataGridView>(d, "dgvUser");
+                g.CurrentCell = g.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "张三").Cells[0];
+                C<Button>(d, "btnDel").PerformClick();
+                d.Close();
+            });
+            Ui.Click(f, "mniUserManger_Click");
+            d = Ui.WaitForm<FormUser>();
+            DataGridView grid = Ui.Run(() => C<DataGridView>(d, "dgvUser"));
+            Assert.Contains("lisi", Col(grid, 0));
+            Assert.DoesNotContain("张三", Col(grid, 0));
+            Assert.Equal("222", Tab("select * from db.UserTab where UserName='lisi'", "UserTab").Rows[0]["PassWord"].ToString());
+            Ui.Run(() => d.Close());
+        }
+
+        [Fact]
+        public void QwCodeTool_ShowsTheGb2312AreaAndPositionOfEachCharacter()
+        {
+            FormMain f = Ui.Main;
+            Ui.Click(f, "mniQrCode_Click");
+            FormCharTool d = Ui.WaitForm<FormCharTool>();
+            string output = Ui.Run(() => { C<TextBox>(d, "txtInput").Text = "啊A 1"; return C<TextBox>(d, "txtOutput").Text; });
+            Ui.Run(() => d.Close());
+            Assert.Equal("1601 0333 0101 0317", output);
+        }
+
+        [Fact]
+        public void About_ShowsTheProgramNameAndVersion()
+        {
+            FormMain f = Ui.Main;
+            Ui.Click(f, "mniAbout_Click");
+            FormAbout d = Ui.WaitForm<FormAbout>();
+            string name = Ui.Run(() => C<Label>(d, "lblName").Text);
+            string ver = Ui.Run(() => C<Label>(d, "lblVer").Text);
+            Ui.Run(() => C<Button>(d, "btnOk").PerformClick());
+            Assert.True(Ui.WaitClosed<FormAbout>());
+            Assert.Equal(ClassGloalVar.language_str_group[ClassGloalVar.language_mode][8], name);
+            Assert.Contains(ClassGloalVar.fac_string, name);
+            Assert.Contains(ClassGloalVar.ver_str.Replace("Ver:", ""), ver);
+        }
+    }
+}
