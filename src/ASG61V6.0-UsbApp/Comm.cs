@@ -365,7 +365,7 @@ namespace UsbApp
                     }
 
                     //自定义码
-                    str_tip = (string)frm_main.dataGridPlu.Rows[frame_no - 1].Cells[6].Value;
+                    str_tip = string.Format("{0:0.000}", Convert.ToDouble(frm_main.dataGridPlu.Rows[frame_no - 1].Cells[6].Value));
                     if (str_tip.Length < 6)
                     {
                         str_tip = str_tip.ToString().PadLeft(6, '0');
@@ -378,10 +378,6 @@ namespace UsbApp
                             continue;
                         }
 
-                        if(x==5)//截取
-                        {
-                            continue;
-                        }
                         comm_send_data.buf[index++] = tempBuf[x];
                     }
 

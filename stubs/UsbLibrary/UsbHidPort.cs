@@ -17,7 +17,7 @@ namespace UsbLibrary
 
         private int vendor_id;
         private int product_id;
-        private string address;
+        private bool no_address_told;
         private Thread link_thread;
         private readonly object link_lock = new object();
         private TcpClient client;
@@ -69,18 +69,6 @@ namespace UsbLibrary
         // if it is there; from then on a background thread keeps watching the link.
         public void CheckDevicePresent()
         {
-            if (address == null)
-            {
-                address = ConfigurationManager.AppSettings["UsbScaleAddress"];
-                if (string.IsNullOrEmpty(address))
-                {
-                    Console.WriteLine("UsbLibrary: no UsbScaleAddress in the program's config, USB link off");
-                }
-            }
-            if (string.IsNullOrEmpty(address))
-            {
-                return;
-            }
             bool connected;
             lock (link_lock)
             {
@@ -132,9 +120,20 @@ namespace UsbLibrary
             RaiseOnUi(OnDataSend);
         }
 
-        // Called with link_lock held. Connects and reads the 4-byte handshake; leaves client null on failure.
+        // Called with link_lock held. Connects to the address in the program's config (read at each attempt) and reads
+        // the 4-byte handshake; leaves client null on failure.
         private void TryConnect()
         {
+            string address = ConfigurationManager.AppSettings["UsbScaleAddress"];
+            if (string.IsNullOrEmpty(address))
+            {
+                if (!no_address_told)
+                {
+                    no_address_told = true;
+                    Console.WriteLine("UsbLibrary: no UsbScaleAddress in the program's config, no USB device");
+                }
+                return;
+            }
             string host = address;
             int port = 4100;
             int colon = address.LastIndexOf(':');
