@@ -59,7 +59,7 @@ namespace UsbApp
             LOGFONT lf = new LOGFONT();
             drawFont.ToLogFont(lf);
             lf.lfHeight = 20;
-            drawFont = Font.FromHfont(CreateFontIndirect(lf));
+            drawFont = new Font(drawFont.FontFamily, lf.lfHeight, drawFont.Style, GraphicsUnit.Pixel, drawFont.GdiCharSet);
 
             // 画标题
             SizeF master_size = g.MeasureString("初始化尺寸", drawFont);
@@ -1200,12 +1200,13 @@ namespace UsbApp
 
 
             strTemp = "";
-            tmp_val = pFrame[83];
+            tmp_i = (pFrame[81] == (byte)'B') ? 83 : 84;//名字长度紧跟'B'之后('B'在81;皮重为"0"时写6位,'B'在82)
+            tmp_val = pFrame[tmp_i - 1];
             if (tmp_val > mes_temp_byte.Length)
                 tmp_val = mes_temp_byte.Length;
-            if (tmp_val > pFrame.Length - 84)
-                tmp_val = pFrame.Length - 84;
-            for (tmp_i = 84, i = 0; i < tmp_val; i++)
+            if (tmp_val > pFrame.Length - tmp_i)
+                tmp_val = pFrame.Length - tmp_i;
+            for (i = 0; i < tmp_val; i++)
             {
                 mes_temp_byte[i] = pFrame[tmp_i++];
             }

@@ -82,7 +82,7 @@ namespace UsbApp
             saveFileDlg.FileName = "";
             saveFileDlg.ShowDialog();
             filePath = saveFileDlg.FileName;
-            if (filePath.IndexOf(":") < 0)
+            if (filePath == "")
                 return;
 
             FileStream fs = new FileStream(filePath, FileMode.Create);

@@ -193,7 +193,7 @@ namespace UsbApp
                     {
                         result = (float)System.Convert.ToDouble(str);
                         str = String.Format("{0:0.00}", result);
-                        dataGridView.Rows[row].Cells[col].Value = str;
+                        if (str != (string)dataGridView.Rows[row].Cells[col].Value) dataGridView.Rows[row].Cells[col].Value = str;
                     }
                     catch (Exception er)
                     {
@@ -206,7 +206,7 @@ namespace UsbApp
                     {
                         result = (float)System.Convert.ToDouble(str);
                         str = String.Format("{0:0.000}", result);
-                        dataGridView.Rows[row].Cells[col].Value = str;
+                        if (str != (string)dataGridView.Rows[row].Cells[col].Value) dataGridView.Rows[row].Cells[col].Value = str;
                     }
                     catch (Exception er)
                     {
