@@ -400,6 +400,7 @@ namespace UsbApp
             dataGridLab.RowHeadersVisible = false;
             gridSaleRecord.RowHeadersVisible = false;
             dataGridReport.RowHeadersVisible = false;
+            dataGridReport.AllowUserToAddRows = false;//只读表格无新行(Mono中只读表格仍留新行,累计行会写进新行而丢失)
 
             class_search_net.GetAdapterInfo();
             class_search_net.SeachThread.Start();

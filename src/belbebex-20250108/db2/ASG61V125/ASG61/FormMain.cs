@@ -130,6 +130,7 @@ namespace UsbApp
                                     plupureprice = plusaleprice - pluwipeprice;
 
                                     pluname = dataTableSearch.Rows[i]["PluName"].ToString();
+                                    pluname_group = dataTableSearch.Rows[i]["PluMode"].ToString();
                                     pluno = reccord;
 
                                     nowpluno++;
