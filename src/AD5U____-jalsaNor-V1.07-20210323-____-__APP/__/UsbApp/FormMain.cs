@@ -193,7 +193,7 @@ namespace UsbApp
                     {
                         result = (float)System.Convert.ToDouble(str);
                         str = String.Format("{0:0.00}", result);
-                        dataGridView.Rows[row].Cells[col].Value = str;
+                        if (str != (string)dataGridView.Rows[row].Cells[col].Value) dataGridView.Rows[row].Cells[col].Value = str;
                     }
                     catch (Exception er)
                     {
@@ -206,7 +206,7 @@ namespace UsbApp
                     {
                         result = (float)System.Convert.ToDouble(str);
                         str = String.Format("{0:0.000}", result);
-                        dataGridView.Rows[row].Cells[col].Value = str;
+                        if (str != (string)dataGridView.Rows[row].Cells[col].Value) dataGridView.Rows[row].Cells[col].Value = str;
                     }
                     catch (Exception er)
                     {
@@ -460,7 +460,7 @@ namespace UsbApp
                 sld.FileName = "";
                 sld.ShowDialog();
                 path = sld.FileName;
-                if (path.IndexOf(":") < 0) return; //被点了取消
+                if (path == "") return; //被点了取消
                 try
                 {
                     Microsoft.Office.Interop.Excel.Application excel = null;
