@@ -79,3 +79,17 @@ UPDATE PaperTab SET T_info = CASE PNo WHEN 2 THEN '净重' WHEN 4 THEN '元' WHE
 
 -- ==== DefLabTab: factory default label (366 rows: Id 1..366, Val = byte) ====
 -- Filled by the label work (layout: notes on ClassGloalVar.MakeSaveLabInfoData). Keep this section last.
+-- Label 40x30 mm; shown: 0 name (12*24) at 2,1 mm; 25 text 净重 at 2,5 and 4 net weight at 9,5; 11 unit price at 2,9
+-- and 27 text 元 at 10,9; 29 text 金额 at 2,13 and 12 total (16*32) at 9,13; 23 barcode (type 1, 5 x 6 dots tall) at 2,19.
+-- Each item: font number (font index + 1; barcode: type + 1), X mm, Y mm, two digits each; 000000 = hidden.
+WITH lab(s) AS (SELECT
+  '!0T00A4030'
+  || '030201000000000000000000030905000000000000000000000000000000000000030209'
+  || '060913000000000000000000000000000000000000000000000000000000000000'
+  || '02021905'
+  || '00000007' || char(13, 10)
+  || '!0R00A'
+  || '000000030205000000031009000000030213000000000000000000000000000000000000000000000000000000000000'
+  || '000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000' || char(13, 10)),
+k(n) AS (SELECT 1 UNION ALL SELECT n + 1 FROM k WHERE n < 366)
+INSERT INTO DefLabTab (Id, Val) SELECT n, unicode(substr(s, n, 1)) FROM k, lab;
