@@ -1692,6 +1692,7 @@ namespace UsbApp
             this.cboCodeSet.Size = new System.Drawing.Size(287, 24);
             this.cboCodeSet.TabIndex = 34;
             this.cboCodeSet.TextChanged += new System.EventHandler(this.cboCodeSet_TextChanged);
+            this.cboCodeSet.SelectedIndexChanged += new System.EventHandler(this.cboCodeSet_TextChanged);//Mono: 选择列表项不引发 TextChanged
             // 
             // panDispLabName
             // 
@@ -1723,6 +1724,7 @@ namespace UsbApp
             this.cboCodeHeight.Size = new System.Drawing.Size(101, 24);
             this.cboCodeHeight.TabIndex = 31;
             this.cboCodeHeight.TextChanged += new System.EventHandler(this.cboCodeHeight_TextChanged);
+            this.cboCodeHeight.SelectedIndexChanged += new System.EventHandler(this.cboCodeHeight_TextChanged);//Mono: 选择列表项不引发 TextChanged
             // 
             // label6
             // 
@@ -1791,6 +1793,7 @@ namespace UsbApp
             this.cboLabFont.Size = new System.Drawing.Size(101, 24);
             this.cboLabFont.TabIndex = 25;
             this.cboLabFont.TextChanged += new System.EventHandler(this.cboLabFont_TextChanged);
+            this.cboLabFont.SelectedIndexChanged += new System.EventHandler(this.cboLabFont_TextChanged);//Mono: 选择列表项不引发 TextChanged
             // 
             // label4
             // 
@@ -1872,6 +1875,7 @@ namespace UsbApp
             this.cboLabAngel.Size = new System.Drawing.Size(101, 24);
             this.cboLabAngel.TabIndex = 19;
             this.cboLabAngel.TextChanged += new System.EventHandler(this.cboLabAngel_TextChanged);
+            this.cboLabAngel.SelectedIndexChanged += new System.EventHandler(this.cboLabAngel_TextChanged);//Mono: 选择列表项不引发 TextChanged
             // 
             // label1
             // 
