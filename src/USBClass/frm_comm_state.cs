@@ -146,7 +146,7 @@ namespace UsbApp
             int find_ok = 0;
             str_comm_state = str;
             panDispCommState.Invalidate();
-            if (str == "读取标签完成")
+            if (str == ClassGloalVar.language_str_group[ClassGloalVar.language_mode][196])//读取标签完成, 英文界面也刷新
             {
                 frm_main.panLabDisp.Invalidate();
             }

@@ -621,6 +621,7 @@ namespace UsbApp
 
         void DrawLabSize(Graphics G)
         {
+            panelSetLabSize.Invalidate();//尺寸可能由打开/默认标签/从秤读取改变
             Brush myBrush = new SolidBrush(Color.Red);
             Pen myPen = new Pen(myBrush, 2);
 

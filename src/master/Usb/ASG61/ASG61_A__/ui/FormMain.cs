@@ -510,6 +510,7 @@ namespace UsbApp
         void UpDateGridLabCallBack(string str, int row)
         {
             dataGridLab.Rows[row - 1].Cells[2].Value = str;
+            ClassGloalVar.grpCalssLabContent[row - 1].str_content = str;//设计区也显示秤上的文本
         }
         #region====更新标签打印机字体=======
         public void UpdateGridPaperStr(int no, string str)
