@@ -13,17 +13,18 @@ namespace UsbApp.Tests
     // act on it the way a user does: click handlers, fill grids, answer the dialogs they open.
     public static class Ui
     {
-        static Form host;
+        static readonly Form host = StartUiThread();
         static FormMain main;
 
-        static Ui()
+        static Form StartUiThread()
         {
             Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(Ui).Assembly.Location));
             ManualResetEvent ready = new ManualResetEvent(false);
+            Form form = null;
             Thread ui = new Thread(() =>
             {
-                host = new Form();
-                IntPtr h = host.Handle;
+                form = new Form();
+                IntPtr h = form.Handle;
                 ready.Set();
                 Application.Run();
             });
@@ -31,6 +32,7 @@ namespace UsbApp.Tests
             ui.IsBackground = true;
             ui.Start();
             ready.WaitOne();
+            return form;
         }
 
         // The main window, started once and shown (FormMain_Load runs), as at program start.
