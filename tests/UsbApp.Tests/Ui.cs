@@ -20,10 +20,11 @@ namespace UsbApp.Tests
         {
             Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(Ui).Assembly.Location));
             ManualResetEvent ready = new ManualResetEvent(false);
+            Form form = null;   // the UI thread must not touch Ui's statics while this constructor runs
             Thread ui = new Thread(() =>
             {
-                host = new Form();
-                IntPtr h = host.Handle;
+                form = new Form();
+                IntPtr h = form.Handle;
                 ready.Set();
                 Application.Run();
             });
@@ -31,6 +32,7 @@ namespace UsbApp.Tests
             ui.IsBackground = true;
             ui.Start();
             ready.WaitOne();
+            host = form;
         }
 
         // The main window, started once and shown (FormMain_Load runs), as at program start.
