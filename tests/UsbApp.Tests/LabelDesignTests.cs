@@ -32,8 +32,9 @@ namespace UsbApp.Tests
         public void LabFile_SaveAsThenNewThenOpenGivesBackTheSameLayout()
         {
             FormMain f = Ui.Main;
-            string path = Path.Combine(Path.GetTempPath(), "usbapp-test.lab");
+            string path = Path.Combine(Path.GetTempPath(), "usbapp-test.lab"), empty = Path.Combine(Path.GetTempPath(), "usbapp-test-new.lab");
             File.Delete(path);
+            File.Delete(empty);   // the save dialogs would ask before overwriting
             Ui.Run(() =>
             {
                 ClassLabContent.lab_wid = 50;
@@ -51,7 +52,7 @@ namespace UsbApp.Tests
             Assert.True(Ui.WaitFor(() => File.Exists(path) && new FileInfo(path).Length == 366));
 
             Ui.Click(f, "btnNewLab_Click");
-            AnswerFileDialog(f, Path.Combine(Path.GetTempPath(), "usbapp-test-new.lab"));
+            AnswerFileDialog(f, empty);
             Assert.True(Ui.WaitFor(() => ClassGloalVar.grpCalssLabContent.All(c => !c.disp_flag)));
 
             Ui.Click(f, "btnOpenLab_Click");
