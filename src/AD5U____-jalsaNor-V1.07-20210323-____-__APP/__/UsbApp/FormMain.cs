@@ -614,6 +614,7 @@ namespace UsbApp
             for (int i = 0; i < ClassGloalVar.grpCalssLabContent.Length; i++)
             {
                 ClassGloalVar.grpCalssLabContent[i].disp_flag = false;
+                dataGridLab.Rows[i].Cells[0].Value = false;//勾选框随之清除
             }
             disp_select_item_str = "";
             panLabDisp.Invalidate();
