@@ -1,6 +1,6 @@
 #!/bin/bash
 # Installs what a new machine lacks, starts the display and the PDF printer, builds UsbApp and runs its tests under Mono.
-set -e
+set -eo pipefail
 cd "$(dirname "$0")/.."
 if ! command -v mono >/dev/null || ! command -v sqlite3 >/dev/null || ! command -v Xvfb >/dev/null || ! command -v cupsd >/dev/null; then
   apt-get update -q

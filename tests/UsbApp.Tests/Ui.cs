@@ -16,6 +16,9 @@ namespace UsbApp.Tests
         static readonly Form host = StartUiThread();
         static FormMain main;
 
+        // Exceptions the program would have shown in an error box.
+        public static readonly System.Collections.Generic.List<Exception> Errors = new System.Collections.Generic.List<Exception>();
+
         static Form StartUiThread()
         {
             Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(Ui).Assembly.Location));
@@ -23,6 +26,7 @@ namespace UsbApp.Tests
             Form form = null;
             Thread ui = new Thread(() =>
             {
+                Application.ThreadException += (s, e) => { Errors.Add(e.Exception); Console.WriteLine(e.Exception); };
                 form = new Form();
                 IntPtr h = form.Handle;
                 ready.Set();
@@ -43,6 +47,8 @@ namespace UsbApp.Tests
                 if (main == null)
                 {
                     Run(() => { main = new FormMain(); main.Show(); });
+                    // the program ends its main thread when the window closes; the test run ends without closing it
+                    Field<Thread>(main, "myMainThread").IsBackground = true;
                     Thread.Sleep(500);
                 }
                 return main;
