@@ -303,14 +303,12 @@ namespace UsbApp
             this.mniCommSet.Name = "mniCommSet";
             this.mniCommSet.Size = new System.Drawing.Size(68, 21);
             this.mniCommSet.Text = "通信设置";
-            this.mniCommSet.Visible = false;
             // 
             // mniSearchNetDev
             // 
             this.mniSearchNetDev.Name = "mniSearchNetDev";
             this.mniSearchNetDev.Size = new System.Drawing.Size(136, 22);
             this.mniSearchNetDev.Text = "秤网卡搜索";
-            this.mniSearchNetDev.Visible = false;
             this.mniSearchNetDev.Click += new System.EventHandler(this.mniSearchNetDev_Click);
             // 
             // mniCommMode

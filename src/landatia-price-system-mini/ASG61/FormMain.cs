@@ -126,9 +126,6 @@ namespace UsbApp
                 ClassGloalVar.comm_mode = 1;
                 ClassGloalVar.tssDevSate_disp_index = 2;
             }
-
-            ClassGloalVar.comm_mode = 0;
-            ClassGloalVar.tssDevSate_disp_index = 0;
         }
         void InitDataGridKey()
         {
