@@ -460,7 +460,7 @@ namespace UsbApp
                 sld.FileName = "";
                 sld.ShowDialog();
                 path = sld.FileName;
-                if (path.IndexOf(":") < 0) return; //被点了取消
+                if (path == "") return; //被点了取消
                 try
                 {
                     Microsoft.Office.Interop.Excel.Application excel = null;
@@ -606,7 +606,7 @@ namespace UsbApp
             sld.ShowDialog();
             path = sld.FileName;
 
-            if (path.IndexOf(":") < 0)
+            if (path == "")
                 return;
             FileStream fs = new FileStream(path, FileMode.Create);
             fs.Flush();
@@ -709,7 +709,7 @@ namespace UsbApp
             sld.ShowDialog();
             path = sld.FileName;
 
-            if (path.IndexOf(":") < 0)
+            if (path == "")
                 return;
             FileStream save_lab_file = new FileStream(path, FileMode.Create);
             byte[] SsendBuffer = new byte[512];
