@@ -619,7 +619,8 @@ namespace UsbApp
         #region  说明书字体响应的单击事件
         private void tabPaperSet_Enter(object sender, EventArgs e)
         {
-            cboPaperFont.Visible = false;
+            if (ActiveControl != cboPaperFont && !cboPaperFont.Contains(ActiveControl))//Mono在页内焦点移到字体框时也触发Enter
+                cboPaperFont.Visible = false;
         }
 
         private void cboPaperFont_SelectedIndexChanged_1(object sender, EventArgs e)
