@@ -219,7 +219,7 @@ namespace UsbApp.Tests
             DataGridView p = f.dataGridPaper;
             Ui.Run(() => { p.Rows[0].Cells[0].Value = ClassGloalVar.paper_font_group[0][1]; p.Rows[0].Cells[1].Value = "欢迎光临"; p.Rows[5].Cells[1].Value = "Thank you"; p.CurrentCell = p.Rows[5].Cells[0]; });
             Ui.Call(f, "dataGridPaper_CellMouseClick", p, new DataGridViewCellMouseEventArgs(0, 5, 0, 0, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)));
-            Ui.Run(() => Ui.Field<ComboBox>(f, "cboPaperFont").SelectedIndex = 4);
+            Ui.Run(() => { ComboBox c = Ui.Field<ComboBox>(f, "cboPaperFont"); c.Focus(); c.SelectedIndex = 4; });
             DataTable t = Tab("PaperTab", "PNo");
             Assert.Equal("欢迎光临", t.Rows[0]["Memo"]);
             Assert.Equal(new object[] { ClassGloalVar.paper_font_group[0][4], "Thank you" }, new[] { t.Rows[5]["Size"], t.Rows[5]["Memo"] });
