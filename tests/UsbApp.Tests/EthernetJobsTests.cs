@@ -40,8 +40,12 @@ namespace UsbApp.Tests
 
         static Process StartScale(string ip, int addr, string more)
         {
-            return Process.Start(new ProcessStartInfo("mono", "ScaleDevice.exe --usb none --tcp " + ip + ":4001 --udp " + ip + ":6000 --addr " + addr + " " + more)
+            Process p = Process.Start(new ProcessStartInfo("mono", "ScaleDevice.exe --usb none --tcp " + ip + ":4001 --udp " + ip + ":6000 --addr " + addr + " " + more)
             { UseShellExecute = false, RedirectStandardOutput = true });
+            while (!p.StandardOutput.ReadLine().Contains("udp: and on"))//listening on all its ports
+            {
+            }
+            return p;
         }
 
         static NetDevInfo Dev(string ip)
@@ -60,17 +64,23 @@ namespace UsbApp.Tests
         // Waits until every connection the status dialog started has ended, and returns each row's last state.
         static string[] Finish(FormEthCommState st, int count)
         {
-            Assert.True(Ui.WaitFor(() => FormEthCommState.TcpClientMangerList.Count == count
-                && FormEthCommState.TcpClientMangerList.Cast<ClassMyTcpClient>().All(c => c.MyTcpClientThread.ThreadState == System.Threading.ThreadState.Stopped), 60000));
             DataGridView g = C<DataGridView>(st, "dgViewTcpState");
+            bool ended = Ui.WaitFor(() => FormEthCommState.TcpClientMangerList.Count == count
+                && FormEthCommState.TcpClientMangerList.Cast<ClassMyTcpClient>().All(c => c.MyTcpClientThread.ThreadState == System.Threading.ThreadState.Stopped), 60000);
             string[] state = Ui.Run(() => g.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[5].Value)).ToArray());
+            Assert.True(ended, string.Join(" | ", state) + " " + FormEthCommState.TcpClientMangerList.Count);
             Ui.Run(() => st.Close());
-            Assert.True(Ui.WaitClosed<FormEthCommState>());
+            Assert.True(Ui.WaitClosed<FormEthCommState>(), string.Join(",", Ui.Run(() => Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + ":" + x.Text).ToArray())));
             return state;
         }
 
         // 写入秤内: ticks both scales in the status dialog and presses its OK, as the user does.
         void WriteToBoth(string handler, Action answer = null)
+        {
+            RunOnScales(handler, answer, IpA, IpB);
+        }
+
+        void RunOnScales(string handler, Action answer, params string[] ips)
         {
             Ui.Click(f, handler);
             answer?.Invoke();
@@ -81,11 +91,11 @@ namespace UsbApp.Tests
                 foreach (DataGridViewRow r in g.Rows)
                 {
                     string ip = Convert.ToString(r.Cells[2].Value);
-                    r.Cells[0].Value = (ip == IpA || ip == IpB) ? "True" : "False";
+                    r.Cells[0].Value = ips.Contains(ip) ? "True" : "False";
                 }
                 C<Button>(st, "btnOk").PerformClick();
             });
-            foreach (string s in Finish(st, 2))
+            foreach (string s in Finish(st, ips.Length))
             {
                 Assert.DoesNotContain("失败", s);
             }
@@ -160,7 +170,7 @@ namespace UsbApp.Tests
             WriteToBoth("btnDownpaper_Click");
 
             Ui.Run(() => { f.dataGridPaper.Rows[0].Cells[1].Value = ""; f.dataGridPaper.Rows[3].Cells[1].Value = ""; });
-            ReadFrom(IpB, "btnReadPaper_Click");
+            RunOnScales("btnReadPaper_Click", null, IpB);
             Assert.Equal("欢迎光临", Ui.Run(() => Convert.ToString(f.dataGridPaper.Rows[0].Cells[1].Value)));
             Assert.Equal("Thanks谢谢", Ui.Run(() => Convert.ToString(f.dataGridPaper.Rows[3].Cells[1].Value)));
         }
@@ -199,13 +209,14 @@ namespace UsbApp.Tests
         public void Label_WrittenAndReadBackIntoTheDesigner()
         {
             ClassLabContent name = ClassGloalVar.grpCalssLabContent[24];
-            Ui.Run(() => { ClassLabContent.lab_wid = 58; ClassLabContent.lab_height = 37; name.disp_flag = true; name.str_content = "品名X"; });
+            Ui.Run(() => { ClassLabContent.lab_wid = 58; ClassLabContent.lab_height = 37; f.dataGridLab.Rows[24].Cells[2].Value = "品名X"; });
             WriteToBoth("btnDownLab_Click");
 
-            Ui.Run(() => { ClassLabContent.lab_wid = 40; name.str_content = ""; });
+            Ui.Run(() => { ClassLabContent.lab_wid = 40; f.dataGridLab.Rows[24].Cells[2].Value = ""; });
             ReadFrom(IpA, "btnUpLab_Click");
             Assert.Equal(58, ClassLabContent.lab_wid);
             Assert.Equal(37, ClassLabContent.lab_height);
+            Assert.Equal("品名X", Ui.Run(() => Convert.ToString(f.dataGridLab.Rows[24].Cells[2].Value)));
             Assert.Equal("品名X", name.str_content);
         }
     }
