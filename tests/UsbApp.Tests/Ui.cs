@@ -20,10 +20,12 @@ namespace UsbApp.Tests
         {
             Directory.SetCurrentDirectory(Path.GetDirectoryName(typeof(Ui).Assembly.Location));
             ManualResetEvent ready = new ManualResetEvent(false);
+            Form made = null;
+            // The UI thread must not touch Ui's static fields while this static constructor runs (Mono blocks it).
             Thread ui = new Thread(() =>
             {
-                host = new Form();
-                IntPtr h = host.Handle;
+                made = new Form();
+                IntPtr h = made.Handle;
                 ready.Set();
                 Application.Run();
             });
@@ -31,6 +33,7 @@ namespace UsbApp.Tests
             ui.IsBackground = true;
             ui.Start();
             ready.WaitOne();
+            host = made;
         }
 
         // The main window, started once and shown (FormMain_Load runs), as at program start.

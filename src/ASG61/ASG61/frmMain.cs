@@ -406,7 +406,7 @@ namespace UsbApp
             class_search_net.SeachThread.Start();
             ClassGloalVar.main_frm_load_finish_flag = true;
             btnPrintShortKeyFace.Visible = ClassGloalVar.disp_pring_key_flag;
-            string file_str = Application.StartupPath + "\\home.jpg";
+            string file_str = System.IO.Path.Combine(Application.StartupPath, "home.jpg");
             pictureBox1.Image = Image.FromFile(file_str);
 
         }
