@@ -2009,6 +2009,7 @@ namespace UsbApp
                                             if (comm_rec_data.buf[7] == 0x6E && comm_rec_data.buf[8] == 0x6F && comm_rec_data.buf[9] == 0x70 && comm_rec_data.buf[10] == 0x6C && comm_rec_data.buf[11] == 0x75)
                                             {
                                                 comm_ack_ok_state = 1;
+                                                if (cur_frame_no == plu_num) frm_main.UPdateGridPlu(new string[] { "1" }, 0, 1, 2);//最后一条无商品:仍保存已读到的商品
                                             }
                                             else
                                             {

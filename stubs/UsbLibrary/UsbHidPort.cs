@@ -117,7 +117,7 @@ namespace UsbLibrary
 
         internal void RaiseDataSend()
         {
-            RaiseOnUi(OnDataSend);
+            RaiseOnUi(OnDataSend, null);
         }
 
         // Called with link_lock held. Connects to the address in the program's config (read at each attempt) and reads
@@ -218,11 +218,7 @@ namespace UsbLibrary
                 }
                 if (announce)
                 {
-                    RaiseOnUi(OnDeviceArrived);
-                    if (specified_device != null)
-                    {
-                        RaiseOnUi(OnSpecifiedDeviceArrived);
-                    }
+                    RaiseOnUi(OnDeviceArrived, specified_device != null ? OnSpecifiedDeviceArrived : null);
                 }
                 byte[] report = new byte[ReportLength];
                 bool ok;
@@ -256,34 +252,39 @@ namespace UsbLibrary
                 {
                     break;
                 }
-                RaiseOnUi(OnDeviceRemoved);
-                if (was_specified)
-                {
-                    RaiseOnUi(OnSpecifiedDeviceRemoved);
-                }
+                RaiseOnUi(OnDeviceRemoved, was_specified ? OnSpecifiedDeviceRemoved : null);
             }
         }
 
-        // Arrival, removal and send events go to the registered window's thread; without a window they are raised here.
-        private void RaiseOnUi(EventHandler h)
+        // Arrival, removal and send events go to the registered window's thread, the general event and then the one for
+        // the specified device in one go, as the Windows library raises them from WndProc; without a window they are
+        // raised here.
+        private void RaiseOnUi(EventHandler first, EventHandler second)
         {
-            if (h == null)
+            EventHandler both = delegate (object sender, EventArgs e)
             {
-                return;
-            }
+                if (first != null)
+                {
+                    first(sender, e);
+                }
+                if (second != null)
+                {
+                    second(sender, e);
+                }
+            };
             Control c = ui;
             if (c != null && c.IsHandleCreated && !c.IsDisposed)
             {
                 try
                 {
-                    c.BeginInvoke(h, new object[] { this, EventArgs.Empty });
+                    c.BeginInvoke(both, new object[] { this, EventArgs.Empty });
                     return;
                 }
                 catch (Exception)
                 {
                 }
             }
-            h(this, EventArgs.Empty);
+            both(this, EventArgs.Empty);
         }
 
         protected override void Dispose(bool disposing)
