@@ -28,10 +28,32 @@ namespace UsbApp
 
         public static void DrawCentered(Graphics g, string text, Font font, Brush brush, RectangleF r, bool wrap)
         {
+            string rest;
+            List<string> lines = Layout(g, text ?? "", font, r, wrap, out rest);
+            if (wrap && rest.Length > 0)
+            {
+                //折行后仍放不下: 逐步缩小字体
+                for (float size = font.Size - 1; size >= 5 && rest.Length > 0; size--)
+                {
+                    Font small = new Font(font.FontFamily, size, font.Style);
+                    lines = Layout(g, text, small, r, true, out rest);
+                    if (rest.Length == 0 || size - 1 < 5)
+                    {
+                        DrawLines(g, lines, small, brush, r);
+                        small.Dispose();
+                        return;
+                    }
+                    small.Dispose();
+                }
+            }
+            DrawLines(g, lines, font, brush, r);
+        }
+
+        private static List<string> Layout(Graphics g, string text, Font font, RectangleF r, bool wrap, out string rest)
+        {
             List<string> lines = new List<string>();
-            float line_h = font.GetHeight(g);
-            int max_lines = wrap ? Math.Max(1, (int)(r.Height / line_h)) : 1;
-            string rest = text ?? "";
+            int max_lines = wrap ? Math.Max(1, (int)(r.Height / font.GetHeight(g))) : 1;
+            rest = text;
             while (rest.Length > 0 && lines.Count < max_lines)
             {
                 int n = rest.Length;
@@ -42,6 +64,12 @@ namespace UsbApp
                 lines.Add(rest.Substring(0, n));
                 rest = rest.Substring(n);
             }
+            return lines;
+        }
+
+        private static void DrawLines(Graphics g, List<string> lines, Font font, Brush brush, RectangleF r)
+        {
+            float line_h = font.GetHeight(g);
             float y = r.Y + (r.Height - lines.Count * line_h) / 2;
             foreach (string s in lines)
             {

@@ -17,6 +17,7 @@ namespace UsbApp
         private System.Windows.Forms.Button btnCancel;
         private System.ComponentModel.IContainer components = null;
 
+        // 控件用默认字体: 本窗体弹出过 MessageBox 时, Mono 在回收时会用到控件的字体, 自建的字体那时可能已释放
         public FormClrAllRecord(FormMain frm)
         {
             InitializeComponent();
@@ -68,7 +69,6 @@ namespace UsbApp
             // 
             // lblWarn
             // 
-            this.lblWarn.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.lblWarn.ForeColor = System.Drawing.Color.Red;
             this.lblWarn.Location = new System.Drawing.Point(20, 15);
             this.lblWarn.Name = "lblWarn";
@@ -77,7 +77,6 @@ namespace UsbApp
             // 
             // lblNote
             // 
-            this.lblNote.Font = new System.Drawing.Font("宋体", 10.5F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.lblNote.Location = new System.Drawing.Point(20, 65);
             this.lblNote.Name = "lblNote";
             this.lblNote.Size = new System.Drawing.Size(400, 40);
@@ -85,7 +84,6 @@ namespace UsbApp
             // 
             // txtCode
             // 
-            this.txtCode.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.txtCode.Location = new System.Drawing.Point(150, 110);
             this.txtCode.MaxLength = 8;
             this.txtCode.Name = "txtCode";

@@ -15,6 +15,7 @@ namespace UsbApp
         private System.Windows.Forms.Button btnCancel;
         private System.ComponentModel.IContainer components = null;
 
+        // 控件用默认字体: 本窗体弹出过 MessageBox 时, Mono 在回收时会用到控件的字体, 自建的字体那时可能已释放
         public FormClrRecord(FormMain frm)
         {
             InitializeComponent();
@@ -87,7 +88,6 @@ namespace UsbApp
             // 
             // lblNote
             // 
-            this.lblNote.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.lblNote.ForeColor = System.Drawing.Color.Red;
             this.lblNote.Location = new System.Drawing.Point(20, 20);
             this.lblNote.Name = "lblNote";

@@ -14,6 +14,7 @@ namespace UsbApp
         private System.Windows.Forms.Button btnCancel;
         private System.ComponentModel.IContainer components = null;
 
+        // 控件用默认字体: 本窗体弹出过 MessageBox 时, Mono 在回收时会用到控件的字体, 自建的字体那时可能已释放
         public FormPluNum()
         {
             InitializeComponent();
@@ -68,14 +69,12 @@ namespace UsbApp
             // lblPluNum
             // 
             this.lblPluNum.AutoSize = true;
-            this.lblPluNum.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.lblPluNum.Location = new System.Drawing.Point(20, 28);
             this.lblPluNum.Name = "lblPluNum";
             this.lblPluNum.TabIndex = 0;
             // 
             // txtPluNum
             // 
-            this.txtPluNum.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.txtPluNum.Location = new System.Drawing.Point(170, 24);
             this.txtPluNum.MaxLength = 4;
             this.txtPluNum.Name = "txtPluNum";

@@ -16,10 +16,20 @@ namespace UsbApp.Tests
 
         static DataTable Tab(string sql, string name) { return ClassDataRecord.GetTabel(sql, name); }
 
-        static string[] Col(DataGridView g, int col)
+        static string[] ColNow(DataGridView g, int col)
         {
-            return Ui.Run(() => g.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow && r.Cells[0].Value != null)
-                .Select(r => Convert.ToString(r.Cells[col].Value)).ToArray());
+            return g.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow && r.Cells[0].Value != null)
+                .Select(r => Convert.ToString(r.Cells[col].Value)).ToArray();
+        }
+
+        static string[] Col(DataGridView g, int col) { return Ui.Run(() => ColNow(g, col)); }
+
+        // The handler goes on filling the grid after its dialog has closed: wait for the expected column.
+        static string[] WaitCol(DataGridView g, int col, string[] expected)
+        {
+            string[] got = null;
+            Ui.WaitFor(() => (got = ColNow(g, col)).SequenceEqual(expected), 5000);
+            return got;
         }
 
         // Answers the next box the program opens (a MessageBox, or the print dialog) with its OK button.
@@ -66,8 +76,9 @@ namespace UsbApp.Tests
             FormPluNum d = Ui.WaitForm<FormPluNum>();
             Ui.Run(() => { C<TextBox>(d, "txtPluNum").Text = "5"; C<Button>(d, "btnOk").PerformClick(); });
             Assert.True(Ui.WaitClosed<FormPluNum>());
+            Assert.NotNull(Ui.WaitForm<FormCommState>());
             Assert.True(Ui.WaitClosed<FormCommState>());
-            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, Col(f.dataGridPlu, 0));
+            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, WaitCol(f.dataGridPlu, 0, new[] { "1", "2", "3", "4", "5" }));
             Assert.Equal(new[] { "1", "2", "3", "4", "5" },
                 Tab("select * from db.PluTab Order by ID", "PluTab").Rows.Cast<DataRow>().Select(r => r["ID"].ToString()).ToArray());
         }
@@ -92,11 +103,12 @@ namespace UsbApp.Tests
                     C<DateTimePicker>(d, "dtpEnd").Value = new DateTime(2026, 1, 5);
                     C<TextBox>(d, "txtStartPlu").Text = "1";
                     C<TextBox>(d, "txtEndPlu").Text = "5";
-                    C<ComboBox>(d, "cboDev").Text = dev;
+                    C<ComboBox>(d, "cboDev").SelectedItem = dev;
                     C<Button>(d, "btnOk").PerformClick();
                 });
                 Assert.True(Ui.WaitClosed<FormQueryRecord>());
-                Assert.Equal(dev == "All" ? new[] { "3", "4" } : new[] { "4" }, Col(grid, 1));
+                string[] expected = dev == "All" ? new[] { "3", "4" } : new[] { "4" };
+                Assert.Equal(expected, WaitCol(grid, 1, expected));
             }
         }
 
