@@ -400,12 +400,13 @@ namespace UsbApp
             dataGridLab.RowHeadersVisible = false;
             gridSaleRecord.RowHeadersVisible = false;
             dataGridReport.RowHeadersVisible = false;
+            dataGridReport.AllowUserToAddRows = false;//只读表格无新行(Mono中只读表格仍留新行,累计行会写进新行而丢失)
 
             class_search_net.GetAdapterInfo();
             class_search_net.SeachThread.Start();
             ClassGloalVar.main_frm_load_finish_flag = true;
             btnPrintShortKeyFace.Visible = ClassGloalVar.disp_pring_key_flag;
-            string file_str = Application.StartupPath + "\\home.jpg";
+            string file_str = Application.StartupPath + "/home.jpg";
             pictureBox1.Image = Image.FromFile(file_str);
 
         }
