@@ -48,6 +48,9 @@ CREATE TABLE SaleRecordTab (
   UnitPrice  TEXT, TotalPrice TEXT, WipeZero TEXT, Discount TEXT, DevNo TEXT
 );
 
+-- Users of menu 用户管理 (FormUser): name and password. No user is needed at first start.
+CREATE TABLE UserTab (Id INTEGER PRIMARY KEY, UserName TEXT NOT NULL DEFAULT '', PassWord TEXT NOT NULL DEFAULT '');
+
 -- First-start rows.
 INSERT INTO SysParaTab VALUES (1, '0');
 INSERT INTO CommModeTab VALUES (0, '0');
