@@ -2,10 +2,10 @@
 # Installs what a new machine lacks, starts the display and the PDF printer, builds UsbApp and runs its tests under Mono.
 set -e
 cd "$(dirname "$0")/.."
-if ! command -v mono >/dev/null || ! command -v sqlite3 >/dev/null || ! command -v Xvfb >/dev/null || ! command -v cupsd >/dev/null; then
+if ! command -v mono >/dev/null || ! command -v sqlite3 >/dev/null || ! command -v Xvfb >/dev/null || ! command -v cupsd >/dev/null || ! command -v pdftotext >/dev/null; then
   apt-get update -q
   DEBIAN_FRONTEND=noninteractive apt-get install -y -q mono-devel libmono-sqlite4.0-cil sqlite3 fonts-wqy-zenhei \
-    xvfb xdotool imagemagick cups cups-bsd printer-driver-cups-pdf locales >/dev/null
+    xvfb xdotool imagemagick cups cups-bsd printer-driver-cups-pdf poppler-utils locales >/dev/null
 fi
 locale -a | grep -qi zh_CN.gbk || localedef -i zh_CN -f GBK zh_CN.GBK
 export DISPLAY=${DISPLAY:-:99}
