@@ -26,8 +26,12 @@ namespace UsbApp
             string ver = str[246] + ": " + ClassGloalVar.ver_str.Replace("Ver:", "");
             if (ClassGloalVar.factory_id != 0)//读到过秤的信息
             {
-                ver += "\r\n" + str[231] + ": " + ClassGloalVar.factory_id.ToString("D3") + ClassGloalVar.hard_soft_id.ToString("D3")
-                    + " " + ClassGloalVar.small_ver_1 + "." + ClassGloalVar.small_ver_2;
+                //厂家ID+硬件ID(即程序文件名的前缀), 其后是秤发来的两个版本字符
+                ver += "\r\n" + str[231] + ": " + ClassGloalVar.factory_id.ToString("D3") + ClassGloalVar.hard_soft_id.ToString("D3");
+                if (ClassGloalVar.small_ver_1 > 32 && ClassGloalVar.small_ver_1 < 127 && ClassGloalVar.small_ver_2 > 32 && ClassGloalVar.small_ver_2 < 127)
+                {
+                    ver += " " + (char)ClassGloalVar.small_ver_1 + (char)ClassGloalVar.small_ver_2;
+                }
             }
             lblVer.Text = ver;
             btnOk.Text = str[4];
