@@ -126,9 +126,6 @@ namespace UsbApp
                 ClassGloalVar.comm_mode = 1;
                 ClassGloalVar.tssDevSate_disp_index = 2;
             }
-
-            ClassGloalVar.comm_mode = 0;
-            ClassGloalVar.tssDevSate_disp_index = 0;
         }
         void InitDataGridKey()
         {
@@ -621,6 +618,7 @@ namespace UsbApp
 
         void DrawLabSize(Graphics G)
         {
+            panelSetLabSize.Invalidate();//尺寸可能由打开/默认标签/从秤读取改变
             Brush myBrush = new SolidBrush(Color.Red);
             Pen myPen = new Pen(myBrush, 2);
 
