@@ -547,7 +547,14 @@ namespace UsbApp
 
         void tabPlu_Enter(object sender, System.EventArgs e)
         {
-
+            BeginInvoke(new MethodInvoker(() =>
+            {
+                if (dataGridPlu.Columns[0].HeaderText != ClassGloalVar.language_str_group[ClassGloalVar.language_mode][27])//Mono 首次显示时重建了列
+                {
+                    tab_plu_firse_enter_flag = false;
+                    InitGridPlu();
+                }
+            }));
         }
 
 
