@@ -8,6 +8,7 @@ if ! command -v mono >/dev/null || ! command -v sqlite3 >/dev/null || ! command 
     xvfb xdotool imagemagick cups cups-bsd printer-driver-cups-pdf poppler-utils locales >/dev/null
 fi
 locale -a | grep -qi zh_CN.gbk || localedef -i zh_CN -f GBK zh_CN.GBK
+mkdir -p "$HOME/Desktop"  # where Mono's file dialogs open
 export DISPLAY=${DISPLAY:-:99}
 pgrep -x Xvfb >/dev/null || { Xvfb "$DISPLAY" -screen 0 1280x1024x24 >/dev/null 2>&1 & sleep 2; }
 pgrep -x cupsd >/dev/null || { cupsd; sleep 2; }

@@ -120,11 +120,14 @@ namespace UsbLibrary
             RaiseOnUi(OnDataSend, null);
         }
 
-        // Called with link_lock held. Connects to the address in the program's config (read at each attempt) and reads
-        // the 4-byte handshake; leaves client null on failure.
+        // The address in the program's config, read once when the program starts.
+        private string scale_address = ConfigurationManager.AppSettings["UsbScaleAddress"];
+
+        // Called with link_lock held. Connects to scale_address and reads the 4-byte handshake; leaves client null on
+        // failure.
         private void TryConnect()
         {
-            string address = ConfigurationManager.AppSettings["UsbScaleAddress"];
+            string address = scale_address;
             if (string.IsNullOrEmpty(address))
             {
                 if (!no_address_told)

@@ -155,7 +155,7 @@ namespace UsbApp.Tests
             Process p2 = Process.Start(new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
             string text = p2.StandardOutput.ReadToEnd();
             p2.WaitForExit();
-            Assert.Contains(name, text);
+            Assert.Contains(name.Replace(" ", ""), System.Text.RegularExpressions.Regex.Replace(text, "\\s", ""));//a long name may wrap on its key
         }
 
         [Fact]

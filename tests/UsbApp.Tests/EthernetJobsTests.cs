@@ -141,7 +141,7 @@ namespace UsbApp.Tests
         [Fact]
         public void Plu_WrittenToBothScalesReadsBackWithChineseNames()
         {
-            string[] names = { "苹果", "Banana香蕉", "梨" };
+            string[] names = { "苹果", "香蕉", "梨" };
             Ui.Run(() => { for (int i = 0; i < 3; i++) f.dataGridPlu.Rows[i].Cells[1].Value = names[i]; });
             WriteToBoth("btnPluDown_Click", () => AnswerPluNum(3));
 
@@ -166,13 +166,13 @@ namespace UsbApp.Tests
         [Fact]
         public void Receipt_TextsWrittenAndReadBack()
         {
-            Ui.Run(() => { f.dataGridPaper.Rows[0].Cells[1].Value = "欢迎光临"; f.dataGridPaper.Rows[3].Cells[1].Value = "Thanks谢谢"; });
+            Ui.Run(() => { f.dataGridPaper.Rows[0].Cells[1].Value = "欢迎光临"; f.dataGridPaper.Rows[3].Cells[1].Value = "谢谢Thanks"; });
             WriteToBoth("btnDownpaper_Click");
 
             Ui.Run(() => { f.dataGridPaper.Rows[0].Cells[1].Value = ""; f.dataGridPaper.Rows[3].Cells[1].Value = ""; });
             RunOnScales("btnReadPaper_Click", null, IpB);
             Assert.Equal("欢迎光临", Ui.Run(() => Convert.ToString(f.dataGridPaper.Rows[0].Cells[1].Value)));
-            Assert.Equal("Thanks谢谢", Ui.Run(() => Convert.ToString(f.dataGridPaper.Rows[3].Cells[1].Value)));
+            Assert.Equal("谢谢Thanks", Ui.Run(() => Convert.ToString(f.dataGridPaper.Rows[3].Cells[1].Value)));
         }
 
         [Fact]

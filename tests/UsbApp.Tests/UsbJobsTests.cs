@@ -332,18 +332,11 @@ namespace UsbApp.Tests
                 Ui.WaitFor(() => !ClassGloalVar.hid_plug_in_flag);
             }
 
-            // The test runner's config, not UsbApp.exe.config, is this process's config: add the setting to the
-            // configuration Mono keeps for the process (ConfigurationManager.AppSettings is rebuilt from it at each read).
+            // Points the program's USB link at this scale, as its UsbScaleAddress setting does at start.
             static void SetUsbAddress(string address)
             {
-                NameValueCollection unused = ConfigurationManager.AppSettings;
-                object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-                Configuration cfg = (Configuration)system.GetType().GetField("cfg", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(system);
-                cfg.AppSettings.Settings.Remove("UsbScaleAddress");
-                if (address != null)
-                {
-                    cfg.AppSettings.Settings.Add("UsbScaleAddress", address);
-                }
+                object usb = Ui.Field<object>(Ui.Main, "usb");
+                usb.GetType().GetField("scale_address", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(usb, address);
             }
         }
     }
