@@ -5,12 +5,12 @@ cd "$(dirname "$0")/.."
 if ! command -v mono >/dev/null || ! command -v sqlite3 >/dev/null || ! command -v Xvfb >/dev/null || ! command -v cupsd >/dev/null || ! command -v pdftotext >/dev/null; then
   apt-get update -q
   DEBIAN_FRONTEND=noninteractive apt-get install -y -q mono-devel libmono-sqlite4.0-cil sqlite3 fonts-wqy-zenhei \
-    xvfb xdotool imagemagick cups cups-bsd printer-driver-cups-pdf poppler-utils locales >/dev/null
+    xvfb xdotool cups cups-bsd printer-driver-cups-pdf poppler-utils locales >/dev/null
 fi
 locale -a | grep -qi zh_CN.gbk || localedef -i zh_CN -f GBK zh_CN.GBK
 mkdir -p "$HOME/Desktop"  # where Mono's file dialogs open
 export DISPLAY=${DISPLAY:-:99}
-pgrep -x Xvfb >/dev/null || { Xvfb "$DISPLAY" -screen 0 1280x1024x24 >/dev/null 2>&1 & sleep 2; }
+xdotool getdisplaygeometry >/dev/null 2>&1 || { rm -f "/tmp/.X${DISPLAY#:}-lock"; Xvfb "$DISPLAY" -screen 0 1280x1024x24 >/dev/null 2>&1 & sleep 2; }
 pgrep -x cupsd >/dev/null || { cupsd; sleep 2; }
 lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
 lpadmin -d PDF

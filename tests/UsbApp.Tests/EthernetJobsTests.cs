@@ -80,10 +80,15 @@ namespace UsbApp.Tests
             RunOnScales(handler, answer, IpA, IpB);
         }
 
-        void RunOnScales(string handler, Action answer, params string[] ips)
+        string[] RunOnScales(string handler, Action answer, params string[] ips)
         {
             Ui.Click(f, handler);
             answer?.Invoke();
+            return TickAndRun(ips);
+        }
+
+        static string[] TickAndRun(params string[] ips)
+        {
             FormEthCommState st = Ui.WaitForm<FormEthCommState>();
             DataGridView g = C<DataGridView>(st, "dgViewTcpState");
             Ui.Run(() =>
@@ -95,10 +100,12 @@ namespace UsbApp.Tests
                 }
                 C<Button>(st, "btnOk").PerformClick();
             });
-            foreach (string s in Finish(st, ips.Length))
+            string[] state = Finish(st, ips.Length);
+            foreach (string s in state)
             {
                 Assert.DoesNotContain("失败", s);
             }
+            return state;
         }
 
         // 从秤读取: picks one scale in FormSelectIp.
@@ -203,6 +210,24 @@ namespace UsbApp.Tests
             Assert.Equal(before + 2, t.Rows.Count);
             Assert.Equal("15.43", t.Rows[before]["TotalPrice"].ToString());
             Assert.Equal("3", t.Rows[before]["DevNo"].ToString());
+        }
+
+        [Fact]
+        public void ProgramAndFontUpdates_EveryFrameAcknowledgedByBothScales()
+        {
+            // what 收银秤程序升级 and 升级字库 load once the file is chosen: factory id 61, hardware id 1, then the data
+            ClassGloalVar.file_check_sum_val = 0;
+            ClassGloalVar.file_data_len = 2500;
+            for (int i = 0; i < 2500; i++)
+            {
+                ClassGloalVar.file_data[i] = (byte)(i == 0 ? 61 : i == 1 ? 1 : i * 7);
+                ClassGloalVar.file_check_sum_val += ClassGloalVar.file_data[i];
+            }
+            Ui.Post(() => new FormEthCommState(f, MyTag.COMM_DATA_UPDATE_PRG).ShowDialog());
+            Assert.All(TickAndRun(IpA, IpB), s => Assert.Equal(ClassGloalVar.language_str_group[0][186], s));
+
+            Ui.Post(() => new FormEthCommState(f, MyTag.COMM_DATA_UPGRADE_FONT).ShowDialog());
+            Assert.All(TickAndRun(IpA, IpB), s => Assert.Equal("升级字库完成", s));
         }
 
         [Fact]
