@@ -36,6 +36,7 @@ namespace UsbApp.Tests
         static void AnswerOk(Form except)
         {
             Button ok = null;
+            Form box = null;
             Assert.True(Ui.WaitFor(() =>
             {
                 foreach (Form f in Application.OpenForms)
@@ -43,12 +44,14 @@ namespace UsbApp.Tests
                     if (f.Visible && f != except && !(f is FormMain))
                     {
                         ok = FindOk(f);
+                        box = f;
                         if (ok != null) return true;
                     }
                 }
                 return false;
             }));
             Ui.Run(() => ok.PerformClick());
+            Assert.True(Ui.WaitFor(() => !box.Visible || !Application.OpenForms.Cast<Form>().Contains(box)));//gone before the next one is looked for
         }
 
         static Button FindOk(Control c)
