@@ -99,7 +99,14 @@ namespace ScaleDevice
 
         public static void Log(string s)
         {
-            Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff") + " " + s);
+            try
+            {
+                Console.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff") + " " + s);
+            }
+            catch (System.IO.IOException)
+            {
+                // Nobody reads the log any more; the scale goes on.
+            }
         }
     }
 }

@@ -124,7 +124,15 @@ namespace UsbLibrary
         // the 4-byte handshake; leaves client null on failure.
         private void TryConnect()
         {
-            string address = ConfigurationManager.AppSettings["UsbScaleAddress"];
+            string address;
+            try
+            {
+                address = ConfigurationManager.AppSettings["UsbScaleAddress"];
+            }
+            catch (Exception)
+            {
+                return;
+            }
             if (string.IsNullOrEmpty(address))
             {
                 if (!no_address_told)
