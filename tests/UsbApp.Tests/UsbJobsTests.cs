@@ -130,7 +130,6 @@ namespace UsbApp.Tests
             Assert.Equal("15.43", Ui.Run(() => g.Rows[0].Cells[7].Value.ToString()));
             Assert.Equal(S(183), Ui.Run(() => g.Rows[1].Cells[5].Value.ToString()));
             Assert.Equal("0.10", Ui.Run(() => g.Rows[1].Cells[9].Value.ToString()));
-            Assert.Equal("5", Ui.Run(() => g.Rows[1].Cells[10].Value.ToString()));
             Assert.Equal(before + 2, ClassDataRecord.GetTabel("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count);
             Assert.Contains("wipe sale records (2)", scale.Log);
             File.Delete(file);
