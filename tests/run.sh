@@ -16,4 +16,8 @@ lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -E -v cups-pdf:/ -P /usr/share/p
 lpadmin -d PDF
 dotnet build tests/UsbApp.Tests -c Release -nologo -v q
 cd tests/UsbApp.Tests/bin/Release/net48
-LANG=zh_CN.GBK MONO_IOMAP=all mono xunit.console.exe UsbApp.Tests.dll -parallel none -noappdomain | tee /tmp/usbapp-tests.log
+rc=0
+LANG=zh_CN.GBK MONO_IOMAP=all timeout 1800 mono xunit.console.exe UsbApp.Tests.dll -parallel none -noappdomain | tee /tmp/usbapp-tests.log || rc=$?
+sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/\1 \2 \3 \4/p' /tmp/usbapp-tests.log |
+  while read t e f k; do echo "$((t - e - f - k)) passed, $((e + f)) failed, $k skipped"; done
+exit $rc
