@@ -67,6 +67,7 @@ namespace ScaleDevice
         private bool boot_mode;
         private uint update_sum;
         private int update_frames;
+        private int update_last_frame = -1;//a frame sent again after a late answer is counted once
 
         public int SaleCount
         {
@@ -281,7 +282,7 @@ namespace ScaleDevice
                     int z = Array.IndexOf(f, (byte)0, 4);
                     Program.Log(link + " program update: file " + Encoding.ASCII.GetString(f, 4, z - 4));
                 }
-                else
+                else if (f[1] != update_last_frame)
                 {
                     for (int i = 4; i < 4 + 1024; i++)
                     {
@@ -293,6 +294,7 @@ namespace ScaleDevice
                         Program.Log(link + " program update: frame " + f[1]);
                     }
                 }
+                update_last_frame = f[1];
                 return new byte[] { 0x68, f[1], f[1], 0x68, 0x16 };
             }
             boot_mode = false;
@@ -311,7 +313,7 @@ namespace ScaleDevice
                 update_sum = 0;
                 update_frames = 0;
             }
-            else
+            else if (frame == 0 || frame != update_last_frame)
             {
                 if (frame == 0)
                 {
@@ -328,6 +330,7 @@ namespace ScaleDevice
                     Program.Log(link + " font/QX update: frame " + frame);
                 }
             }
+            update_last_frame = frame;
             return new byte[] { 0x68, f[1], f[2], 0x68, CMD_UP_FONT_DATA_BASE, 0x00, 0x16 };
         }
 
@@ -350,7 +353,7 @@ namespace ScaleDevice
                 bad = sum != update_sum;
                 Program.Log(link + " program update: end, " + update_frames + " frames, checksum " + (bad ? "differs" : "ok"));
             }
-            else
+            else if (frame != update_last_frame)
             {
                 for (int i = 7; i < 7 + len; i++)
                 {
@@ -362,6 +365,7 @@ namespace ScaleDevice
                     Program.Log(link + " program update: frame " + frame);
                 }
             }
+            update_last_frame = frame;
             // The frame number as 4 "digits" ('0'+n/1000 unreduced, so 65535 is "q535"), then '0' ok / '1' error.
             byte[] no = new byte[] { (byte)('0' + frame / 1000), (byte)('0' + frame / 100 % 10), (byte)('0' + frame / 10 % 10),
                 (byte)('0' + frame % 10), (byte)(bad ? '1' : '0') };
