@@ -303,7 +303,7 @@ namespace UsbApp
                     {
                         if (comm_ack_ok_state == 1)
                         {
-                            if ((cur_frame_no < Comm.plu_num) && (comm_data_operate_type != MyTag.COMM_DATA_DOWN_ONE_PLU))
+                            if ((cur_frame_no < Comm.plu_num) && (cur_frame_no < frm_main.dataGridPlu.Rows.Count) && (comm_data_operate_type != MyTag.COMM_DATA_DOWN_ONE_PLU))
                             {
                                 cur_frame_no = cur_frame_no + 1;
                                 tcp_state = MyCommState.COMM_SETUP_DATA_STATE;

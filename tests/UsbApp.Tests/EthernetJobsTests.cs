@@ -150,7 +150,7 @@ namespace UsbApp.Tests
         {
             string[] names = { "苹果", "香蕉", "梨" };
             Ui.Run(() => { for (int i = 0; i < 3; i++) f.dataGridPlu.Rows[i].Cells[1].Value = names[i]; });
-            WriteToBoth("btnPluDown_Click", () => AnswerPluNum(3));
+            WriteToBoth("btnPluDown_Click", () => AnswerPluNum(100));//more than the grid holds: the rows there are sent
 
             Ui.Run(() => { for (int i = 0; i < 3; i++) f.dataGridPlu.Rows[i].Cells[1].Value = "x"; });
             ReadFrom(IpB, "btnPluRead_Click", () => AnswerPluNum(3));
