@@ -16,8 +16,15 @@ lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -E -v cups-pdf:/ -P /usr/share/p
 lpadmin -d PDF
 dotnet build tests/UsbApp.Tests -c Release -nologo -v q
 cd tests/UsbApp.Tests/bin/Release/net48
-rc=0
-LANG=zh_CN.GBK MONO_IOMAP=all timeout 1800 mono xunit.console.exe UsbApp.Tests.dll -parallel none -noappdomain | tee /tmp/usbapp-tests.log || rc=$?
-sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/\1 \2 \3 \4/p' /tmp/usbapp-tests.log |
-  while read t e f k; do echo "$((t - e - f - k)) passed, $((e + f)) failed, $k skipped"; done
-exit $rc
+log=/tmp/usbapp-tests.log
+LANG=zh_CN.GBK MONO_IOMAP=all timeout 1800 mono xunit.console.exe UsbApp.Tests.dll -parallel none -noappdomain > "$log" 2>&1 &
+runner=$!
+# The main window is never closed, so threads the program leaves running can keep the runner alive after its report.
+while kill -0 $runner 2>/dev/null && ! grep -q "=== TEST EXECUTION SUMMARY ===" "$log"; do sleep 2; done
+sleep 5; kill $runner 2>/dev/null || true
+cat "$log"
+summary=$(sed -nE 's/.*Total: ([0-9]+), Errors: ([0-9]+), Failed: ([0-9]+), Skipped: ([0-9]+).*/\1 \2 \3 \4/p' "$log")
+[ -n "$summary" ] || { echo "the test run ended without its report"; exit 1; }
+read t e f k <<< "$summary"
+echo "$((t - e - f - k)) passed, $((e + f)) failed, $k skipped"
+[ $((e + f)) -eq 0 ]
