@@ -16,7 +16,7 @@ lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -E -v cups-pdf:/ -P /usr/share/p
 lpadmin -d PDF
 dotnet build tests/UsbApp.Tests -c Release -nologo -v q
 cd tests/UsbApp.Tests/bin/Release/net48
-log=/tmp/usbapp-tests.log
+log=$(mktemp)
 LANG=zh_CN.GBK MONO_IOMAP=all timeout 1800 mono xunit.console.exe UsbApp.Tests.dll -parallel none -noappdomain > "$log" 2>&1 &
 runner=$!
 # The main window is never closed, so threads the program leaves running can keep the runner alive after its report.
