@@ -329,6 +329,15 @@ namespace UsbApp.Tests
                 }
                 SetUsbAddress(null);
                 Ui.WaitFor(() => !ClassGloalVar.hid_plug_in_flag);
+                if (Comm.this_use_flag)
+                {
+                    // unplugged while the program was finding the scale: that operation waits for the next plug-in;
+                    // the user ends it by switching the mode, as the tests after this one need
+                    FormMain f = Ui.Main;
+                    Ui.Call(f, "mniEthComm_Click", f, null);
+                    Ui.WaitFor(() => !Comm.this_use_flag);
+                    Ui.Call(f, "mniUsbComm_Click", f, null);
+                }
             }
 
             // Points the program's USB link at this scale, as its UsbScaleAddress setting does at start.
