@@ -2428,7 +2428,6 @@ namespace UsbApp
                                                 && (tcp_rec_buf.buf[10] == 'l') && (tcp_rec_buf.buf[11] == 'u'))//无此商品
                                         {
                                             comm_ack_ok_state = 1;
-                                            if (cur_frame_no == Comm.plu_num) frm_main.UPdateGridPlu(new string[] { "1" }, 0, 1, 2);//最后一条无商品:仍保存已读到的商品
                                         }
                                         else
                                         {

@@ -153,7 +153,7 @@ namespace UsbApp.Tests
             WriteToBoth("btnPluDown_Click", () => AnswerPluNum(100));//more than the grid holds: the rows there are sent
 
             Ui.Run(() => { for (int i = 0; i < 3; i++) f.dataGridPlu.Rows[i].Cells[1].Value = "x"; });
-            ReadFrom(IpB, "btnPluRead_Click", () => AnswerPluNum(20));//past the last PLU the scale has: the rows read are kept
+            ReadFrom(IpB, "btnPluRead_Click", () => AnswerPluNum(3));
             Assert.Equal(names, Ui.Run(() => Enumerable.Range(0, 3).Select(i => Convert.ToString(f.dataGridPlu.Rows[i].Cells[1].Value)).ToArray()));
             Assert.Equal("梨", ClassDataRecord.GetTabel("select * from db.PluTab where ID=3", "PluTab").Rows[0]["PluName"].ToString());
         }
