@@ -12,7 +12,6 @@ namespace UsbApp.Tests
     // Jobs served by the dialogs FormMain opens: 6 生成, 12 打印面贴, 13 查询 / 清空销售数据库, 20 用户管理, 21 区位码, 22 关于.
     public class DialogJobsTests
     {
-        static T C<T>(Form d, string name) where T : Control { return (T)d.Controls.Find(name, true)[0]; }
 
         static DataTable Tab(string sql, string name) { return ClassDataRecord.GetTabel(sql, name); }
 
@@ -77,7 +76,7 @@ namespace UsbApp.Tests
             FormMain f = Ui.Main;
             Ui.Click(f, "btnMakePlu_Click");
             FormPluNum d = Ui.WaitForm<FormPluNum>();
-            Ui.Run(() => { C<TextBox>(d, "txtPluNum").Text = "5"; C<Button>(d, "btnOk").PerformClick(); });
+            Ui.Run(() => { Ui.C<TextBox>(d, "txtPluNum").Text = "5"; Ui.C<Button>(d, "btnOk").PerformClick(); });
             Assert.True(Ui.WaitClosed<FormPluNum>());
             Assert.NotNull(Ui.WaitForm<FormCommState>());
             Assert.True(Ui.WaitClosed<FormCommState>());
@@ -102,12 +101,12 @@ namespace UsbApp.Tests
                 FormQueryRecord d = Ui.WaitForm<FormQueryRecord>();
                 Ui.Run(() =>
                 {
-                    C<DateTimePicker>(d, "dtpStart").Value = new DateTime(2026, 1, 5);
-                    C<DateTimePicker>(d, "dtpEnd").Value = new DateTime(2026, 1, 5);
-                    C<TextBox>(d, "txtStartPlu").Text = "1";
-                    C<TextBox>(d, "txtEndPlu").Text = "5";
-                    C<ComboBox>(d, "cboDev").SelectedItem = dev;
-                    C<Button>(d, "btnOk").PerformClick();
+                    Ui.C<DateTimePicker>(d, "dtpStart").Value = new DateTime(2026, 1, 5);
+                    Ui.C<DateTimePicker>(d, "dtpEnd").Value = new DateTime(2026, 1, 5);
+                    Ui.C<TextBox>(d, "txtStartPlu").Text = "1";
+                    Ui.C<TextBox>(d, "txtEndPlu").Text = "5";
+                    Ui.C<ComboBox>(d, "cboDev").SelectedItem = dev;
+                    Ui.C<Button>(d, "btnOk").PerformClick();
                 });
                 Assert.True(Ui.WaitClosed<FormQueryRecord>());
                 string[] expected = dev == "All" ? new[] { "3", "4" } : new[] { "4" };
@@ -124,13 +123,13 @@ namespace UsbApp.Tests
             Ui.Click(f, "btnClrAllRecord_Click");
             FormClrAllRecord d = Ui.WaitForm<FormClrAllRecord>();
 
-            Ui.Run(() => C<TextBox>(d, "txtCode").Text = "4321");
-            Ui.Post(() => C<Button>(d, "btnOk").PerformClick());
+            Ui.Run(() => Ui.C<TextBox>(d, "txtCode").Text = "4321");
+            Ui.Post(() => Ui.C<Button>(d, "btnOk").PerformClick());
             AnswerOk(d);
             Assert.Equal(before, Tab("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count);
 
-            Ui.Run(() => C<TextBox>(d, "txtCode").Text = "1234");
-            Ui.Post(() => C<Button>(d, "btnOk").PerformClick());
+            Ui.Run(() => Ui.C<TextBox>(d, "txtCode").Text = "1234");
+            Ui.Post(() => Ui.C<Button>(d, "btnOk").PerformClick());
             AnswerOk(d);
             Assert.True(Ui.WaitClosed<FormClrAllRecord>());
             Assert.Equal(0, Tab("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count);
@@ -148,7 +147,7 @@ namespace UsbApp.Tests
 
             Ui.Click(f, "btnPrintShortKeyFace_Click");
             FormShortKeyFace d = Ui.WaitForm<FormShortKeyFace>();
-            Ui.Post(() => C<Button>(d, "btnPrint").PerformClick());
+            Ui.Post(() => Ui.C<Button>(d, "btnPrint").PerformClick());
             AnswerOk(d);
             string pdf = null;
             Assert.True(Ui.WaitFor(() => (pdf = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.pdf")
@@ -169,16 +168,16 @@ namespace UsbApp.Tests
             FormUser d = Ui.WaitForm<FormUser>();
             Ui.Run(() =>
             {
-                C<TextBox>(d, "txtName").Text = "张三"; C<TextBox>(d, "txtPass").Text = "111"; C<Button>(d, "btnAdd").PerformClick();
-                C<TextBox>(d, "txtName").Text = "lisi"; C<TextBox>(d, "txtPass").Text = "222"; C<Button>(d, "btnAdd").PerformClick();
-                DataGridView g = C<DataGridView>(d, "dgvUser");
+                Ui.C<TextBox>(d, "txtName").Text = "张三"; Ui.C<TextBox>(d, "txtPass").Text = "111"; Ui.C<Button>(d, "btnAdd").PerformClick();
+                Ui.C<TextBox>(d, "txtName").Text = "lisi"; Ui.C<TextBox>(d, "txtPass").Text = "222"; Ui.C<Button>(d, "btnAdd").PerformClick();
+                DataGridView g = Ui.C<DataGridView>(d, "dgvUser");
                 g.CurrentCell = g.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "张三").Cells[0];
-                C<Button>(d, "btnDel").PerformClick();
+                Ui.C<Button>(d, "btnDel").PerformClick();
                 d.Close();
             });
             Ui.Click(f, "mniUserManger_Click");
             d = Ui.WaitForm<FormUser>();
-            DataGridView grid = Ui.Run(() => C<DataGridView>(d, "dgvUser"));
+            DataGridView grid = Ui.Run(() => Ui.C<DataGridView>(d, "dgvUser"));
             Assert.Contains("lisi", Col(grid, 0));
             Assert.DoesNotContain("张三", Col(grid, 0));
             Assert.Equal("222", Tab("select * from db.UserTab where UserName='lisi'", "UserTab").Rows[0]["PassWord"].ToString());
@@ -191,7 +190,7 @@ namespace UsbApp.Tests
             FormMain f = Ui.Main;
             Ui.Click(f, "mniQrCode_Click");
             FormCharTool d = Ui.WaitForm<FormCharTool>();
-            string output = Ui.Run(() => { C<TextBox>(d, "txtInput").Text = "啊A 1"; return C<TextBox>(d, "txtOutput").Text; });
+            string output = Ui.Run(() => { Ui.C<TextBox>(d, "txtInput").Text = "啊A 1"; return Ui.C<TextBox>(d, "txtOutput").Text; });
             Ui.Run(() => d.Close());
             Assert.Equal("1601 0333 0101 0317", output);
         }
@@ -202,9 +201,9 @@ namespace UsbApp.Tests
             FormMain f = Ui.Main;
             Ui.Click(f, "mniAbout_Click");
             FormAbout d = Ui.WaitForm<FormAbout>();
-            string name = Ui.Run(() => C<Label>(d, "lblName").Text);
-            string ver = Ui.Run(() => C<Label>(d, "lblVer").Text);
-            Ui.Run(() => C<Button>(d, "btnOk").PerformClick());
+            string name = Ui.Run(() => Ui.C<Label>(d, "lblName").Text);
+            string ver = Ui.Run(() => Ui.C<Label>(d, "lblVer").Text);
+            Ui.Run(() => Ui.C<Button>(d, "btnOk").PerformClick());
             Assert.True(Ui.WaitClosed<FormAbout>());
             Assert.Equal(ClassGloalVar.language_str_group[ClassGloalVar.language_mode][8], name);
             Assert.Contains(ClassGloalVar.fac_string, name);

@@ -53,18 +53,17 @@ namespace UsbApp.Tests
             return ClassSearchNet.myNetDevList.ToArray().FirstOrDefault(d => d != null && d.str_ip == ip);
         }
 
-        static T C<T>(Form d, string name) where T : Control { return (T)d.Controls.Find(name, true)[0]; }
 
         static void AnswerPluNum(int n)
         {
             FormPluNum d = Ui.WaitForm<FormPluNum>();
-            Ui.Run(() => { C<TextBox>(d, "txtPluNum").Text = n.ToString(); C<Button>(d, "btnOk").PerformClick(); });
+            Ui.Run(() => { Ui.C<TextBox>(d, "txtPluNum").Text = n.ToString(); Ui.C<Button>(d, "btnOk").PerformClick(); });
         }
 
         // Waits until every connection the status dialog started has ended, and returns each row's last state.
         static string[] Finish(FormEthCommState st, int count)
         {
-            DataGridView g = C<DataGridView>(st, "dgViewTcpState");
+            DataGridView g = Ui.C<DataGridView>(st, "dgViewTcpState");
             bool ended = Ui.WaitFor(() => FormEthCommState.TcpClientMangerList.Count == count
                 && FormEthCommState.TcpClientMangerList.Cast<ClassMyTcpClient>().All(c => c.MyTcpClientThread.ThreadState == System.Threading.ThreadState.Stopped), 60000);
             string[] state = Ui.Run(() => g.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[5].Value)).ToArray());
@@ -90,7 +89,7 @@ namespace UsbApp.Tests
         static string[] TickAndRun(params string[] ips)
         {
             FormEthCommState st = Ui.WaitForm<FormEthCommState>();
-            DataGridView g = C<DataGridView>(st, "dgViewTcpState");
+            DataGridView g = Ui.C<DataGridView>(st, "dgViewTcpState");
             Ui.Run(() =>
             {
                 foreach (DataGridViewRow r in g.Rows)
@@ -98,7 +97,7 @@ namespace UsbApp.Tests
                     string ip = Convert.ToString(r.Cells[2].Value);
                     r.Cells[0].Value = ips.Contains(ip) ? "True" : "False";
                 }
-                C<Button>(st, "btnOk").PerformClick();
+                Ui.C<Button>(st, "btnOk").PerformClick();
             });
             string[] state = Finish(st, ips.Length);
             foreach (string s in state)
@@ -114,14 +113,14 @@ namespace UsbApp.Tests
             Ui.Click(f, handler);
             answer?.Invoke();
             FormSelectIp sel = Ui.WaitForm<FormSelectIp>();
-            DataGridView g = C<DataGridView>(sel, "dgViewDev");
+            DataGridView g = Ui.C<DataGridView>(sel, "dgViewDev");
             Ui.Run(() =>
             {
                 foreach (DataGridViewRow r in g.Rows)
                 {
                     r.Cells[0].Value = Convert.ToString(r.Cells[2].Value) == ip;
                 }
-                C<Button>(sel, "btnOk").PerformClick();
+                Ui.C<Button>(sel, "btnOk").PerformClick();
             });
             string[] state = Finish(Ui.WaitForm<FormEthCommState>(), 1);
             Assert.DoesNotContain("失败", state[0]);
@@ -196,7 +195,7 @@ namespace UsbApp.Tests
             WriteToBoth("btnSynTime_Click", () =>
             {
                 FormSynTime t = Ui.WaitForm<FormSynTime>();
-                Ui.Run(() => C<Button>(t, "btnOk").PerformClick());
+                Ui.Run(() => Ui.C<Button>(t, "btnOk").PerformClick());
             });
             Assert.Equal(DateTime.Now.ToString("yyMMddHH"), ClassGloalVar.set_time_str.Substring(0, 8));
         }

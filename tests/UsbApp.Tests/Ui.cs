@@ -75,6 +75,9 @@ namespace UsbApp.Tests
             Post(() => m.Invoke(o, new object[] { o, EventArgs.Empty }));
         }
 
+        // A control of a dialog, by name.
+        public static T C<T>(Form d, string name) where T : Control { return (T)d.Controls.Find(name, true)[0]; }
+
         public static T Field<T>(object o, string name)
         {
             FieldInfo f = o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
