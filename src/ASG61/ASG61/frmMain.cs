@@ -85,6 +85,7 @@ namespace UsbApp
             }
 
             InitMniCommMode();
+            ClassGloalVar.language_mode = Convert.ToByte(ClassDataRecord.GetTabel("select * from db.LanguageTab", "LanguageTab").Rows[0]["Flag"]);
             lblDispCurAddr.Text = ClassGloalVar.cur_usb_dev_addr;
             adapter_plu = new OleDbDataAdapter(thisCommandString, thisConnection);
             thisConnection.Close();
