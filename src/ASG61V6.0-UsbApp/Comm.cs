@@ -1713,7 +1713,7 @@ namespace UsbApp
                 sz[1] = str;
                 pluno = Convert.ToInt32(str);
 
-                if (pluno < frm_main.dataGridPlu.RowCount)
+                if (pluno <= frm_main.dataGridPlu.RowCount)
                 {
                     if (pluno == 0)
                     {

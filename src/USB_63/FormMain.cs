@@ -392,6 +392,7 @@ namespace UsbApp
             // USB 下载
             if (ClassGloalVar.comm_mode == 0)
             {
+                gridSaleRecord.Rows.Clear();//只保存本次读到的记录
                 FormCommState commState = new FormCommState(this, MyTag.COMM_DATA_READ_SALE_DATA);
                 commState.ShowDialog();
             }
@@ -409,6 +410,7 @@ namespace UsbApp
                 {
                     return;                
                 }
+                gridSaleRecord.Rows.Clear();//只保存本次读到的记录
                 FormEthCommState formEthComState = new FormEthCommState(this, MyTag.COMM_DATA_READ_SALE_DATA);
                 int loc_count = formEthComState.DispIpAddr(FormSelectIp.select_ip ,FormSelectIp.select_dev_id);
                 if (loc_count > 0)

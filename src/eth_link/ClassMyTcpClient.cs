@@ -15,6 +15,7 @@ namespace UsbApp
         private COMM_REC_DATA tcp_rec_buf;//通信接受缓冲
         private FormMain frm_main;//主窗口
         private int prg_file_check_sum_val;//程序文件校验和
+        private int font_file_check_sum_val;//字库文件校验和
         private TcpClient client;//客户端
         private FormEthCommState class_eth_state;//记录tcp状态
         private NetworkStream networkStream;//网络流
@@ -1013,7 +1014,7 @@ namespace UsbApp
                     for (i = 0; i < frame_data_len; i++)
                     {
                         tcp_send_buf.buf[data_send_len++] = ClassGloalVar.file_data[(frame_no * frame_data_len) + i];
-                        ClassGloalVar.file_check_sum_val = ClassGloalVar.file_check_sum_val + tcp_send_buf.buf[data_send_len - 1];
+                        font_file_check_sum_val = font_file_check_sum_val + tcp_send_buf.buf[data_send_len - 1];
                     }
                     len = data_send_len;
                     tcp_send_buf.buf[data_send_len++] = Comm.CheckSum(tcp_send_buf.buf, (ushort)len);
@@ -1042,7 +1043,7 @@ namespace UsbApp
                             {
                                 break;
                             }
-                            ClassGloalVar.file_check_sum_val = ClassGloalVar.file_check_sum_val + tcp_send_buf.buf[data_send_len - 1];
+                            font_file_check_sum_val = font_file_check_sum_val + tcp_send_buf.buf[data_send_len - 1];
                         }
                         tcp_send_buf.buf[4] = (byte)(real_data_len);
                         tcp_send_buf.buf[5] = (byte)(real_data_len >> 8);
@@ -1062,10 +1063,10 @@ namespace UsbApp
                         tcp_send_buf.buf[data_send_len++] = 0X04;
                         tcp_send_buf.buf[data_send_len++] = 0X00;
 
-                        tcp_send_buf.buf[data_send_len++] = (byte)(ClassGloalVar.file_check_sum_val);
-                        tcp_send_buf.buf[data_send_len++] = (byte)(ClassGloalVar.file_check_sum_val >> 8);
-                        tcp_send_buf.buf[data_send_len++] = (byte)(ClassGloalVar.file_check_sum_val >> 16);
-                        tcp_send_buf.buf[data_send_len++] = (byte)(ClassGloalVar.file_check_sum_val >> 24);
+                        tcp_send_buf.buf[data_send_len++] = (byte)(font_file_check_sum_val);
+                        tcp_send_buf.buf[data_send_len++] = (byte)(font_file_check_sum_val >> 8);
+                        tcp_send_buf.buf[data_send_len++] = (byte)(font_file_check_sum_val >> 16);
+                        tcp_send_buf.buf[data_send_len++] = (byte)(font_file_check_sum_val >> 24);
 
                         len = data_send_len;
                         tcp_send_buf.buf[data_send_len++] = Comm.CheckSum(tcp_send_buf.buf, (ushort)len);
@@ -1904,7 +1905,7 @@ namespace UsbApp
                                 + (pFrame[24] - '0').ToString() + (pFrame[25] - '0').ToString();//商品编号
 
                 k = Convert.ToInt32(str_group[1]);
-                if (k < frm_main.dataGridPlu.RowCount)
+                if (k <= frm_main.dataGridPlu.RowCount)
                 {
                     if (k == 0)
                     {
@@ -2427,6 +2428,7 @@ namespace UsbApp
                                         if ((tcp_rec_buf.buf[7] == 'n') && (tcp_rec_buf.buf[8] == 'o') && (tcp_rec_buf.buf[9] == 'p')
                                                 && (tcp_rec_buf.buf[10] == 'l') && (tcp_rec_buf.buf[11] == 'u'))//无此商品
                                         {
+                                            if (cur_frame_no == Comm.plu_num) frm_main.UPdateGridPlu(new string[] { "1" }, 0, 1, 2);//最后一条无商品:仍保存已读到的商品
                                             comm_ack_ok_state = 1;
                                         }
                                         else

@@ -74,15 +74,18 @@ namespace UsbApp.Tests
         public void MakePlu_AsksTheCountAndPutsThatManyPlusInTheGridAndPluTab()
         {
             FormMain f = Ui.Main;
-            Ui.Click(f, "btnMakePlu_Click");
-            FormPluNum d = Ui.WaitForm<FormPluNum>();
-            Ui.Run(() => { Ui.C<TextBox>(d, "txtPluNum").Text = "5"; Ui.C<Button>(d, "btnOk").PerformClick(); });
-            Assert.True(Ui.WaitClosed<FormPluNum>());
-            Assert.NotNull(Ui.WaitForm<FormCommState>());
-            Assert.True(Ui.WaitClosed<FormCommState>());
-            Assert.Equal(new[] { "1", "2", "3", "4", "5" }, WaitCol(f.dataGridPlu, 0, new[] { "1", "2", "3", "4", "5" }));
-            Assert.Equal(new[] { "1", "2", "3", "4", "5" },
-                Tab("select * from db.PluTab Order by ID", "PluTab").Rows.Cast<DataRow>().Select(r => r["ID"].ToString()).ToArray());
+            foreach (string n in new[] { "1", "5" })//a run of one row is the first and the last
+            {
+                Ui.Click(f, "btnMakePlu_Click");
+                FormPluNum d = Ui.WaitForm<FormPluNum>();
+                Ui.Run(() => { Ui.C<TextBox>(d, "txtPluNum").Text = n; Ui.C<Button>(d, "btnOk").PerformClick(); });
+                Assert.True(Ui.WaitClosed<FormPluNum>());
+                Assert.NotNull(Ui.WaitForm<FormCommState>());
+                Assert.True(Ui.WaitClosed<FormCommState>());
+                string[] ids = Enumerable.Range(1, int.Parse(n)).Select(i => i.ToString()).ToArray();
+                Assert.Equal(ids, WaitCol(f.dataGridPlu, 0, ids));
+                Assert.Equal(ids, Tab("select * from db.PluTab Order by ID", "PluTab").Rows.Cast<DataRow>().Select(r => r["ID"].ToString()).ToArray());
+            }
         }
 
         [Fact]
@@ -154,7 +157,7 @@ namespace UsbApp.Tests
                 .FirstOrDefault(p => File.GetLastWriteTime(p) >= start && new FileInfo(p).Length > 0) : null) != null, 60000));
             Ui.Run(() => d.Close());
 
-            Process p2 = Process.Start(new ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+            Process p2 = Process.Start(new ProcessStartInfo("pdftotext", "-raw \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
             string text = p2.StandardOutput.ReadToEnd();
             p2.WaitForExit();
             Assert.Contains(name.Replace(" ", ""), System.Text.RegularExpressions.Regex.Replace(text, "\\s", ""));//a long name may wrap on its key

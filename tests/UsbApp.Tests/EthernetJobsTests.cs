@@ -21,10 +21,11 @@ namespace UsbApp.Tests
 
         public EthernetJobsTests()
         {
-            File.WriteAllText("eth_sales.txt", "2024-03-15 14:30:05,1,0,1.234,12.50,15.43\n2024-03-15 14:31:10,2,1,0.000,3.00,6.00,0.00,0.00,R\n");
+            f = Ui.Main;
+            int last = Ui.Run(() => f.dataGridPlu.RowCount);//a record of the grid's last PLU
+            File.WriteAllText("eth_sales.txt", "2024-03-15 14:30:05,1,0,1.234,12.50,15.43\n2024-03-15 14:31:10," + last + ",1,0.000,3.00,6.00,0.00,0.00,R\n");
             scales.Add(StartScale(IpA, 2, ""));
             scales.Add(StartScale(IpB, 3, "--records eth_sales.txt"));
-            f = Ui.Main;
             Ui.Call(f, "mniEthComm_Click", f, null);
             Assert.True(Ui.WaitFor(() => Dev(IpA) != null && Dev(IpB) != null), "both scales found by the search");
         }
@@ -152,7 +153,7 @@ namespace UsbApp.Tests
             WriteToBoth("btnPluDown_Click", () => AnswerPluNum(100));//more than the grid holds: the rows there are sent
 
             Ui.Run(() => { for (int i = 0; i < 3; i++) f.dataGridPlu.Rows[i].Cells[1].Value = "x"; });
-            ReadFrom(IpB, "btnPluRead_Click", () => AnswerPluNum(3));
+            ReadFrom(IpB, "btnPluRead_Click", () => AnswerPluNum(20));//past the last PLU the scale has: the rows read are kept
             Assert.Equal(names, Ui.Run(() => Enumerable.Range(0, 3).Select(i => Convert.ToString(f.dataGridPlu.Rows[i].Cells[1].Value)).ToArray()));
             Assert.Equal("梨", ClassDataRecord.GetTabel("select * from db.PluTab where ID=3", "PluTab").Rows[0]["PluName"].ToString());
         }
@@ -209,6 +210,10 @@ namespace UsbApp.Tests
             Assert.Equal(before + 2, t.Rows.Count);
             Assert.Equal("15.43", t.Rows[before]["TotalPrice"].ToString());
             Assert.Equal("3", t.Rows[before]["DevNo"].ToString());
+            Assert.Equal(Ui.Run(() => f.dataGridPlu.Rows[f.dataGridPlu.RowCount - 1].Cells[1].Value), t.Rows[before + 1]["PluName"]);
+
+            ReadFrom(IpB, "btnReadSaleData_Click");//the scale has wiped its records: none more are saved
+            Assert.Equal(before + 2, ClassDataRecord.GetTabel("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count);
         }
 
         [Fact]
@@ -227,6 +232,14 @@ namespace UsbApp.Tests
 
             Ui.Post(() => new FormEthCommState(f, MyTag.COMM_DATA_UPGRADE_FONT).ShowDialog());
             Assert.All(TickAndRun(IpA, IpB), s => Assert.Equal("升级字库完成", s));
+            foreach (Process p in scales)
+            {
+                string line;
+                while (!(line = p.StandardOutput.ReadLine()).Contains("font/QX update: end"))
+                {
+                }
+                Assert.EndsWith("checksum ok", line);
+            }
         }
 
         [Fact]

@@ -120,7 +120,8 @@ namespace UsbApp.Tests
         public void Job13_ReadsTheSaleRecordsThenWipesThem()
         {
             string file = Path.GetTempFileName();
-            File.WriteAllText(file, "2024-03-15 14:30:05,1,0,1.234,12.50,15.43\n2024-03-16 09:01:02,2,1,0.000,3.00,6.00,0.00,0.10,R\n");
+            int last = Ui.Run(() => f.dataGridPlu.RowCount);//a record of the grid's last PLU
+            File.WriteAllText(file, "2024-03-15 14:30:05,1,0,1.234,12.50,15.43\n2024-03-16 09:01:02," + last + ",1,0.000,3.00,6.00,0.00,0.10,R\n");
             scale = Scale.Start("--addr", "5", "--records", file);
             int before = ClassDataRecord.GetTabel("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count;
             Assert.Equal(S(171), RunClick("btnReadSaleData_Click"));
@@ -130,8 +131,11 @@ namespace UsbApp.Tests
             Assert.Equal("15.43", Ui.Run(() => g.Rows[0].Cells[7].Value.ToString()));
             Assert.Equal(S(183), Ui.Run(() => g.Rows[1].Cells[5].Value.ToString()));
             Assert.Equal("0.10", Ui.Run(() => g.Rows[1].Cells[9].Value.ToString()));
+            Assert.Equal(Ui.Run(() => f.dataGridPlu.Rows[last - 1].Cells[1].Value), Ui.Run(() => g.Rows[1].Cells[2].Value));
             Assert.Equal(before + 2, ClassDataRecord.GetTabel("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count);
             Assert.Contains("wipe sale records (2)", scale.Log);
+            Assert.Equal(S(171), RunClick("btnReadSaleData_Click"));//none left on the scale: none more are saved
+            Assert.Equal(before + 2, ClassDataRecord.GetTabel("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count);
             File.Delete(file);
         }
 

@@ -587,7 +587,7 @@ namespace UsbApp
          
           
             #region=====save plu data to access file======
-            if (o_type == 2)//save to file
+            if (o_type == 2 || o_type == 1)//save to file
             {               
                 adapter_plu.Update(dt);
             }
