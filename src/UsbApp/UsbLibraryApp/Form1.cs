@@ -237,7 +237,7 @@ namespace UsbApp
             int this_lang_mode = -1;
             int this_comm_mode = -1;
             string str = "";
-            tssNetDevCount.Text = "";
+            UPdateStatusText(tssNetDevCount, "");
 
             while (true)
             {
@@ -260,12 +260,12 @@ namespace UsbApp
                 if (ClassGloalVar.bk_tssDevSate_disp_index != ClassGloalVar.tssDevSate_disp_index)
                 {
                     ClassGloalVar.bk_tssDevSate_disp_index = ClassGloalVar.tssDevSate_disp_index;
-                    tssDevState.Text = ClassGloalVar.tssDevStateStr[ClassGloalVar.language_mode][ClassGloalVar.tssDevSate_disp_index];
+                    UPdateStatusText(tssDevState, ClassGloalVar.tssDevStateStr[ClassGloalVar.language_mode][ClassGloalVar.tssDevSate_disp_index]);
                 }
                 if (ClassGloalVar.bk_tssSateInfo_disp_index != ClassGloalVar.tssSateInfo_disp_index)
                 {
                     ClassGloalVar.bk_tssSateInfo_disp_index = ClassGloalVar.tssSateInfo_disp_index;
-                    tssStateInfo.Text = ClassGloalVar.tssStateInfoStr[ClassGloalVar.language_mode][ClassGloalVar.tssSateInfo_disp_index];
+                    UPdateStatusText(tssStateInfo, ClassGloalVar.tssStateInfoStr[ClassGloalVar.language_mode][ClassGloalVar.tssSateInfo_disp_index]);
                 }
 
                 int i = 0;
@@ -320,7 +320,7 @@ namespace UsbApp
                     if (this_comm_mode != ClassGloalVar.comm_mode)
                     {
                         this_comm_mode = ClassGloalVar.comm_mode;
-                        tssNetDevCount.Text = "";
+                        UPdateStatusText(tssNetDevCount, "");
                     }
                     if (Comm.read_dev_info_sucess_flag == false)
                     {
@@ -349,6 +349,11 @@ namespace UsbApp
         private void UpdateNetStateCallBack(String str)
         {
             tssNetDevCount.Text = str;
+        }
+        //状态栏文字在界面线程中更新(Mono的界面不能在其它线程中改)
+        private void UPdateStatusText(ToolStripStatusLabel tss, String str)
+        {
+            this.BeginInvoke((MethodInvoker)delegate { tss.Text = str; });
         }
 
 
