@@ -237,7 +237,7 @@ namespace UsbApp
             int this_lang_mode = -1;
             int this_comm_mode = -1;
             string str = "";
-            UPdateStatusText(tssNetDevCount, "");
+            UPdateNetState("");
 
             while (true)
             {
@@ -320,7 +320,7 @@ namespace UsbApp
                     if (this_comm_mode != ClassGloalVar.comm_mode)
                     {
                         this_comm_mode = ClassGloalVar.comm_mode;
-                        UPdateStatusText(tssNetDevCount, "");
+                        UPdateNetState("");
                     }
                     if (Comm.read_dev_info_sucess_flag == false)
                     {
