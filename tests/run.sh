@@ -10,7 +10,7 @@ fi
 locale -a | grep -qi zh_CN.gbk || localedef -i zh_CN -f GBK zh_CN.GBK
 mkdir -p "$HOME/Desktop"  # where Mono's file dialogs open
 export DISPLAY=${DISPLAY:-:99}
-xdotool getdisplaygeometry >/dev/null 2>&1 || { rm -f "/tmp/.X${DISPLAY#:}-lock"; Xvfb "$DISPLAY" -screen 0 1280x1024x24 >/dev/null 2>&1 & sleep 2; }
+xdotool getdisplaygeometry >/dev/null 2>&1 || { rm -f "/tmp/.X${DISPLAY#:}-lock"; Xvfb "$DISPLAY" -screen 0 1040x1000x24 >/dev/null 2>&1 & sleep 2; }
 pgrep -x cupsd >/dev/null || { cupsd; sleep 2; }
 lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
 lpadmin -d PDF
