@@ -60,6 +60,13 @@ namespace UsbApp.Tests
             Assert.True(Ui.WaitFor(() => ClassGloalVar.grpCalssLabContent[40].disp_flag));
             Assert.Equal(saved, Layout());
             Assert.Equal(true, Ui.Run(() => f.dataGridLab.Rows[23].Cells[0].Value));
+
+            File.AppendAllText(path, new string('0', 100));//a file longer than 422 bytes opens the same
+            Ui.Run(() => { foreach (ClassLabContent c in ClassGloalVar.grpCalssLabContent) c.disp_flag = false; });
+            Ui.Click(f, "btnOpenLab_Click");
+            AnswerFileDialog(f, path);
+            Assert.True(Ui.WaitFor(() => ClassGloalVar.grpCalssLabContent[40].disp_flag));
+            Assert.Equal(saved, Layout());
         }
 
         [Fact]

@@ -78,6 +78,15 @@ namespace UsbApp.Tests
             Assert.Equal(new[] { (count + 1).ToString(), "商品" + (count + 1), (count + 1).ToString().PadLeft(7, '0') },
                 t.Rows[count].ItemArray.Take(3).Select(Convert.ToString).ToArray());
             Assert.Equal(t.Rows.Cast<DataRow>().Select(r => r.ItemArray.Select(Convert.ToString).ToArray()).ToArray(), Rows(g, 9));
+
+            DataTable dt = Ui.Run(() => (DataTable)g.DataSource), keep = dt.Copy();//a table emptied, PluTab too: 添加 starts at 1
+            f.ExecuteAccessNonQuery("Delete * from PluTab");
+            Ui.Run(() => dt.Rows.Clear());
+            Ui.Call(f, "btnAdd_Click", f, EventArgs.Empty);
+            Assert.Equal(new[] { "1" }, Tab("PluTab", "ID").Rows.Cast<DataRow>().Select(r => Convert.ToString(r["ID"])));
+            f.ExecuteAccessNonQuery("Delete * from PluTab");
+            Ui.Run(() => { dt.Rows.Clear(); foreach (DataRow r in keep.Rows) dt.Rows.Add(r.ItemArray); dt.AcceptChanges(); });
+            foreach (DataRow r in keep.Rows) f.ExecuteAccessNonQuery("insert into PluTab values ('" + string.Join("','", r.ItemArray) + "')");
         }
 
         [Fact]
@@ -136,11 +145,15 @@ namespace UsbApp.Tests
             FormMain f = Ui.Main;
             Show(f, "tabShortKey");
             DataGridView k = Ui.Field<DataGridView>(f, "dataGridKey");
-            Ui.Run(() => { k.Rows[0].Cells[1].Value = "2"; k.Rows[2].Cells[1].Value = "1"; });
+            int last = Rows(f.dataGridPlu, 1).Length;
+            Ui.Run(() => { k.Rows[0].Cells[1].Value = "2"; k.Rows[2].Cells[1].Value = "1"; k.Rows[3].Cells[1].Value = "0"; k.Rows[4].Cells[1].Value = last.ToString(); });
             DataTable t = Tab("FastTab", "KeyNo");
-            Assert.Equal(new[] { "2", "1" }, new[] { t.Rows[0]["PluNo"], t.Rows[2]["PluNo"] });
+            Assert.Equal(new[] { "2", "1", "0" }, new[] { t.Rows[0]["PluNo"], t.Rows[2]["PluNo"], t.Rows[3]["PluNo"] });
             Assert.Equal(Rows(f.dataGridPlu, 2)[1][1], Rows(k, 3)[0][2]);
             Assert.Equal(Rows(f.dataGridPlu, 2)[0][1], Rows(k, 3)[2][2]);
+            Assert.Equal(Rows(f.dataGridPlu, 2)[last - 1][1], Rows(k, 3)[4][2]);
+            Ui.Call(f, "InitDataGridKey");//0: the key has no PLU
+            Assert.Equal("0", Rows(k, 2)[3][1]);
         }
 
         static void AddSales(FormMain f)

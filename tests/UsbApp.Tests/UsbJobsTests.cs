@@ -175,6 +175,24 @@ namespace UsbApp.Tests
             ClassGloalVar.set_time_str = "240315143005";
             Assert.Equal(S(198), RunOp(MyTag.COMM_DATA_SYN_TIME));
             Assert.Contains("set time 240315143005", scale.Log);
+
+            scale.Dispose();
+            scale = Scale.Start("--drop", "5F:9");//a read the scale never answers, in English
+            ClassGloalVar.language_mode = 1;
+            try
+            {
+                Ui.Click(f, "btnReadSysPara_Click");
+                FormCommState dlg = Ui.WaitForm<FormCommState>();
+                Label state = Ui.Field<Label>(dlg, "label1");
+                Assert.True(Ui.WaitFor(() => state.Text.StartsWith("CallBack System Para "), 60000));
+                Assert.Equal("CallBack System Para Failure", Ui.Run(() => state.Text));
+                Ui.Run(() => dlg.Close());
+                Assert.True(Ui.WaitFor(() => !Comm.this_use_flag));
+            }
+            finally
+            {
+                ClassGloalVar.language_mode = 0;
+            }
         }
 
         [Fact]

@@ -59,7 +59,9 @@ namespace UsbApp
             LOGFONT lf = new LOGFONT();
             drawFont.ToLogFont(lf);
             lf.lfHeight = 20;
+            Font log_font = drawFont;
             drawFont = new Font(drawFont.FontFamily, lf.lfHeight, drawFont.Style, GraphicsUnit.Pixel, drawFont.GdiCharSet);
+            log_font.Dispose();
 
             // 画标题
             SizeF master_size = g.MeasureString("初始化尺寸", drawFont);
@@ -472,6 +474,7 @@ namespace UsbApp
             mybufferG1.Render(e.Graphics);
 
 
+            drawFont.Dispose();
             g.Dispose();
             mybufferG1.Dispose();
 
@@ -537,6 +540,8 @@ namespace UsbApp
                 }
                 else
                 {
+                    if (i + 1 >= tmp_len)//截断处只剩半个汉字,不显示
+                        break;
                     if (tmp_line_num < (line_num - 1))
                     {
                         tmp_r[tmp_k++] = tmp_buffer1[i++];
@@ -738,7 +743,7 @@ namespace UsbApp
             dataRow_view = dataTable_view.NewRow();
 
             current_last_row = dataTable_view.Rows.Count;
-            current_data_ID = System.Convert.ToInt32(dataTable_view.Rows[current_last_row - 1][0].ToString()) + 1;
+            current_data_ID = (current_last_row == 0) ? 1 : System.Convert.ToInt32(dataTable_view.Rows[current_last_row - 1][0].ToString()) + 1;//表格为空时从1开始
             dataRow_view[0] = current_data_ID.ToString();
 
             dataRow_view[1] = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][180] + current_data_ID.ToString();
@@ -768,8 +773,19 @@ namespace UsbApp
             {
                 myCMD.Parameters.AddWithValue("@" + tmp_name_list[param_index], dataRow_view[param_index].ToString());
             }
-            myCMD.ExecuteNonQuery();
-            thisConnection.Close();
+            try
+            {
+                myCMD.ExecuteNonQuery();
+            }
+            catch
+            {
+                dataTable_view.Rows.Remove(dataRow_view);//未存入数据库,表格中也不留
+                throw;
+            }
+            finally
+            {
+                thisConnection.Close();
+            }
 
         }
         #endregion

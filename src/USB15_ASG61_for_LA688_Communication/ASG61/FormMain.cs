@@ -127,6 +127,8 @@ namespace UsbApp
             SolidBrush sb2 = new SolidBrush(Color.Black);
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Center;
+            Font sel_font = new Font("宋体", 14);
+            Font tab_font = new Font("宋体", 12);
             int i;
             i = 0;
             for (i = 0; i < this.tabControl.TabPages.Count; i++)
@@ -138,14 +140,20 @@ namespace UsbApp
                 {
                     e.Graphics.FillRectangle(sb, r1);
                     e.Graphics.DrawString(tabControl.TabPages[i].Text,
-                     new Font("宋体", 14), sb2, r, sf);
+                     sel_font, sb2, r, sf);
                 }
                 else
                 {
                     e.Graphics.DrawString(tabControl.TabPages[i].Text,
-                        new Font("宋体", 12), sb2, r, sf);
+                        tab_font, sb2, r, sf);
                 } 
             }
+            sb.Dispose();
+            sb4.Dispose();
+            sb2.Dispose();
+            sf.Dispose();
+            sel_font.Dispose();
+            tab_font.Dispose();
         }
         #endregion
 

@@ -172,7 +172,7 @@ namespace UsbApp
                 n = Convert.ToInt32(my_string);
                 n = n - 1;
 
-                if (n < dataGridPlu.RowCount)
+                if (n >= 0 && n < dataGridPlu.RowCount)//PLU号0为不选
                 {
                     dataGridKey.Rows[m].Cells[2].Value = dataGridPlu.Rows[Convert.ToInt32(my_string) - 1].Cells[1].Value;
 
@@ -635,6 +635,8 @@ namespace UsbApp
             G.DrawLine(myPen, ClassLabContent.x_pos_offset + ClassLabContent.lab_wid * 8, ClassLabContent.y_pos_offset, ClassLabContent.x_pos_offset + ClassLabContent.lab_wid * 8, ClassLabContent.y_pos_offset + ClassLabContent.lab_height * 8);
             G.DrawLine(myPen, ClassLabContent.x_pos_offset + ClassLabContent.lab_wid * 8, ClassLabContent.y_pos_offset + ClassLabContent.lab_height * 8, ClassLabContent.x_pos_offset, ClassLabContent.y_pos_offset + ClassLabContent.lab_height * 8);
             G.DrawLine(myPen, ClassLabContent.x_pos_offset, ClassLabContent.y_pos_offset + ClassLabContent.lab_height * 8, ClassLabContent.x_pos_offset, ClassLabContent.y_pos_offset);
+            myPen.Dispose();
+            myBrush.Dispose();
 
             return;
         }
@@ -647,14 +649,20 @@ namespace UsbApp
 
             Rectangle rect_ver_gap = new Rectangle(0, 24, 24, 10000);
             Rectangle rect_ver_disp = new Rectangle(0, 24, 24, 10000);
+            Pen pink_pen = new Pen(Color.Pink);
+            SolidBrush yellow_brush = new SolidBrush(Color.LightYellow);
+            Pen blue_pen = new Pen(Color.Blue);
+            SolidBrush green_brush = new SolidBrush(Color.Green);
+            FontFamily serif_family = new FontFamily(GenericFontFamilies.Serif);
+            Font ruler_font = new Font(serif_family, 8);
 
 
 
-            G.DrawRectangle(new Pen(Color.Pink), rect_hor_gap);
-            G.FillRectangle(new SolidBrush(Color.LightYellow), rect_hor_disp);
+            G.DrawRectangle(pink_pen, rect_hor_gap);
+            G.FillRectangle(yellow_brush, rect_hor_disp);
 
-            G.DrawRectangle(new Pen(Color.Pink), rect_ver_gap);
-            G.FillRectangle(new SolidBrush(Color.LightYellow), rect_ver_disp);
+            G.DrawRectangle(pink_pen, rect_ver_gap);
+            G.FillRectangle(yellow_brush, rect_ver_disp);
 
 
 
@@ -667,17 +675,17 @@ namespace UsbApp
             for (m = 0; m < 10000; m++)
             {
                 if (m == 0)
-                    G.DrawString((m / 8).ToString(), new Font(new FontFamily(GenericFontFamilies.Serif), 8), new SolidBrush(Color.Green), orign_x + m - 6, 0);
+                    G.DrawString((m / 8).ToString(), ruler_font, green_brush, orign_x + m - 6, 0);
                 else if ((m % 80) == 0)
                 {
-                    G.DrawLine(new Pen(Color.Blue), orign_x + m, orign_y - 12, orign_x + m, orign_y);
-                    G.DrawString((m / 8).ToString(), new Font(new FontFamily(GenericFontFamilies.Serif), 8), new SolidBrush(Color.Green), orign_x + m - 6, 0);
+                    G.DrawLine(blue_pen, orign_x + m, orign_y - 12, orign_x + m, orign_y);
+                    G.DrawString((m / 8).ToString(), ruler_font, green_brush, orign_x + m - 6, 0);
                 }
                 else if ((m % 40) == 0)
-                    G.DrawLine(new Pen(Color.Blue), orign_x + m, orign_y - 8, orign_x + m, orign_y);
+                    G.DrawLine(blue_pen, orign_x + m, orign_y - 8, orign_x + m, orign_y);
 
                 else if ((m % 8) == 0)
-                    G.DrawLine(new Pen(Color.Blue), orign_x + m, orign_y - 4, orign_x + m, orign_y);
+                    G.DrawLine(blue_pen, orign_x + m, orign_y - 4, orign_x + m, orign_y);
             }
 
 
@@ -688,19 +696,22 @@ namespace UsbApp
                 { }
                 else if ((m % 80) == 0)
                 {
-                    G.DrawLine(new Pen(Color.Blue), orign_x - 12, orign_y + m, orign_x, orign_y + m);
-                    G.DrawString((m / 8).ToString(), new Font(new FontFamily(GenericFontFamilies.Serif), 8), new SolidBrush(Color.Green), 0, orign_y + m - 6);
+                    G.DrawLine(blue_pen, orign_x - 12, orign_y + m, orign_x, orign_y + m);
+                    G.DrawString((m / 8).ToString(), ruler_font, green_brush, 0, orign_y + m - 6);
                 }
                 else if ((m % 40) == 0)
-                    G.DrawLine(new Pen(Color.Blue), orign_x - 8, orign_y + m, orign_x, orign_y + m);
+                    G.DrawLine(blue_pen, orign_x - 8, orign_y + m, orign_x, orign_y + m);
 
                 else if ((m % 8) == 0)
-                    G.DrawLine(new Pen(Color.Blue), orign_x - 4, orign_y + m, orign_x, orign_y + m);
+                    G.DrawLine(blue_pen, orign_x - 4, orign_y + m, orign_x, orign_y + m);
             }
 
-
-
-
+            pink_pen.Dispose();
+            yellow_brush.Dispose();
+            blue_pen.Dispose();
+            green_brush.Dispose();
+            ruler_font.Dispose();
+            serif_family.Dispose();
         }
 
 

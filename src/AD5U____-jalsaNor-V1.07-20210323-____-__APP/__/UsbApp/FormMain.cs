@@ -106,13 +106,18 @@ namespace UsbApp
 
 
             string str_temp = ClassLabContent.lab_wid + "×" + ClassLabContent.lab_height + "mm";
-            Font Arial12Font = new Font(new FontFamily(System.Drawing.Text.GenericFontFamilies.Serif), 24);
+            FontFamily serif_family = new FontFamily(System.Drawing.Text.GenericFontFamilies.Serif);
+            Font Arial12Font = new Font(serif_family, 24);
+            SolidBrush black_brush = new SolidBrush(Color.Black);
             SizeF sizef_temp = g.MeasureString(str_temp, Arial12Font);
             float x_pos = (panelSetLabSize.Width - sizef_temp.Width) / 2;
             float y_pos = (panelSetLabSize.Height - sizef_temp.Height) / 2;
 
-            g.DrawString(str_temp, Arial12Font, new SolidBrush(Color.Black), x_pos, y_pos);
+            g.DrawString(str_temp, Arial12Font, black_brush, x_pos, y_pos);
             bufferGraphics.Render(e.Graphics);
+            black_brush.Dispose();
+            Arial12Font.Dispose();
+            serif_family.Dispose();
             g.Dispose();
             bufferGraphics.Dispose();
 
@@ -340,7 +345,7 @@ namespace UsbApp
                     {
                         iSS = System.Convert.ToInt32(e.FormattedValue.ToString());
                         
-                        if (iSS > 99)
+                        if (iSS < 0 || iSS > 99)
                         {
                             MessageBox.Show(ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][245] + "[0,99]");
                             dataGridView.CancelEdit();
@@ -474,6 +479,7 @@ namespace UsbApp
                     Microsoft.Office.Interop.Excel.Workbooks workbooks = excel.Workbooks;
                     Microsoft.Office.Interop.Excel.Workbook workbook = workbooks.Add(Microsoft.Office.Interop.Excel.XlWBATemplate.xlWBATWorksheet);
                     Microsoft.Office.Interop.Excel.Worksheet worksheet = (Microsoft.Office.Interop.Excel.Worksheet)workbook.Worksheets[1];
+                    excel.Quit();//只用于检查EXCEL能否启动,导出时另开
 
                     FormCommState fmcomstate = new FormCommState(this, MyTag.COMM_DATA_EXPORT_PLU, dataGridPlu, path);
                     fmcomstate.ShowDialog();
@@ -546,7 +552,7 @@ namespace UsbApp
                              " KeyNo=" +
                               (row + 1).ToString();
 
-                    if (k_key_code < dataGridPlu.RowCount)//k_key_code == 0 也要显示00:不选
+                    if (k_key_code > 0 && k_key_code <= dataGridPlu.RowCount)//k_key_code == 0 也要显示00:不选
                     {
                         dataGridKey.Rows[row].Cells[col + 1].Value = dataGridPlu.Rows[System.Convert.ToInt32(str) - 1].Cells[1].Value;
                     }
@@ -669,7 +675,7 @@ namespace UsbApp
             else
             {
 
-                byte[] save_byte = new byte[256];
+                byte[] save_byte = new byte[512];
 
                 for (i = 0; i < 166; i++)
                 {

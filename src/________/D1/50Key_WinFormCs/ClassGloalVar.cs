@@ -190,7 +190,7 @@ namespace UsbApp
             },
              new string[]
             {
-                "Don''t print",
+                "Don't print",
                 "Standard font",
                 "Double width",
                 "Double height",
@@ -767,7 +767,7 @@ namespace UsbApp
                 "SynTime Complete",//198
                 "SynTime Failure",//199
                 "CallBack System Para Complete",//200
-                "CallBack System Para Complete",//201
+                "CallBack System Para Failure",//201
                 "Initialization success",//202
                 "Resend",//203
                 "Initialization Failure",//204
