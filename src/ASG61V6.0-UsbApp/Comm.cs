@@ -913,7 +913,7 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_UP_FONT_DATA_BASE;
                     str_tip = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][153] + frame_no.ToString() + "条字库信息";
                     frm_disp_state.UpdateCommState(str_tip);
-                    if ((frame_length * frame_no) <= ClassGloalVar.file_data_len)
+                    if ((frame_length * (frame_no + 1)) <= ClassGloalVar.file_data_len)
                     {
                         len = 1024;
                         comm_send_data.buf[index++] = 104;
@@ -934,7 +934,7 @@ namespace UsbApp
                     }
                     else
                     {
-                        if (((frame_length * frame_no) - ClassGloalVar.file_data_len) < frame_length)
+                        if (((frame_length * (frame_no + 1)) - ClassGloalVar.file_data_len) < frame_length)
                         {
                             comm_send_data.buf[index++] = 104;
                             comm_send_data.buf[index++] = (byte)frame_no;

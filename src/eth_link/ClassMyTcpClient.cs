@@ -1002,7 +1002,7 @@ namespace UsbApp
                 str_value = ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][153] + frame_no.ToString() + "条字库信息";
                 class_eth_state.SetIpState(tcp_client_index, str_value);
 
-                if ((frame_data_len * frame_no) <= ClassGloalVar.file_data_len)
+                if ((frame_data_len * (frame_no + 1)) <= ClassGloalVar.file_data_len)
                 {
                     real_data_len = 1024;
                     tcp_send_buf.buf[data_send_len++] = 104;
@@ -1023,7 +1023,7 @@ namespace UsbApp
                 }
                 else
                 {
-                    if ((frame_data_len * frame_no - ClassGloalVar.file_data_len) < frame_data_len)
+                    if ((frame_data_len * (frame_no + 1) - ClassGloalVar.file_data_len) < frame_data_len)
                     {
                         tcp_send_buf.buf[data_send_len++] = 104;
                         tcp_send_buf.buf[data_send_len++] = (byte)(frame_no);

@@ -238,7 +238,7 @@ namespace UsbApp.Tests
                 while (!(line = p.StandardOutput.ReadLine()).Contains("font/QX update: end"))
                 {
                 }
-                Assert.EndsWith("checksum ok", line);
+                Assert.EndsWith("end, 3 frames, checksum ok", line);//1024 + 1024 + 452 bytes
             }
         }
 

@@ -216,7 +216,7 @@ namespace UsbApp.Tests
                 ClassGloalVar.file_data[i] = (byte)(i * 3);
             }
             Assert.Equal("升级字库完成", RunOp(MyTag.COMM_DATA_UPGRADE_FONT));
-            Assert.Contains("font/QX update: end", scale.Log);
+            Assert.Contains("font/QX update: end, 3 frames, checksum ok", scale.Log);//1024 + 1024 + 952 bytes
             File.Delete(file);
         }
 
