@@ -40,6 +40,7 @@ namespace UsbApp
         Thread my_thread;
         private bool close_this_flag = false;
         private bool load_frm_finish_flag = false;
+        private bool frm_closed_flag = false;//窗口已关闭(完成前按关闭也算)
 
         private System.Windows.Forms.Label label1;
         private panelLib2.panelLib2 panDispCommState;
@@ -61,7 +62,7 @@ namespace UsbApp
         void MyThread()
         {
 
-            while (true)
+            while (!frm_closed_flag)
             {
                 Thread.Sleep(20);
 
@@ -177,6 +178,7 @@ namespace UsbApp
         {
 
             Comm.thread_exit_flag = true;
+            frm_closed_flag = true;
         }
 
         private void panDispCommState_Paint(object sender, PaintEventArgs e)

@@ -220,6 +220,19 @@ namespace UsbApp.Tests
             File.Delete(file);
         }
 
+        [Fact]
+        public void StateDialogClosedBeforeTheScaleAnswersEndsItsThread()
+        {
+            scale = Scale.Start("--drop", "5F:9");
+            Ui.Post(() => new FormCommState(f, MyTag.COMM_DATA_READ_PARA).ShowDialog());
+            FormCommState dlg = Ui.WaitForm<FormCommState>();
+            Thread t = Ui.Field<Thread>(dlg, "my_thread");
+            Ui.Run(() => Ui.C<Button>(dlg, "btnOk").PerformClick());
+            Assert.True(Ui.WaitClosed<FormCommState>());
+            Assert.True(t.Join(3000), "the dialog's thread runs on");
+            Assert.True(Ui.WaitFor(() => !Comm.this_use_flag));
+        }
+
         // PLU rows 1-3 as a user fills them in the grid; returns them.
         string[][] SetPlus()
         {
