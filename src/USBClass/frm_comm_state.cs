@@ -196,7 +196,8 @@ namespace UsbApp
             string str;
             str = str_comm_state ?? " ";
 
-            Font myFont = new Font(new FontFamily(GenericFontFamilies.Serif), 16f);
+            FontFamily myFamily = new FontFamily(GenericFontFamilies.Serif);
+            Font myFont = new Font(myFamily, 16f);
             SizeF strSize = gr.MeasureString(str, myFont);
             int start_x = 0;
             int start_y = 0;
@@ -219,6 +220,8 @@ namespace UsbApp
 
             gr.Dispose();
             myBuffer.Dispose();
+            myFont.Dispose();
+            myFamily.Dispose();
 
 
         }
