@@ -2715,13 +2715,16 @@ namespace UsbApp
                     }
                     else
                     {
-                        int copy_len = Math.Min(byteAvalible, Math.Min(tcp_rec_buf.buf.Length, (int)byte.MaxValue));
-                        for (n = 0; n < copy_len; n++)
+                        for (int done = 0; done < byteAvalible; done += n)//接在未处理完的数据之后, 多于缓存的分批解析
                         {
-                            tcp_rec_buf.buf[n] = readstate.bytes[n];
+                            int copy_len = Math.Min(byteAvalible - done, Math.Min(tcp_rec_buf.buf.Length, (int)byte.MaxValue) - tcp_rec_buf.len);
+                            for (n = 0; n < copy_len; n++)
+                            {
+                                tcp_rec_buf.buf[tcp_rec_buf.len + n] = readstate.bytes[done + n];
+                            }
+                            tcp_rec_buf.len = (byte)(tcp_rec_buf.len + n);
+                            TcpDataProcess();//数据帧解析
                         }
-                        tcp_rec_buf.len = (byte)n;
-                        TcpDataProcess();//数据帧解析
                         if (isExit == false)
                         {
                             readstate = new ReadObject(networkStream, client.ReceiveBufferSize);//初始化网络流的类名实例

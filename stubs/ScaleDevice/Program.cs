@@ -2,6 +2,7 @@
 //
 // mono ScaleDevice.exe [--usb HOST:PORT|none] [--tcp HOST:PORT|none] [--udp HOST:PORT|none] [--records FILE]
 //                      [--addr N] [--hard-id N] [--eth-update 0|1] [--usb-id VVVV:PPPP] [--drop HEX[:COUNT]]
+//                      [--split N]
 //
 //   --usb        the USB cable: a TCP listener the UsbLibrary stand-in connects to (default 127.0.0.1:4100)
 //   --tcp        the Ethernet module's TCP server (default 127.0.0.1:4001)
@@ -12,6 +13,7 @@
 //   --eth-update 1 = the program may be updated over Ethernet (default), 0 = not
 //   --usb-id     vendor:product id the scale announces on the USB link, hex, default 2017:0302
 //   --drop       ignore the first COUNT (default 1) requests with this command byte (hex), to test resending
+//   --split      send each TCP reply in two writes, its first N bytes and 50 ms later the rest, as an Ethernet module may
 //
 // A second scale for multi-scale Ethernet tests: mono ScaleDevice.exe --usb none --tcp 127.0.0.2:4001
 // --udp 127.0.0.2:6000 --addr 2
@@ -60,6 +62,7 @@ namespace ScaleDevice
                             scale.DropCmd = int.Parse(d[0], NumberStyles.HexNumber);
                             scale.DropCount = d.Length > 1 ? int.Parse(d[1]) : 1;
                             break;
+                        case "--split": scale.TcpSplit = int.Parse(val); break;
                         default:
                             throw new ArgumentException("unknown option " + opt);
                     }
@@ -69,7 +72,7 @@ namespace ScaleDevice
             {
                 Console.Error.WriteLine("ScaleDevice: " + e.Message);
                 Console.Error.WriteLine("usage: ScaleDevice.exe [--usb HOST:PORT|none] [--tcp HOST:PORT|none] [--udp HOST:PORT|none]"
-                    + " [--records FILE] [--addr N] [--hard-id N] [--eth-update 0|1] [--usb-id VVVV:PPPP] [--drop HEX[:COUNT]]");
+                    + " [--records FILE] [--addr N] [--hard-id N] [--eth-update 0|1] [--usb-id VVVV:PPPP] [--drop HEX[:COUNT]] [--split N]");
                 return 2;
             }
 

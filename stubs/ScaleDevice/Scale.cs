@@ -47,6 +47,8 @@ namespace ScaleDevice
         public int UsbProductId = 0x0302;
         public int DropCmd = -1;
         public int DropCount;
+        // Bytes of a TCP reply sent in a first write, the rest in a second (0 = one write).
+        public int TcpSplit;
 
         // What the PC wrote, kept as the payload bytes of its frames.
         private readonly Dictionary<int, byte[]> plus = new Dictionary<int, byte[]>();

@@ -1,7 +1,7 @@
 // Stand-in for the ASG61 scale's Ethernet module: the TCP server on port 4001.
 //
 // Requests are cut from the byte stream by content (FrameReader). Each reply goes out in one write (at most 255 bytes),
-// as the PC reads one reply per receive. A session ends with one stray byte from the PC and a close.
+// or, with --split, in two writes 50 ms apart. A session ends with one stray byte from the PC and a close.
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -54,7 +54,13 @@ namespace ScaleDevice
                     foreach (byte[] frame in reader.Add(buf, 0, n, false))
                     {
                         byte[] reply = scale.Handle(frame, who);
-                        if (reply != null)
+                        if (reply != null && scale.TcpSplit > 0 && reply.Length > scale.TcpSplit)
+                        {
+                            ns.Write(reply, 0, scale.TcpSplit);
+                            Thread.Sleep(50);
+                            ns.Write(reply, scale.TcpSplit, reply.Length - scale.TcpSplit);
+                        }
+                        else if (reply != null)
                         {
                             ns.Write(reply, 0, reply.Length);
                         }

@@ -202,6 +202,15 @@ namespace UsbApp.Tests
         }
 
         [Fact]
+        public void RepliesSplitOverTwoReadsAreTakenWhole()
+        {
+            scales[0].Kill();
+            scales[0].WaitForExit();
+            scales[0] = StartScale(IpA, 2, "--split 3");
+            ReadFrom(IpA, "btnReadSysPara_Click");
+        }
+
+        [Fact]
         public void SaleRecords_ReadIntoTheGridAndTable()
         {
             int before = ClassDataRecord.GetTabel("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count;
