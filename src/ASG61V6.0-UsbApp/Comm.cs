@@ -698,7 +698,7 @@ namespace UsbApp
                     comm_send_data.buf[index++] = (byte)(48 + x / 10);
                     comm_send_data.buf[index++] = (byte)(48 + x % 10);
                     //WIPE RANGE
-                    f_val = float.Parse(frm_main.GetTextWipeRange());
+                    float.TryParse(frm_main.GetTextWipeRange(), out f_val);//空或非数字按0发送
                     str = string.Format("{0:0000.00}", f_val);
                     tempBuf = System.Text.Encoding.Default.GetBytes(str);
                     comm_send_data.buf[index++] = tempBuf[0];

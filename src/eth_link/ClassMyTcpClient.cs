@@ -1549,7 +1549,7 @@ namespace UsbApp
                 tcp_send_buf.buf[data_send_len++] = (byte)('0' + (i / 10));
                 tcp_send_buf.buf[data_send_len++] = (byte)('0' + (i % 10));
 
-                float_data = (float.Parse(frm_main.GetTextWipeRange()));
+                float.TryParse(frm_main.GetTextWipeRange(), out float_data);//空或非数字按0发送
                 str_value = string.Format("{0:0000.00}", float_data);
                 str_group = Encoding.Default.GetBytes(str_value);
                 tcp_send_buf.buf[data_send_len++] = str_group[0];

@@ -185,13 +185,14 @@ namespace UsbApp.Tests
         [Fact]
         public void SystemParameters_WrittenReadBackAndTimeSent()
         {
-            Ui.Run(() => { f.cboLockPrice.SelectedIndex = 2; f.cboWipeZero.SelectedIndex = 1; });
+            Ui.Run(() => { f.cboLockPrice.SelectedIndex = 2; f.cboWipeZero.SelectedIndex = 1; f.textWipeRange.Text = ""; });
             WriteToBoth("btnDownSysPara_Click");
 
-            Ui.Run(() => { f.cboLockPrice.SelectedIndex = 0; f.cboWipeZero.SelectedIndex = 0; });
+            Ui.Run(() => { f.cboLockPrice.SelectedIndex = 0; f.cboWipeZero.SelectedIndex = 0; f.textWipeRange.Text = "5.00"; });
             ReadFrom(IpA, "btnReadSysPara_Click");
             Assert.Equal(2, Ui.Run(() => f.cboLockPrice.SelectedIndex));
             Assert.Equal(1, Ui.Run(() => f.cboWipeZero.SelectedIndex));
+            Assert.Equal("0.00", Ui.Run(() => f.textWipeRange.Text));//an empty wipe range is sent as none
 
             WriteToBoth("btnSynTime_Click", () =>
             {
