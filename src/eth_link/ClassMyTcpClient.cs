@@ -149,10 +149,10 @@ namespace UsbApp
                 }
                 else if (tcp_state == MyCommState.COMM_SEND_STATE)
                 {
+                    comm_ack_ok_state = 0;//发送前清应答, 快速应答不被清掉
                     SendTcpData(tcp_send_buf.buf, tcp_send_buf.len);
                     tcp_state = MyCommState.COMM_WAIT_COMM_SUCESS_STATE;
                     comm_delay = 0;
-                    comm_ack_ok_state = 0;
                     re_send_count = 0;
                 }
                 else if (tcp_state == MyCommState.COMM_RESEND_STATE)
@@ -843,6 +843,7 @@ namespace UsbApp
                     }
                 }
             }
+            thread_exit_flag = true;//发送回调据此关闭连接
             if (IsConnectionSuccessful || ClassGloalVar.comm_mode == 0)
             {
                 SendTcpData(tcp_send_buf.buf, 1);
