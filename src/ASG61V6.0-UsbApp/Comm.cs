@@ -1531,8 +1531,11 @@ namespace UsbApp
                 }
                 str = "";
                 src_dst[dst_index] = (byte)'\0';
-                src_dst_len = Comm.FullToHalf(src_dst, dst);
-                str = System.Text.Encoding.Default.GetString(dst, 0, src_dst_len);
+                if (src_dst[0] != 0 || src_dst[1] != 0)//空行不转换
+                {
+                    src_dst_len = Comm.FullToHalf(src_dst, dst);
+                    str = System.Text.Encoding.Default.GetString(dst, 0, src_dst_len);
+                }
                 frm_main.UPdateGridLab(str, tmp + 24);
             }
             else

@@ -2248,8 +2248,11 @@ namespace UsbApp
                 }
                 str = "";
                 arr[i] = 0;
-                byte n = Comm.FullToHalf(arr, tmp_group);
-                str = System.Text.Encoding.Default.GetString(tmp_group, 0, n);
+                if (arr[0] != 0 || arr[1] != 0)//空行不转换
+                {
+                    byte n = Comm.FullToHalf(arr, tmp_group);
+                    str = System.Text.Encoding.Default.GetString(tmp_group, 0, n);
+                }
                 frm_main.UPdateGridLab(str, val_tmp + 24);
             }
             else
