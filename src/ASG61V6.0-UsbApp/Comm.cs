@@ -1876,7 +1876,7 @@ namespace UsbApp
         private void UsbDataProcess()
         {
             bool ack_cmd_fit = false;
-            byte index;
+            int index;
             byte x;
             byte temp_len = 0;
             int frame;
@@ -1966,7 +1966,7 @@ namespace UsbApp
                 {
                     if (comm_rec_data.buf[0] == 0x30)
                     {
-                        for (index = 0; index < comm_rec_data.len - 2; index++)
+                        for (index = 0; (index + 4) < comm_rec_data.len; index++)
                         {
                             if (comm_rec_data.buf[index + 2] == 0x0D && comm_rec_data.buf[index + 3] == 0x0A && comm_rec_data.buf[index + 4] == 0x03)
                             {
