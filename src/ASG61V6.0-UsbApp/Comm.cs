@@ -1029,8 +1029,8 @@ namespace UsbApp
                             comm_send_data.buf[index++] = 0;
                             comm_send_data.buf[index++] = 104;
                             str_tip = Path.GetFileName(ClassGloalVar.update_prg_file_name); //文件名
-                            len = str_tip.Length;
                             tempBuf = System.Text.Encoding.Default.GetBytes(str_tip);
+                            len = tempBuf.Length;//按字节数, 汉字文件名不截断
                             for (x = 0; x < len; x++)
                             {
                                 comm_send_data.buf[index++] = tempBuf[x];
