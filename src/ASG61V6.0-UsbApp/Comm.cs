@@ -244,6 +244,7 @@ namespace UsbApp
                         }
                         catch (Exception Err)
                         {
+                            y = -1;//文件没有保存, 不报导出成功
                             MessageBox.Show(ClassGloalVar.language_str_group[ClassGloalVar.language_mode][152] + Err.Message);
                         }
                     }
