@@ -85,7 +85,7 @@ namespace UsbApp
             dr.Cells[1].Value = 1;
             dr.Cells[2].Value = str_ip;
             dr.Cells[3].Value = dev_id;
-            dr.Cells[4].Value = "连接中";
+            dr.Cells[5].Value = "连接中";
             disp_btn_flag = false;
 
 
