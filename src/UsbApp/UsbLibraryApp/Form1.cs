@@ -134,8 +134,8 @@ namespace UsbApp
             try
             {
                 string str = tb_send.Text + " ";
-                str.Trim();
-                string[] str1 = str.Split(' ');
+                str = str.Trim();
+                string[] str1 = str.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 byte[] dataStream = new byte[str1.Length];
 
                 for (int i = 0; i < str1.Length; i++)
@@ -211,11 +211,11 @@ namespace UsbApp
                 }
                 foreach (byte Data in args.data)
                 {
-                    if (Data.ToString().Length == 1)
+                    if (Data.ToString("x").Length == 1)
                     {
                         str = str + "0";
                     }
-                    str = str + Data.ToString() + " ";
+                    str = str + Data.ToString("x") + " ";//与发送框一样按十六进制显示
                 }
 
 
