@@ -244,6 +244,7 @@ namespace UsbApp
                         }
                         catch (Exception Err)
                         {
+                            y = -1;//文件没有保存, 不报导出成功
                             MessageBox.Show(ClassGloalVar.language_str_group[ClassGloalVar.language_mode][152] + Err.Message);
                         }
                     }
@@ -698,7 +699,7 @@ namespace UsbApp
                     comm_send_data.buf[index++] = (byte)(48 + x / 10);
                     comm_send_data.buf[index++] = (byte)(48 + x % 10);
                     //WIPE RANGE
-                    f_val = float.Parse(frm_main.GetTextWipeRange());
+                    float.TryParse(frm_main.GetTextWipeRange(), out f_val);//空或非数字按0发送
                     str = string.Format("{0:0000.00}", f_val);
                     tempBuf = System.Text.Encoding.Default.GetBytes(str);
                     comm_send_data.buf[index++] = tempBuf[0];
@@ -913,7 +914,7 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_UP_FONT_DATA_BASE;
                     str_tip = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][153] + frame_no.ToString() + "条字库信息";
                     frm_disp_state.UpdateCommState(str_tip);
-                    if ((frame_length * frame_no) <= ClassGloalVar.file_data_len)
+                    if ((frame_length * (frame_no + 1)) <= ClassGloalVar.file_data_len)
                     {
                         len = 1024;
                         comm_send_data.buf[index++] = 104;
@@ -934,7 +935,7 @@ namespace UsbApp
                     }
                     else
                     {
-                        if (((frame_length * frame_no) - ClassGloalVar.file_data_len) < frame_length)
+                        if (((frame_length * (frame_no + 1)) - ClassGloalVar.file_data_len) < frame_length)
                         {
                             comm_send_data.buf[index++] = 104;
                             comm_send_data.buf[index++] = (byte)frame_no;
@@ -1029,8 +1030,8 @@ namespace UsbApp
                             comm_send_data.buf[index++] = 0;
                             comm_send_data.buf[index++] = 104;
                             str_tip = Path.GetFileName(ClassGloalVar.update_prg_file_name); //文件名
-                            len = str_tip.Length;
                             tempBuf = System.Text.Encoding.Default.GetBytes(str_tip);
+                            len = tempBuf.Length;//按字节数, 汉字文件名不截断
                             for (x = 0; x < len; x++)
                             {
                                 comm_send_data.buf[index++] = tempBuf[x];
@@ -1531,8 +1532,11 @@ namespace UsbApp
                 }
                 str = "";
                 src_dst[dst_index] = (byte)'\0';
-                src_dst_len = Comm.FullToHalf(src_dst, dst);
-                str = System.Text.Encoding.Default.GetString(dst, 0, src_dst_len);
+                if (src_dst[0] != 0 || src_dst[1] != 0)//空行不转换
+                {
+                    src_dst_len = Comm.FullToHalf(src_dst, dst);
+                    str = System.Text.Encoding.Default.GetString(dst, 0, src_dst_len);
+                }
                 frm_main.UPdateGridLab(str, tmp + 24);
             }
             else
@@ -1873,7 +1877,7 @@ namespace UsbApp
         private void UsbDataProcess()
         {
             bool ack_cmd_fit = false;
-            byte index;
+            int index;
             byte x;
             byte temp_len = 0;
             int frame;
@@ -1963,7 +1967,7 @@ namespace UsbApp
                 {
                     if (comm_rec_data.buf[0] == 0x30)
                     {
-                        for (index = 0; index < comm_rec_data.len - 2; index++)
+                        for (index = 0; (index + 4) < comm_rec_data.len; index++)
                         {
                             if (comm_rec_data.buf[index + 2] == 0x0D && comm_rec_data.buf[index + 3] == 0x0A && comm_rec_data.buf[index + 4] == 0x03)
                             {

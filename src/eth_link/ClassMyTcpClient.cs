@@ -149,10 +149,10 @@ namespace UsbApp
                 }
                 else if (tcp_state == MyCommState.COMM_SEND_STATE)
                 {
+                    comm_ack_ok_state = 0;//发送前清应答, 快速应答不被清掉
                     SendTcpData(tcp_send_buf.buf, tcp_send_buf.len);
                     tcp_state = MyCommState.COMM_WAIT_COMM_SUCESS_STATE;
                     comm_delay = 0;
-                    comm_ack_ok_state = 0;
                     re_send_count = 0;
                 }
                 else if (tcp_state == MyCommState.COMM_RESEND_STATE)
@@ -843,6 +843,7 @@ namespace UsbApp
                     }
                 }
             }
+            thread_exit_flag = true;//发送回调据此关闭连接
             if (IsConnectionSuccessful || ClassGloalVar.comm_mode == 0)
             {
                 SendTcpData(tcp_send_buf.buf, 1);
@@ -1002,7 +1003,7 @@ namespace UsbApp
                 str_value = ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][153] + frame_no.ToString() + "条字库信息";
                 class_eth_state.SetIpState(tcp_client_index, str_value);
 
-                if ((frame_data_len * frame_no) <= ClassGloalVar.file_data_len)
+                if ((frame_data_len * (frame_no + 1)) <= ClassGloalVar.file_data_len)
                 {
                     real_data_len = 1024;
                     tcp_send_buf.buf[data_send_len++] = 104;
@@ -1023,7 +1024,7 @@ namespace UsbApp
                 }
                 else
                 {
-                    if ((frame_data_len * frame_no - ClassGloalVar.file_data_len) < frame_data_len)
+                    if ((frame_data_len * (frame_no + 1) - ClassGloalVar.file_data_len) < frame_data_len)
                     {
                         tcp_send_buf.buf[data_send_len++] = 104;
                         tcp_send_buf.buf[data_send_len++] = (byte)(frame_no);
@@ -1549,7 +1550,7 @@ namespace UsbApp
                 tcp_send_buf.buf[data_send_len++] = (byte)('0' + (i / 10));
                 tcp_send_buf.buf[data_send_len++] = (byte)('0' + (i % 10));
 
-                float_data = (float.Parse(frm_main.GetTextWipeRange()));
+                float.TryParse(frm_main.GetTextWipeRange(), out float_data);//空或非数字按0发送
                 str_value = string.Format("{0:0000.00}", float_data);
                 str_group = Encoding.Default.GetBytes(str_value);
                 tcp_send_buf.buf[data_send_len++] = str_group[0];
@@ -2247,8 +2248,11 @@ namespace UsbApp
                 }
                 str = "";
                 arr[i] = 0;
-                byte n = Comm.FullToHalf(arr, tmp_group);
-                str = System.Text.Encoding.Default.GetString(tmp_group, 0, n);
+                if (arr[0] != 0 || arr[1] != 0)//空行不转换
+                {
+                    byte n = Comm.FullToHalf(arr, tmp_group);
+                    str = System.Text.Encoding.Default.GetString(tmp_group, 0, n);
+                }
                 frm_main.UPdateGridLab(str, val_tmp + 24);
             }
             else
@@ -2715,13 +2719,16 @@ namespace UsbApp
                     }
                     else
                     {
-                        int copy_len = Math.Min(byteAvalible, Math.Min(tcp_rec_buf.buf.Length, (int)byte.MaxValue));
-                        for (n = 0; n < copy_len; n++)
+                        for (int done = 0; done < byteAvalible; done += n)//接在未处理完的数据之后, 多于缓存的分批解析
                         {
-                            tcp_rec_buf.buf[n] = readstate.bytes[n];
+                            int copy_len = Math.Min(byteAvalible - done, Math.Min(tcp_rec_buf.buf.Length, (int)byte.MaxValue) - tcp_rec_buf.len);
+                            for (n = 0; n < copy_len; n++)
+                            {
+                                tcp_rec_buf.buf[tcp_rec_buf.len + n] = readstate.bytes[done + n];
+                            }
+                            tcp_rec_buf.len = (byte)(tcp_rec_buf.len + n);
+                            TcpDataProcess();//数据帧解析
                         }
-                        tcp_rec_buf.len = (byte)n;
-                        TcpDataProcess();//数据帧解析
                         if (isExit == false)
                         {
                             readstate = new ReadObject(networkStream, client.ReceiveBufferSize);//初始化网络流的类名实例

@@ -185,13 +185,14 @@ namespace UsbApp.Tests
         [Fact]
         public void SystemParameters_WrittenReadBackAndTimeSent()
         {
-            Ui.Run(() => { f.cboLockPrice.SelectedIndex = 2; f.cboWipeZero.SelectedIndex = 1; });
+            Ui.Run(() => { f.cboLockPrice.SelectedIndex = 2; f.cboWipeZero.SelectedIndex = 1; f.textWipeRange.Text = ""; });
             WriteToBoth("btnDownSysPara_Click");
 
-            Ui.Run(() => { f.cboLockPrice.SelectedIndex = 0; f.cboWipeZero.SelectedIndex = 0; });
+            Ui.Run(() => { f.cboLockPrice.SelectedIndex = 0; f.cboWipeZero.SelectedIndex = 0; f.textWipeRange.Text = "5.00"; });
             ReadFrom(IpA, "btnReadSysPara_Click");
             Assert.Equal(2, Ui.Run(() => f.cboLockPrice.SelectedIndex));
             Assert.Equal(1, Ui.Run(() => f.cboWipeZero.SelectedIndex));
+            Assert.Equal("0.00", Ui.Run(() => f.textWipeRange.Text));//an empty wipe range is sent as none
 
             WriteToBoth("btnSynTime_Click", () =>
             {
@@ -199,6 +200,15 @@ namespace UsbApp.Tests
                 Ui.Run(() => Ui.C<Button>(t, "btnOk").PerformClick());
             });
             Assert.Equal(DateTime.Now.ToString("yyMMddHH"), ClassGloalVar.set_time_str.Substring(0, 8));
+        }
+
+        [Fact]
+        public void RepliesSplitOverTwoReadsAreTakenWhole()
+        {
+            scales[0].Kill();
+            scales[0].WaitForExit();
+            scales[0] = StartScale(IpA, 2, "--split 3");
+            ReadFrom(IpA, "btnReadSysPara_Click");
         }
 
         [Fact]
@@ -238,7 +248,7 @@ namespace UsbApp.Tests
                 while (!(line = p.StandardOutput.ReadLine()).Contains("font/QX update: end"))
                 {
                 }
-                Assert.EndsWith("checksum ok", line);
+                Assert.EndsWith("end, 3 frames, checksum ok", line);//1024 + 1024 + 452 bytes
             }
         }
 

@@ -234,8 +234,21 @@ namespace UsbApp.Tests
                 ClassGloalVar.file_data[i] = (byte)(i * 3);
             }
             Assert.Equal("升级字库完成", RunOp(MyTag.COMM_DATA_UPGRADE_FONT));
-            Assert.Contains("font/QX update: end", scale.Log);
+            Assert.Contains("font/QX update: end, 3 frames, checksum ok", scale.Log);//1024 + 1024 + 952 bytes
             File.Delete(file);
+        }
+
+        [Fact]
+        public void StateDialogClosedBeforeTheScaleAnswersEndsItsThread()
+        {
+            scale = Scale.Start("--drop", "5F:9");
+            Ui.Post(() => new FormCommState(f, MyTag.COMM_DATA_READ_PARA).ShowDialog());
+            FormCommState dlg = Ui.WaitForm<FormCommState>();
+            Thread t = Ui.Field<Thread>(dlg, "my_thread");
+            Ui.Run(() => Ui.C<Button>(dlg, "btnOk").PerformClick());
+            Assert.True(Ui.WaitClosed<FormCommState>());
+            Assert.True(t.Join(3000), "the dialog's thread runs on");
+            Assert.True(Ui.WaitFor(() => !Comm.this_use_flag));
         }
 
         // PLU rows 1-3 as a user fills them in the grid; returns them.
