@@ -188,6 +188,15 @@ namespace UsbApp.Tests
         }
 
         [Fact]
+        public void Database_AFailedCommandLeavesTheDatabaseUsable()
+        {
+            FormMain f = Ui.Main;
+            Assert.ThrowsAny<Exception>(() => f.ExecuteAccessNonQuery("insert into FastTab (KeyNo,PluNo) values (1,'1')"));//key 1 is there already
+            f.ExecuteAccessNonQuery("Delete * from SaleRecordTab");
+            Assert.Equal(0, Tab("select * from db.SaleRecordTab", "SaleRecordTab").Rows.Count);
+        }
+
+        [Fact]
         public void QwCodeTool_ShowsTheGb2312AreaAndPositionOfEachCharacter()
         {
             FormMain f = Ui.Main;

@@ -116,6 +116,25 @@ namespace UsbApp.Tests
             Assert.Equal("3", ClassDataRecord.GetTabel("select * from db.FastTab", "FastTab").Select("KeyNo=1")[0]["PluNo"].ToString());
         }
 
+        // Runs a while another program holds db.mdb for writing.
+        static void WhileDbLocked(Action a)
+        {
+            var conn = ClassDataRecord.GreatConn();
+            conn.Open();
+            var tx = conn.BeginTransaction();
+            try { a(); } finally { tx.Rollback(); conn.Close(); }
+        }
+
+        [Fact]
+        public void Job9_ClearingPluTabOfALockedDatabaseLeavesItUsableAfter()
+        {
+            DataTable dt = Ui.Run(() => (DataTable)f.dataGridPlu.DataSource);
+            WhileDbLocked(() => Assert.ThrowsAny<Exception>(() => Ui.Call(f, "UpDateGridPluCallBack", new[] { "1" }, 0, 1, 1)));
+            object adapter = Ui.Field<object>(f, "adapter_plu");
+            Ui.Run(() => adapter.GetType().GetMethod("Fill", new[] { typeof(DataTable) }).Invoke(adapter, new object[] { dt }));//the grid as PluTab still has it
+            f.ExecuteAccessNonQuery("update FastTab set PluNo=PluNo where KeyNo=1");
+        }
+
         [Fact]
         public void Job13_ReadsTheSaleRecordsThenWipesThem()
         {

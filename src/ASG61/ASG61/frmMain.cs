@@ -470,7 +470,7 @@ namespace UsbApp
                 {continue;}
                 dataGridKey.Rows[i + no * 36].Cells[1].Value = data_buf[i].ToString();
                 plu_no = data_buf[i].ToString();
-                if ((i + no * 36) >= dataGridPlu.RowCount)
+                if ((i + no * 36) >= dataGridKey.RowCount)
                 {
                     continue;
                 }
@@ -488,15 +488,21 @@ namespace UsbApp
             if (no == 6)
             {
                 thisConnection.Open();
-                for (i = 0; i < ClassGloalVar.short_key_num - 1; i++)
+                try
                 {
-                    plu_no = (string)dataGridKey.Rows[i].Cells[1].Value;
-                    sql_str = "update FastTab set PluNo=? where KeyNo=" + (i + 1).ToString();
-                    OleDbCommand Command = new OleDbCommand(sql_str, thisConnection);
-                    Command.Parameters.AddWithValue("?", plu_no ?? "");
-                    Command.ExecuteNonQuery();
+                    for (i = 0; i < ClassGloalVar.short_key_num; i++)
+                    {
+                        plu_no = (string)dataGridKey.Rows[i].Cells[1].Value;
+                        sql_str = "update FastTab set PluNo=? where KeyNo=" + (i + 1).ToString();
+                        OleDbCommand Command = new OleDbCommand(sql_str, thisConnection);
+                        Command.Parameters.AddWithValue("?", plu_no ?? "");
+                        Command.ExecuteNonQuery();
+                    }
                 }
-                thisConnection.Close();
+                finally
+                {
+                    thisConnection.Close();
+                }
             }
         }
 

@@ -543,12 +543,16 @@ namespace UsbApp
             {
                 dt.Rows.Clear();
                 thisConnection.Open();
-
-                string querystring = "Delete * from PluTab";
-                System.Data.OleDb.OleDbCommand myDelCommand = new System.Data.OleDb.OleDbCommand(querystring, thisConnection);
-                myDelCommand.ExecuteNonQuery();
-
-                thisConnection.Close();
+                try
+                {
+                    string querystring = "Delete * from PluTab";
+                    System.Data.OleDb.OleDbCommand myDelCommand = new System.Data.OleDb.OleDbCommand(querystring, thisConnection);
+                    myDelCommand.ExecuteNonQuery();
+                }
+                finally
+                {
+                    thisConnection.Close();
+                }
             }
             else if ((o_type == 4))
             {
@@ -603,28 +607,34 @@ namespace UsbApp
         public void ExecuteAccessNonQuery(string cmdText, OleDbParameter[] parameters)
         {
             thisConnection.Open();
-            OleDbCommand command = new OleDbCommand(cmdText, thisConnection);
-            command.CommandType = CommandType.Text;
-            if (parameters != null)
+            try
             {
-                command.Parameters.AddRange(parameters);
-            }
+                OleDbCommand command = new OleDbCommand(cmdText, thisConnection);
+                command.CommandType = CommandType.Text;
+                if (parameters != null)
+                {
+                    command.Parameters.AddRange(parameters);
+                }
 
-            using (OleDbTransaction transaction = thisConnection.BeginTransaction())
-            {
-                command.Transaction = transaction;
-                try
+                using (OleDbTransaction transaction = thisConnection.BeginTransaction())
                 {
-                    command.ExecuteNonQuery();
-                    transaction.Commit();
-                }
-                catch
-                {
-                    transaction.Rollback();
-                    throw;
+                    command.Transaction = transaction;
+                    try
+                    {
+                        command.ExecuteNonQuery();
+                        transaction.Commit();
+                    }
+                    catch
+                    {
+                        transaction.Rollback();
+                        throw;
+                    }
                 }
             }
-            thisConnection.Close();
+            finally
+            {
+                thisConnection.Close();
+            }
         }
 
         public void UpdateGridSaleRecord(string[] str_g, int col, int row, int o_type)//o_type=1:清空所有显示,2:读到一条数据
