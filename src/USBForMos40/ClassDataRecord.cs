@@ -43,8 +43,14 @@ namespace UsbApp
 
                 OleDbCommand OleDbComm = new OleDbCommand(sql, OleConn);
                 OleDbDataAdapter OleDap = new OleDbDataAdapter(sql, OleConn);
-                OleDap.Fill(ds, tableName);
-                OleConn.Close();
+                try
+                {
+                    OleDap.Fill(ds, tableName);
+                }
+                finally
+                {
+                    OleConn.Close();
+                }
                 dt = ds.Tables[tableName];
 
                 for (int i = 0; i < 9; i++)
@@ -73,12 +79,14 @@ namespace UsbApp
 
         public static DataTable GetTabel(string strsql, string tab_name)
         {
-            OleDbConnection conn = GreatConn();
-            conn.Open();
-            OleDbDataAdapter da = new OleDbDataAdapter(strsql, conn);
-            DataTable dt = new DataTable(tab_name);
-            da.Fill(dt);
-            return dt;
+            using (OleDbConnection conn = GreatConn())
+            {
+                conn.Open();
+                OleDbDataAdapter da = new OleDbDataAdapter(strsql, conn);
+                DataTable dt = new DataTable(tab_name);
+                da.Fill(dt);
+                return dt;
+            }
         }
     }
 }
