@@ -3,6 +3,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using UsbApp;
 using Xunit;
@@ -191,6 +192,30 @@ namespace UsbApp.Tests
                 new[] { "1", "3", "3.000", "28.00", "0.60", "27.40" },
                 new[] { "2", "2", "3.000", "18.00", "0.00", "18.00" },
                 new[] { ClassGloalVar.language_str_group[0][207], "5", "6.000", "46.00", "0.60", "45.40" } }, query("rbDevReport"));
+        }
+
+        [Fact]
+        public void SaleReports_AnEmptyOrNonNumericPluBoxAsksForANumber()
+        {
+            FormMain f = Ui.Main;
+            Show(f, "tabSaleReport");
+            foreach (string box in new[] { "textStartReportPlu", "textEndReportPlu" })
+            {
+                Ui.Run(() =>
+                {
+                    Ui.Field<TextBox>(f, "textStartReportPlu").Text = "1";
+                    Ui.Field<TextBox>(f, "textEndReportPlu").Text = "100";
+                    Ui.Field<TextBox>(f, box).Text = box == "textStartReportPlu" ? "" : "abc";
+                });
+                Ui.Click(f, "btnQueryReport_Click");
+                Form m = null;
+                Assert.True(Ui.WaitFor(() => (m = Application.OpenForms.Cast<Form>()
+                    .FirstOrDefault(x => x.Visible && x.GetType().Name == "MessageBoxForm")) != null), box);
+                FieldInfo text = m.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.Equal(ClassGloalVar.language_str_group[ClassGloalVar.language_mode][244], text.GetValue(m));
+                Ui.Run(() => m.Close());
+            }
+            Ui.Run(() => Ui.Field<TextBox>(f, "textEndReportPlu").Text = "100");
         }
 
         [Fact]

@@ -61,8 +61,18 @@ namespace UsbApp
             strCompare = dt.ToString("yyyy-MM-dd");
             t2 = Convert.ToDateTime(strCompare);
 
-            startpluno = Convert.ToInt32(textStartReportPlu.Text);
-            endpluno = Convert.ToInt32(textEndReportPlu.Text);
+            if (!int.TryParse(textStartReportPlu.Text.Trim(), out startpluno))
+            {
+                textStartReportPlu.Focus();
+                MessageBox.Show(ClassGloalVar.language_str_group[ClassGloalVar.language_mode][244]);
+                return;
+            }
+            if (!int.TryParse(textEndReportPlu.Text.Trim(), out endpluno))
+            {
+                textEndReportPlu.Focus();
+                MessageBox.Show(ClassGloalVar.language_str_group[ClassGloalVar.language_mode][244]);
+                return;
+            }
 
             if (rbDayReport.Checked == true)
             {
@@ -516,6 +526,8 @@ namespace UsbApp
             }
         }
 
+        private Font paper_cell_font = new Font("宋体", 12F, FontStyle.Regular);//格式化各格时共用, 不每次新建字体
+
         private void dataGridPaper_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
         {
             int rIndex = 0;
@@ -530,7 +542,7 @@ namespace UsbApp
 
 
             //自定义配置某行的格式      
-            dataGridPaper.Rows[rIndex].Cells[e.ColumnIndex].Style.Font = new Font("宋体", 12F, FontStyle.Regular);
+            dataGridPaper.Rows[rIndex].Cells[e.ColumnIndex].Style.Font = paper_cell_font;
 
 
         }
@@ -622,7 +634,7 @@ namespace UsbApp
                 string prgFileName;
                 if (Comm.read_dev_info_sucess_flag == true)
                 {
-                    FileStream fileStream = new FileStream(ClassGloalVar.update_prg_file_name, FileMode.Open);
+                    FileStream fileStream = new FileStream(ClassGloalVar.update_prg_file_name, FileMode.Open, FileAccess.Read);
                     using (BinaryReader binReader = new BinaryReader(fileStream))
                     {
                         while (binReader.BaseStream.Position < binReader.BaseStream.Length)
@@ -673,7 +685,7 @@ namespace UsbApp
                             ClassGloalVar.file_data_len = 0;
                             ClassGloalVar.file_check_sum_val = 0;
 
-                            fileStream = new FileStream(ClassGloalVar.update_prg_file_name, FileMode.Open);
+                            fileStream = new FileStream(ClassGloalVar.update_prg_file_name, FileMode.Open, FileAccess.Read);
                             using (BinaryReader binReader = new BinaryReader(fileStream))
                             {
                                 while (binReader.BaseStream.Position < binReader.BaseStream.Length)
@@ -733,7 +745,7 @@ namespace UsbApp
                 }
                 if (ClassGloalVar.update_font_file_name == "") return;
 
-                FileStream fileStream = new FileStream(ClassGloalVar.update_font_file_name, FileMode.Open);
+                FileStream fileStream = new FileStream(ClassGloalVar.update_font_file_name, FileMode.Open, FileAccess.Read);
                 using (BinaryReader binReader = new BinaryReader(fileStream))
                 {
                     ClassGloalVar.file_check_sum_val = 0;
