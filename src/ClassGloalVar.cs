@@ -980,7 +980,6 @@ namespace UsbApp
             int m = 0;
             int k = 0;
             int len = 0;
-            int tmp_len = 0;
 
             i = 0;
             while (i < tmp_frm.dataGridPlu.Rows.Count)
@@ -1138,7 +1137,7 @@ namespace UsbApp
 
         public static void ProcessDispLabInfoData(byte[] data, int len, byte type)
         {
-            int i, j, tmp;
+            int i, tmp;
             int k = 0;
 
             if (type == 0)
@@ -1212,7 +1211,7 @@ namespace UsbApp
 
         public static void ProcessDispLabTxtData(byte[] data, int len, byte type)
         {
-            int i, j, tmp;
+            int i, tmp;
             int k = 0;
 
             if (type == 0)

@@ -136,7 +136,7 @@ namespace UsbApp
         }
         private void UsbCommSetUpData(byte comm_data_type, int frame_no)
         {
-            int index = 0, x = 0, y = 0, z = 0, ack_cmd_type = 0, check_xor_index, len = 0;
+            int index = 0, x = 0, y = 0, z = 0, check_xor_index, len = 0;
             byte[] tempBuf = new byte[0x200];
             byte[] src_dst = new byte[128];
             float f_val;
@@ -1688,7 +1688,7 @@ namespace UsbApp
         }
         private void ProcessAskSaleFrame(byte[] pFrame)
         {
-            byte stat_mode = 0, index = 0;
+            byte index = 0;
             int tmp = 0, temp_ff = 0, maxno = 1, rr = 100, pluno = 0, plu_type = 0, var_tmp;
             float fe;
             string str;
@@ -1878,7 +1878,6 @@ namespace UsbApp
         {
             bool ack_cmd_fit = false;
             int index;
-            byte x;
             byte temp_len = 0;
             int frame;
             if (comm_wait_cmd == MyCommWaitCmd.CMD_FIND_BOOT_VER || comm_wait_cmd == MyCommWaitCmd.CMD_UP_FONT_DATA_BASE)
@@ -2159,7 +2158,6 @@ namespace UsbApp
             byte comm_state = MyCommState.COMM_NULL_STATE;
             byte retry_count = 0;
             uint retry_delay_count = 0;
-            UInt32 run_wait_cmd_delay_count = 0;
             bool finish_sign_flag = false;
             int temp_len = 0;
             if (comm_data_operate_type == MyTag.COMM_DATA_WRITE_SHORT_KEY || comm_data_operate_type == MyTag.COMM_DATA_READ_SHORT_KEY ||

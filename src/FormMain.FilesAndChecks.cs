@@ -282,8 +282,6 @@ namespace UsbApp
         {
             int col = 0;
             int row = 0;
-            float f;
-            int i;
             DataGridView dgv = (DataGridView)sender;
             col = e.ColumnIndex;
             row = e.RowIndex;

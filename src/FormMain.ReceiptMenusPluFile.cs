@@ -30,7 +30,6 @@ namespace UsbApp
             Graphics g = mybufferG1.Graphics;
 
 
-            byte[] pbuffer=new byte[256];
             g.Clear(Color.White);
 
 
@@ -487,11 +486,9 @@ namespace UsbApp
 
         private string PaperStrProcess(string tmp_str, int line_num, ref int ref_len)
         {
-            int i, j;
+            int i;
             byte[] tmp_r = new byte[256];
-            byte[] tmp_buffer = new byte[256];
             byte[] tmp_buffer1 = new byte[256];
-            string re; int len_one;
             int tmp_len;
 
 
@@ -884,7 +881,6 @@ namespace UsbApp
         {
             OpenFileDialog file_dialog;
 
-            byte[] tmp_temp1 = new byte[32];
 
 
             ClassGloalVar.update_font_file_name = "";
@@ -1190,7 +1186,6 @@ namespace UsbApp
         {
 
             int tmp_data_code = 0;
-            byte[] mes_to_buffer = new byte[128];
            
             byte[] mes_temp_byte = new byte[128];
             int tmp_i, tmp_j;

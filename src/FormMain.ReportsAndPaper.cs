@@ -24,7 +24,6 @@ namespace UsbApp
             float pluwipeprice;
             float plupureprice;
             float pluno_wgt, pluno_saleprice, pluno_wipeprice, pluno_pureprice;
-            byte[] report = new byte[256];
             string qtyStr,pluname,pluname_group,strCompare,str1;
             DateTime dt,t1,t2,t3,t4;
             bool first_grab_flag = false;

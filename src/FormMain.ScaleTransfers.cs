@@ -437,7 +437,6 @@ namespace UsbApp
         private  void btnQueryRecord_Click(object sender, EventArgs e)
         {            
             int col_i, row_j, k;
-            byte[] temp_data = new byte[256];
             String str_temp;
             DateTime  start_date,end_date;
             DateTime  cmp_date;

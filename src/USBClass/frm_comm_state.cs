@@ -200,11 +200,9 @@ namespace UsbApp
             Font myFont = new Font(myFamily, 16f);
             SizeF strSize = gr.MeasureString(str, myFont);
             int start_x = 0;
-            int start_y = 0;
             if (strSize.Width > panDispCommState.Width)
             {
                 start_x = 0;
-                start_y = 0;
             }
             else
             {

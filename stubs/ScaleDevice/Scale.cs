@@ -1,4 +1,4 @@
-// Stand-in for the ASG61 scale's firmware: keeps what the PC writes and answers its requests (frames: notes/protocol.md).
+// Stand-in for the ASG61 scale's firmware: keeps what the PC writes and answers its requests.
 using System;
 using System.Collections.Generic;
 using System.IO;
