@@ -151,10 +151,10 @@ namespace UsbApp
                 {
                     comm_send_data.buf[index++] = 0x21;
                     comm_send_data.buf[index++] = 0x30;
-                    comm_send_data.buf[index++] = 0x03;
-                    comm_send_data.buf[index++] = 0x0D;
-                    comm_send_data.buf[index++] = 0x0A;
-                    comm_send_data.buf[index++] = 0x03;
+                    comm_send_data.buf[index++] = MyCommWaitCmd.CMD_SEARCH_ADDR;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
+                    comm_send_data.buf[index++] = MyTag.TAG_ETX;
                     comm_send_data.len = index;
                 }
                 else
@@ -267,7 +267,7 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_WRITE_PLU_TYPE;
                     comm_send_data.buf[index++] = 0x21;
                     comm_send_data.buf[index++] = 0x30;
-                    comm_send_data.buf[index++] = 0x56;
+                    comm_send_data.buf[index++] = MyCommWaitCmd.CMD_WRITE_PLU_TYPE;
                     str_tip = frame_no.ToString().PadLeft(4, '0');
                     tempBuf = System.Text.Encoding.ASCII.GetBytes(str_tip);
                     comm_send_data.buf[index++] = tempBuf[0];//数组特征码
@@ -409,9 +409,9 @@ namespace UsbApp
                         comm_send_data.buf[index++] = (byte)(src_dst[x] % 10 + 0x30);
                     }
                     comm_send_data.buf[index++] = 0x43;
-                    comm_send_data.buf[index++] = 0x0D;
-                    comm_send_data.buf[index++] = 0x0A;
-                    comm_send_data.buf[index++] = 0x03;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
+                    comm_send_data.buf[index++] = MyTag.TAG_ETX;
                     comm_send_data.len = index;
                 }
                 else if (comm_data_type == MyTag.COMM_DATA_READ_PLU)
@@ -421,15 +421,15 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_READ_PLU_TYPE;
                     comm_send_data.buf[index++] = 33;
                     comm_send_data.buf[index++] = 48;
-                    comm_send_data.buf[index++] = 0x55;
+                    comm_send_data.buf[index++] = MyCommWaitCmd.CMD_READ_PLU_TYPE;
                     str_tip = frame_no.ToString().PadLeft(4, '0');
                     tempBuf = Encoding.ASCII.GetBytes(str_tip);
                     comm_send_data.buf[index++] = tempBuf[0];//数组特征码
                     comm_send_data.buf[index++] = tempBuf[1];
                     comm_send_data.buf[index++] = tempBuf[2];
                     comm_send_data.buf[index++] = tempBuf[3];
-                    comm_send_data.buf[index++] = 0x0D;
-                    comm_send_data.buf[index++] = 0x0A;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
                 }
                 else if (comm_data_type == MyTag.COMM_DATA_WRITE_LAB)
                 {
@@ -463,7 +463,7 @@ namespace UsbApp
                         frm_disp_state.UpdateCommState(str_tip);
                         comm_send_data.buf[index++] = 0x21;
                         comm_send_data.buf[index++] = 0x30;
-                        comm_send_data.buf[index++] = 0x5A;
+                        comm_send_data.buf[index++] = MyCommWaitCmd.CMD_WRITE_TXT_TYPE;
                         comm_send_data.buf[index++] = (byte)(cur_frame_no / 10 + 0x30);
                         comm_send_data.buf[index++] = (byte)(cur_frame_no % 10 + 0x30);
                         comm_send_data.buf[index++] = 0x41;//'A'
@@ -507,8 +507,8 @@ namespace UsbApp
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x42;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
                         comm_send_data.len = index;
                     }
                     else if (comm_wait_cmd == MyCommWaitCmd.CMD_WRITE_LAB_PARA)
@@ -524,9 +524,9 @@ namespace UsbApp
                         comm_send_data.buf[index++] = (byte)(0x30 + x / 10);
                         comm_send_data.buf[index++] = (byte)(0x30 + x % 10);
                         comm_send_data.buf[index++] = 0x42;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
-                        comm_send_data.buf[index++] = 0x03;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
+                        comm_send_data.buf[index++] = MyTag.TAG_ETX;
                         comm_send_data.len = index;
                     }
                 }
@@ -539,12 +539,12 @@ namespace UsbApp
                         comm_wait_cmd = MyCommWaitCmd.CMD_ACK_UP_LAB_FUN_INFO;
                         comm_send_data.buf[index++] = 0x21;
                         comm_send_data.buf[index++] = 0x30;
-                        comm_send_data.buf[index++] = 0x53; //S
+                        comm_send_data.buf[index++] = MyCommWaitCmd.CMD_ACK_UP_LAB_FUN_INFO; //S
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x41;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
                         comm_send_data.len = index;
                     }
                     else if (comm_wait_cmd == MyCommWaitCmd.CMD_ACK_UP_LAB_TXT_INFO)
@@ -553,12 +553,12 @@ namespace UsbApp
                         frm_disp_state.UpdateCommState(str_tip);
                         comm_send_data.buf[index++] = 0x21;
                         comm_send_data.buf[index++] = 0x30;
-                        comm_send_data.buf[index++] = 0x51; //Q
+                        comm_send_data.buf[index++] = MyCommWaitCmd.CMD_ACK_UP_LAB_TXT_INFO; //Q
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x41;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
                         comm_send_data.len = index;
                     }
                     else if (comm_wait_cmd == MyCommWaitCmd.CMD_READ_TXT_TYPE)
@@ -567,12 +567,12 @@ namespace UsbApp
                         frm_disp_state.UpdateCommState(str_tip);
                         comm_send_data.buf[index++] = 0x21;
                         comm_send_data.buf[index++] = 0x30;
-                        comm_send_data.buf[index++] = 0x59; //Y
+                        comm_send_data.buf[index++] = MyCommWaitCmd.CMD_READ_TXT_TYPE; //Y
                         comm_send_data.buf[index++] = (byte)(cur_frame_no / 10 + 0x30);
                         comm_send_data.buf[index++] = (byte)(cur_frame_no % 10 + 0x30);
                         comm_send_data.buf[index++] = 0x41;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
                         comm_send_data.len = index;
                     }
                     else if (comm_wait_cmd == MyCommWaitCmd.CMD_READ_LAB_PARA)
@@ -585,8 +585,8 @@ namespace UsbApp
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x41;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
                         comm_send_data.len = index;
                     }
                 }
@@ -597,14 +597,14 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_MODIFY_ADDR;
                     comm_send_data.buf[index++] = 0x21;
                     comm_send_data.buf[index++] = 0x30;
-                    comm_send_data.buf[index++] = 247;
+                    comm_send_data.buf[index++] = MyCommWaitCmd.CMD_MODIFY_ADDR;
                     x = 0;
                     comm_send_data.buf[index++] = (byte)(x % 1000 / 100);
                     comm_send_data.buf[index++] = (byte)(x % 100 / 10);
                     comm_send_data.buf[index++] = (byte)(x % 10);
-                    comm_send_data.buf[index++] = 0x0D;
-                    comm_send_data.buf[index++] = 0x0A;
-                    comm_send_data.buf[index++] = 0x03;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
+                    comm_send_data.buf[index++] = MyTag.TAG_ETX;
                     comm_send_data.len = index;
                 }
                 else if (comm_data_type == MyTag.COMM_DATA_SYN_TIME)
@@ -614,16 +614,16 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_TIME_TYPE;
                     comm_send_data.buf[index++] = 33;
                     comm_send_data.buf[index++] = 48;
-                    comm_send_data.buf[index++] = 80;
+                    comm_send_data.buf[index++] = MyCommWaitCmd.CMD_TIME_TYPE;
                     str = ClassGloalVar.set_time_str;
                     tempBuf = System.Text.Encoding.Default.GetBytes(str);
                     for (x = 0; x < 12; x++)
                     {
                         comm_send_data.buf[index++] = tempBuf[x];
                     }
-                    comm_send_data.buf[index++] = 0x0D;
-                    comm_send_data.buf[index++] = 0x0A;
-                    comm_send_data.buf[index++] = 0x03;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
+                    comm_send_data.buf[index++] = MyTag.TAG_ETX;
                     comm_send_data.len = index;
                 }
                 else if (comm_data_type == MyTag.COMM_DATA_READ_PARA)
@@ -633,10 +633,10 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_READ_SYS_PARA_TYPE;
                     comm_send_data.buf[index++] = 33;
                     comm_send_data.buf[index++] = 48;
-                    comm_send_data.buf[index++] = 95;
-                    comm_send_data.buf[index++] = 0x0D;
-                    comm_send_data.buf[index++] = 0x0A;
-                    comm_send_data.buf[index++] = 0x03;
+                    comm_send_data.buf[index++] = MyCommWaitCmd.CMD_READ_SYS_PARA_TYPE;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
+                    comm_send_data.buf[index++] = MyTag.TAG_ETX;
                     comm_send_data.len = index;
                 }
                 else if (comm_data_type == MyTag.COMM_DATA_WRITE_PARA)
@@ -646,7 +646,7 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_WRITE_SYS_PARA_TYPE;
                     comm_send_data.buf[index++] = 33;
                     comm_send_data.buf[index++] = 48;
-                    comm_send_data.buf[index++] = 92;
+                    comm_send_data.buf[index++] = MyCommWaitCmd.CMD_WRITE_SYS_PARA_TYPE;
 
                     //CLOSE
                     comm_send_data.buf[index++] = 48;
@@ -718,9 +718,9 @@ namespace UsbApp
                     comm_send_data.buf[index++] = (byte)(48 + (x % 100) / 10);
                     comm_send_data.buf[index++] = (byte)(48 + x % 10);
                     comm_send_data.buf[index++] = 0x42;
-                    comm_send_data.buf[index++] = 0x0D;
-                    comm_send_data.buf[index++] = 0x0A;
-                    comm_send_data.buf[index++] = 0x03;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
+                    comm_send_data.buf[index++] = MyTag.TAG_ETX;
                     comm_send_data.len = index;
                 }
                 else if (comm_data_type == MyTag.COMM_DATA_WRITE_SHORT_KEY)
@@ -730,7 +730,7 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_WRITE_SHORT_KEY_TYPE;
                     comm_send_data.buf[index++] = (byte)0x21;
                     comm_send_data.buf[index++] = (byte)0x30;
-                    comm_send_data.buf[index++] = (byte)0x4C;
+                    comm_send_data.buf[index++] = MyCommWaitCmd.CMD_WRITE_SHORT_KEY_TYPE;
                     comm_send_data.buf[index++] = (byte)0x30;
                     comm_send_data.buf[index++] = (byte)(0x30 + frame_no);
                     comm_send_data.buf[index++] = (byte)0x41;
@@ -753,9 +753,9 @@ namespace UsbApp
                         comm_send_data.buf[index++] = tempBuf[3];
                     }
                     comm_send_data.buf[index++] = 0x42;
-                    comm_send_data.buf[index++] = (byte)0x0D;
-                    comm_send_data.buf[index++] = (byte)0x0A;
-                    comm_send_data.buf[index++] = (byte)0x03;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
+                    comm_send_data.buf[index++] = MyTag.TAG_ETX;
                     comm_send_data.len = index;
                 }
                 else if (comm_data_type == MyTag.COMM_DATA_READ_SHORT_KEY)
@@ -765,14 +765,14 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_READ_SHORTKEY_TYPE;
                     comm_send_data.buf[index++] = (byte)0x21;
                     comm_send_data.buf[index++] = (byte)0x30;
-                    comm_send_data.buf[index++] = (byte)0x4B;
+                    comm_send_data.buf[index++] = MyCommWaitCmd.CMD_READ_SHORTKEY_TYPE;
                     comm_send_data.buf[index++] = (byte)0x30;
                     comm_send_data.buf[index++] = (byte)(0x30 + frame_no);
                     comm_send_data.buf[index++] = (byte)0x41;
                     comm_send_data.buf[index++] = (byte)0x41;
-                    comm_send_data.buf[index++] = (byte)0x0D;
-                    comm_send_data.buf[index++] = (byte)0x0A;
-                    comm_send_data.buf[index++] = (byte)0x03;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
+                    comm_send_data.buf[index++] = MyTag.TAG_ETX;
                     comm_send_data.len = index;
                 }
                 else if (comm_data_type == MyTag.COMM_DATA_WIPE_SALE_RECORD)
@@ -782,10 +782,10 @@ namespace UsbApp
                     comm_wait_cmd = MyCommWaitCmd.CMD_WIPE_SALE_RECORD;
                     comm_send_data.buf[index++] = 0x21;
                     comm_send_data.buf[index++] = 0x30;
-                    comm_send_data.buf[index++] = 0x48;
-                    comm_send_data.buf[index++] = 0x0D;
-                    comm_send_data.buf[index++] = 0x0A;
-                    comm_send_data.buf[index++] = 0x03;
+                    comm_send_data.buf[index++] = MyCommWaitCmd.CMD_WIPE_SALE_RECORD;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
+                    comm_send_data.buf[index++] = MyTag.TAG_ETX;
                     comm_send_data.len = index;
                 }
                 else if (comm_data_type == MyTag.COMM_DATA_READ_SALE_DATA)
@@ -810,9 +810,9 @@ namespace UsbApp
                         comm_send_data.buf[index++] = tempBuf[x];
                     }
                     comm_send_data.buf[index++] = 0x41;
-                    comm_send_data.buf[index++] = 0x0D;
-                    comm_send_data.buf[index++] = 0x0A;
-                    comm_send_data.buf[index++] = 0x03;
+                    comm_send_data.buf[index++] = MyTag.TAG_CR;
+                    comm_send_data.buf[index++] = MyTag.TAG_LF;
+                    comm_send_data.buf[index++] = MyTag.TAG_ETX;
                     comm_send_data.len = index;
                 }
                 else if (comm_data_type == MyTag.COMM_DATA_UPDATE_QX_BOX_PRG)
@@ -824,10 +824,10 @@ namespace UsbApp
                         comm_wait_cmd = MyCommWaitCmd.CMD_JUMP_UP_BOX_PRG;
                         comm_send_data.buf[index++] = 33;
                         comm_send_data.buf[index++] = 48;
-                        comm_send_data.buf[index++] = 0x49;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
-                        comm_send_data.buf[index++] = 0x03;
+                        comm_send_data.buf[index++] = MyCommWaitCmd.CMD_JUMP_UP_BOX_PRG;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
+                        comm_send_data.buf[index++] = MyTag.TAG_ETX;
                         comm_send_data.len = index;
                         ClassGloalVar.file_check_sum_val = 0;
                         unit_prg_file_len = 0;
@@ -993,9 +993,9 @@ namespace UsbApp
                         comm_send_data.buf[index++] = 33;
                         comm_send_data.buf[index++] = 48;
                         comm_send_data.buf[index++] = 0x5E;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
-                        comm_send_data.buf[index++] = 0x03;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
+                        comm_send_data.buf[index++] = MyTag.TAG_ETX;
                         comm_send_data.len = index;
                     }
                     else if (comm_wait_cmd == MyCommWaitCmd.CMD_FIND_BOOT_VER)
@@ -1124,7 +1124,7 @@ namespace UsbApp
                         index = 0;
                         comm_send_data.buf[index++] = 0x21;
                         comm_send_data.buf[index++] = 0x30;
-                        comm_send_data.buf[index++] = 0x5B;
+                        comm_send_data.buf[index++] = MyCommWaitCmd.CMD_WRITE_PAPER_PARA_TYPE;
                         for (x = 1; x < 9; x++)
                         {
                             str_tip = frm_main.dataGridPaper.Rows[x].Cells[0].Value.ToString();
@@ -1144,9 +1144,9 @@ namespace UsbApp
                         }
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = (byte)(48 + y);
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
-                        comm_send_data.buf[index++] = 0x03;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
+                        comm_send_data.buf[index++] = MyTag.TAG_ETX;
                         comm_send_data.len = index;
                     }
                     else if (comm_wait_cmd == MyCommWaitCmd.CMD_WRITE_TXT_TYPE)
@@ -1155,7 +1155,7 @@ namespace UsbApp
                         frm_disp_state.UpdateCommState(str_tip);
                         comm_send_data.buf[index++] = 0x21;
                         comm_send_data.buf[index++] = 0x30;
-                        comm_send_data.buf[index++] = 0x5A;
+                        comm_send_data.buf[index++] = MyCommWaitCmd.CMD_WRITE_TXT_TYPE;
                         comm_send_data.buf[index++] = (byte)(cur_frame_no / 10 + 0x30);
                         comm_send_data.buf[index++] = (byte)(cur_frame_no % 10 + 0x30);
                         comm_send_data.buf[index++] = 0x41;//'A'
@@ -1185,8 +1185,8 @@ namespace UsbApp
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x42;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
                         comm_send_data.len = index;
                     }
                     else if (comm_wait_cmd == MyCommWaitCmd.CMD_WRITE_SPECIAL_TYPE)
@@ -1195,7 +1195,7 @@ namespace UsbApp
                         frm_disp_state.UpdateCommState(str_tip);
                         comm_send_data.buf[index++] = 0x21;
                         comm_send_data.buf[index++] = 0x30;
-                        comm_send_data.buf[index++] = 0x58;
+                        comm_send_data.buf[index++] = MyCommWaitCmd.CMD_WRITE_SPECIAL_TYPE;
                         comm_send_data.buf[index++] = (byte)(cur_frame_no / 10 + 0x30);
                         comm_send_data.buf[index++] = (byte)(cur_frame_no % 10 + 0x30);
                         comm_send_data.buf[index++] = 0x41;//'A'
@@ -1225,8 +1225,8 @@ namespace UsbApp
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = 0x42;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
                         comm_send_data.len = index;
                     }
                 }
@@ -1241,9 +1241,9 @@ namespace UsbApp
                         comm_send_data.buf[index++] = 0x21;
                         comm_send_data.buf[index++] = 0x30;
                         comm_send_data.buf[index++] = comm_wait_cmd;
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
-                        comm_send_data.buf[index++] = 0x03;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
+                        comm_send_data.buf[index++] = MyTag.TAG_ETX;
                         comm_send_data.len = index;
                     }
                     else if (comm_wait_cmd == MyCommWaitCmd.CMD_READ_SPECIAL_TYPE)
@@ -1252,11 +1252,11 @@ namespace UsbApp
                         frm_disp_state.UpdateCommState(str_tip);
                         comm_send_data.buf[index++] = 0x21;
                         comm_send_data.buf[index++] = 0x30;
-                        comm_send_data.buf[index++] = 0x57;
+                        comm_send_data.buf[index++] = MyCommWaitCmd.CMD_READ_SPECIAL_TYPE;
                         comm_send_data.buf[index++] = (byte)(cur_frame_no / 10 + 0x30);
                         comm_send_data.buf[index++] = (byte)(cur_frame_no % 10 + 0x30);
-                        comm_send_data.buf[index++] = 0x0D;
-                        comm_send_data.buf[index++] = 0x0A;
+                        comm_send_data.buf[index++] = MyTag.TAG_CR;
+                        comm_send_data.buf[index++] = MyTag.TAG_LF;
                         comm_send_data.len = index;
                     }
                 }
@@ -1754,7 +1754,7 @@ namespace UsbApp
                     sz[4] = ClassGloalVar.plu_mode_group[ClassGloalVar.language_mode][plu_type];
                 }
 
-                if (pFrame[1] == 0x6A)
+                if (pFrame[1] == MyCommWaitCmd.CMD_ASK_SALE_SALE_DATA)
                 {
                     sz[5] = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][182];
                 }
@@ -1968,7 +1968,7 @@ namespace UsbApp
                     {
                         for (index = 0; (index + 4) < comm_rec_data.len; index++)
                         {
-                            if (comm_rec_data.buf[index + 2] == 0x0D && comm_rec_data.buf[index + 3] == 0x0A && comm_rec_data.buf[index + 4] == 0x03)
+                            if (comm_rec_data.buf[index + 2] == MyTag.TAG_CR && comm_rec_data.buf[index + 3] == MyTag.TAG_LF && comm_rec_data.buf[index + 4] == MyTag.TAG_ETX)
                             {
                                 ack_cmd_fit = true;
                                 break;

@@ -91,7 +91,7 @@ namespace UsbApp
                 ClassGloalVar.tssDevSate_disp_index = 1;
             }
             byte[] data = {
-                                   0x41, 0x21, 0x30, (byte)MyTag.DEV_WR_COMMON_SETTING_CMD, 0x0d, 0x0a, 0x03, 0x00,0x00
+                                   0x41, 0x21, 0x30, (byte)MyTag.DEV_WR_COMMON_SETTING_CMD, MyTag.TAG_CR, MyTag.TAG_LF, MyTag.TAG_ETX, 0x00,0x00
                            };
 
             String str1 = "";

@@ -876,7 +876,7 @@ namespace UsbApp
                 comm_wait_cmd = MyCommWaitCmd.CMD_SEARCH_ADDR;
                 tcp_send_buf.buf[data_send_len++] = 33;
                 tcp_send_buf.buf[data_send_len++] = 48;
-                tcp_send_buf.buf[data_send_len++] = 3;
+                tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_SEARCH_ADDR;
                 tcp_send_buf.buf[data_send_len++] = MyTag.TAG_CR;
                 tcp_send_buf.buf[data_send_len++] = MyTag.TAG_LF;
                 tcp_send_buf.buf[data_send_len++] = MyTag.TAG_ETX;
@@ -1090,7 +1090,7 @@ namespace UsbApp
 
                 tcp_send_buf.buf[data_send_len++] = 33;
                 tcp_send_buf.buf[data_send_len++] = 48;
-                tcp_send_buf.buf[data_send_len++] = 86;
+                tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_WRITE_PLU_TYPE;
                 str_value = frame_no.ToString().PadLeft(4, '0');
                 str_group = Encoding.ASCII.GetBytes(str_value);//PLU下载的编号 4位
                 tcp_send_buf.buf[data_send_len++] = str_group[0];
@@ -1225,7 +1225,7 @@ namespace UsbApp
                 comm_wait_cmd = MyCommWaitCmd.CMD_READ_PLU_TYPE;
                 tcp_send_buf.buf[data_send_len++] = 33;
                 tcp_send_buf.buf[data_send_len++] = 48;
-                tcp_send_buf.buf[data_send_len++] = 85;
+                tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_READ_PLU_TYPE;
                 str_value = frame_no.ToString().PadLeft(4, '0');
                 str_group = Encoding.ASCII.GetBytes(str_value);
                 tcp_send_buf.buf[data_send_len++] = str_group[0];
@@ -1272,7 +1272,7 @@ namespace UsbApp
                     class_eth_state.SetIpState(tcp_client_index, str_value);
                     tcp_send_buf.buf[data_send_len++] = 33;
                     tcp_send_buf.buf[data_send_len++] = 48;
-                    tcp_send_buf.buf[data_send_len++] = 90;
+                    tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_WRITE_TXT_TYPE;
                     tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no / 0x0a) + '0');
                     tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no % 0x0a) + '0');
                     tcp_send_buf.buf[data_send_len++] = (byte)'A';
@@ -1357,7 +1357,7 @@ namespace UsbApp
 
                     tcp_send_buf.buf[data_send_len++] = 33;
                     tcp_send_buf.buf[data_send_len++] = 48;
-                    tcp_send_buf.buf[data_send_len++] = 83;
+                    tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_ACK_UP_LAB_FUN_INFO;
                     tcp_send_buf.buf[data_send_len++] = (byte)('0');
                     tcp_send_buf.buf[data_send_len++] = (byte)('0');
                     tcp_send_buf.buf[data_send_len++] = (byte)'A';
@@ -1371,7 +1371,7 @@ namespace UsbApp
                     class_eth_state.SetIpState(tcp_client_index, str_value);
                     tcp_send_buf.buf[data_send_len++] = 33;
                     tcp_send_buf.buf[data_send_len++] = 48;
-                    tcp_send_buf.buf[data_send_len++] = 81;
+                    tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_ACK_UP_LAB_TXT_INFO;
                     tcp_send_buf.buf[data_send_len++] = (byte)('0');
                     tcp_send_buf.buf[data_send_len++] = (byte)('0');
                     tcp_send_buf.buf[data_send_len++] = (byte)'A';
@@ -1385,7 +1385,7 @@ namespace UsbApp
                     class_eth_state.SetIpState(tcp_client_index, str_value);
                     tcp_send_buf.buf[data_send_len++] = 33;
                     tcp_send_buf.buf[data_send_len++] = 48;
-                    tcp_send_buf.buf[data_send_len++] = 89;
+                    tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_READ_TXT_TYPE;
                     tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no / 0x0a) + '0');
                     tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no % 0x0a) + '0');
                     tcp_send_buf.buf[data_send_len++] = (byte)'A';
@@ -1418,7 +1418,7 @@ namespace UsbApp
 
                 tcp_send_buf.buf[data_send_len++] = 33;
                 tcp_send_buf.buf[data_send_len++] = 48;
-                tcp_send_buf.buf[data_send_len++] = 247;
+                tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_MODIFY_ADDR;
 
                 val = 0;
                 tcp_send_buf.buf[data_send_len++] = (byte)((val % 1000) / 100);
@@ -1437,7 +1437,7 @@ namespace UsbApp
                 comm_wait_cmd = MyCommWaitCmd.CMD_TIME_TYPE;
                 tcp_send_buf.buf[data_send_len++] = 33;
                 tcp_send_buf.buf[data_send_len++] = 48;
-                tcp_send_buf.buf[data_send_len++] = 80;
+                tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_TIME_TYPE;
                 str_value = ClassGloalVar.set_time_str;
                 str_group = Encoding.Default.GetBytes(str_value);
                 for (i = 0; i < 12; i++)
@@ -1467,7 +1467,7 @@ namespace UsbApp
                     class_eth_state.SetIpState(tcp_client_index, ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][154] + frame_no.ToString());
                     tcp_send_buf.buf[data_send_len++] = 33;
                     tcp_send_buf.buf[data_send_len++] = 48;
-                    tcp_send_buf.buf[data_send_len++] = 87;
+                    tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_READ_SPECIAL_TYPE;
                     tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no / 0x0a) + '0');
                     tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no % 0x0a) + '0');
                     tcp_send_buf.buf[data_send_len++] = MyTag.TAG_CR;
@@ -1483,7 +1483,7 @@ namespace UsbApp
                 comm_wait_cmd = MyCommWaitCmd.CMD_READ_SYS_PARA_TYPE;
                 tcp_send_buf.buf[data_send_len++] = 33;
                 tcp_send_buf.buf[data_send_len++] = 48;
-                tcp_send_buf.buf[data_send_len++] = 95;
+                tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_READ_SYS_PARA_TYPE;
                 tcp_send_buf.buf[data_send_len++] = MyTag.TAG_CR;
                 tcp_send_buf.buf[data_send_len++] = MyTag.TAG_LF;
                 tcp_send_buf.buf[data_send_len++] = MyTag.TAG_ETX;
@@ -1497,7 +1497,7 @@ namespace UsbApp
                 comm_wait_cmd = MyCommWaitCmd.CMD_WRITE_SYS_PARA_TYPE;
                 tcp_send_buf.buf[data_send_len++] = 33;
                 tcp_send_buf.buf[data_send_len++] = 48;
-                tcp_send_buf.buf[data_send_len++] = 92;
+                tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_WRITE_SYS_PARA_TYPE;
 
                 tcp_send_buf.buf[data_send_len++] = (byte)'0';
                 tcp_send_buf.buf[data_send_len++] = (byte)'0';
@@ -1581,7 +1581,7 @@ namespace UsbApp
                 comm_wait_cmd = MyCommWaitCmd.CMD_WRITE_SHORT_KEY_TYPE;
                 tcp_send_buf.buf[data_send_len++] = 33;
                 tcp_send_buf.buf[data_send_len++] = 48;
-                tcp_send_buf.buf[data_send_len++] = 76;
+                tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_WRITE_SHORT_KEY_TYPE;
                 tcp_send_buf.buf[data_send_len++] = (byte)'0';
                 tcp_send_buf.buf[data_send_len++] = (byte)('0' + frame_no);
                 tcp_send_buf.buf[data_send_len++] = (byte)'A';
@@ -1617,7 +1617,7 @@ namespace UsbApp
                 comm_wait_cmd = MyCommWaitCmd.CMD_READ_SHORTKEY_TYPE;
                 tcp_send_buf.buf[data_send_len++] = 33;
                 tcp_send_buf.buf[data_send_len++] = 48;
-                tcp_send_buf.buf[data_send_len++] = 75;
+                tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_READ_SHORTKEY_TYPE;
                 tcp_send_buf.buf[data_send_len++] = (byte)'0';
                 tcp_send_buf.buf[data_send_len++] = (byte)('0' + frame_no);
                 tcp_send_buf.buf[data_send_len++] = (byte)'A';
@@ -1635,7 +1635,7 @@ namespace UsbApp
                 comm_wait_cmd = MyCommWaitCmd.CMD_WIPE_SALE_RECORD;
                 tcp_send_buf.buf[data_send_len++] = 33;
                 tcp_send_buf.buf[data_send_len++] = 48;
-                tcp_send_buf.buf[data_send_len++] = 72;
+                tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_WIPE_SALE_RECORD;
                 tcp_send_buf.buf[data_send_len++] = MyTag.TAG_CR;
                 tcp_send_buf.buf[data_send_len++] = MyTag.TAG_LF;
                 tcp_send_buf.buf[data_send_len++] = MyTag.TAG_ETX;
@@ -1680,7 +1680,7 @@ namespace UsbApp
                     data_send_len = 0;
                     tcp_send_buf.buf[data_send_len++] = 33;
                     tcp_send_buf.buf[data_send_len++] = 48;
-                    tcp_send_buf.buf[data_send_len++] = 91;
+                    tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_WRITE_PAPER_PARA_TYPE;
                     for (i = 1; i < 9; i++)
                     {
                         str_value = frm_main.dataGridPaper.Rows[i].Cells[0].Value.ToString();
@@ -1714,7 +1714,7 @@ namespace UsbApp
 
                         tcp_send_buf.buf[data_send_len++] = 33;
                         tcp_send_buf.buf[data_send_len++] = 48;
-                        tcp_send_buf.buf[data_send_len++] = 90;
+                        tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_WRITE_TXT_TYPE;
                         tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no / 0x0a) + '0');
                         tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no % 0x0a) + '0');
                         tcp_send_buf.buf[data_send_len++] = (byte)'A';
@@ -1759,7 +1759,7 @@ namespace UsbApp
 
                         tcp_send_buf.buf[data_send_len++] = 33;
                         tcp_send_buf.buf[data_send_len++] = 48;
-                        tcp_send_buf.buf[data_send_len++] = 88;
+                        tcp_send_buf.buf[data_send_len++] = MyCommWaitCmd.CMD_WRITE_SPECIAL_TYPE;
                         tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no / 0x0a) + '0');
                         tcp_send_buf.buf[data_send_len++] = (byte)((cur_frame_no % 0x0a) + '0');
                         tcp_send_buf.buf[data_send_len++] = (byte)'A';
@@ -1936,7 +1936,7 @@ namespace UsbApp
                 }
                 str_group[4] = (string)ClassGloalVar.plu_mode_group[(int)ClassGloalVar.language_mode][i];
 
-                if (pFrame[1] == 106)
+                if (pFrame[1] == MyCommWaitCmd.CMD_ASK_SALE_SALE_DATA)
                 {
                     str_group[5] = (string)ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][182];
                 }
