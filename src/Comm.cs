@@ -1548,7 +1548,7 @@ namespace UsbApp
                 }
                 str = "";
                 src_dst[dst_index] = (byte)'\0';
-                str = System.Text.Encoding.Default.GetString(src_dst, 0, (int)dst_index);
+                str = System.Text.Encoding.Default.GetString(src_dst, 0, dst_index);
                 frm_main.UPdateGridLab(str, tmp + 24);
             }
         }
@@ -1573,7 +1573,7 @@ namespace UsbApp
                 ClassGloalVar.small_ver_1 = 0x00;
                 ClassGloalVar.small_ver_2 = 0x00;
             }
-            ClassGloalVar.box_ver = (int)(pFrame[index++] << 24) | (int)(pFrame[index++] << 16) | (int)(pFrame[index++] << 8) | (int)(pFrame[index++]);
+            ClassGloalVar.box_ver = (pFrame[index++] << 24) | (pFrame[index++] << 16) | (pFrame[index++] << 8) | pFrame[index++];
         }
         private void ProcessReadShortKeyFrame(byte[] pFrame)
         {
@@ -1607,7 +1607,7 @@ namespace UsbApp
             }
             for (var = 2; var < 8; var++)
             {
-                sz[var] = "test" + ((int)cur_frame_no).ToString();
+                sz[var] = "test" + cur_frame_no.ToString();
             }
             sz[0] = cur_frame_no.ToString();
             loc = 81;

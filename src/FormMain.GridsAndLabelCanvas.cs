@@ -829,7 +829,7 @@ namespace UsbApp
                     }
                     else
                     {
-                        cboCodeHeight.SelectedIndex = (int)ClassGloalVar.grpCalssLabContent[ClassLabContent.select_index].Height / ClassGloalVar.code_height_unit - 1;
+                        cboCodeHeight.SelectedIndex = ClassGloalVar.grpCalssLabContent[ClassLabContent.select_index].Height / ClassGloalVar.code_height_unit - 1;
                         cboLabFont.SelectedIndex = -1;
                     }
 
@@ -974,7 +974,7 @@ namespace UsbApp
         {
             if ((ClassLabContent.select_index != -1) && (ClassGloalVar.grpCalssLabContent[ClassLabContent.select_index].select_flag == true))
             {
-                ClassGloalVar.grpCalssLabContent[ClassLabContent.select_index].angle = (int)Convert.ToInt32(cboLabAngel.Text);
+                ClassGloalVar.grpCalssLabContent[ClassLabContent.select_index].angle = Convert.ToInt32(cboLabAngel.Text);
 
                 panLabDisp.Invalidate();
 

@@ -119,13 +119,13 @@ namespace UsbApp
                                     dataGridReport.Rows[nowpluno - 1].Cells[2].Value = pluname_group;
                                     dataGridReport.Rows[nowpluno - 1].Cells[3].Value = plucount.ToString();
 
-                                    qtyStr = string.Format("{0:0.000}", (float)Convert.ToDouble(pluwgt));
+                                    qtyStr = string.Format("{0:0.000}", pluwgt);
                                     dataGridReport.Rows[nowpluno - 1].Cells[4].Value = qtyStr;
-                                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plusaleprice));
+                                    qtyStr = string.Format("{0:0.00}", plusaleprice);
                                     dataGridReport.Rows[nowpluno - 1].Cells[5].Value = qtyStr;
-                                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluwipeprice));
+                                    qtyStr = string.Format("{0:0.00}", pluwipeprice);
                                     dataGridReport.Rows[nowpluno - 1].Cells[6].Value = qtyStr;
-                                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plupureprice));
+                                    qtyStr = string.Format("{0:0.00}", plupureprice);
                                     dataGridReport.Rows[nowpluno - 1].Cells[7].Value = qtyStr;
 
                                     plucount = 1;
@@ -166,13 +166,13 @@ namespace UsbApp
                     dataGridReport.Rows[nowpluno - 1].Cells[2].Value = pluname_group;
                     dataGridReport.Rows[nowpluno - 1].Cells[3].Value = plucount.ToString();
 
-                    qtyStr = string.Format("{0:0.000}", (float)Convert.ToDouble(pluwgt));
+                    qtyStr = string.Format("{0:0.000}", pluwgt);
                     dataGridReport.Rows[nowpluno - 1].Cells[4].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plusaleprice));
+                    qtyStr = string.Format("{0:0.00}", plusaleprice);
                     dataGridReport.Rows[nowpluno - 1].Cells[5].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluwipeprice));
+                    qtyStr = string.Format("{0:0.00}", pluwipeprice);
                     dataGridReport.Rows[nowpluno - 1].Cells[6].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plupureprice));
+                    qtyStr = string.Format("{0:0.00}", plupureprice);
                     dataGridReport.Rows[nowpluno - 1].Cells[7].Value = qtyStr;
                 }
 
@@ -198,13 +198,13 @@ namespace UsbApp
                     }
                     dataGridReport.Rows[nowpluno].Cells[3].Value = k.ToString();
 
-                    qtyStr = string.Format("{0:0.000}", (float)Convert.ToDouble(pluno_wgt));
+                    qtyStr = string.Format("{0:0.000}", pluno_wgt);
                     dataGridReport.Rows[nowpluno].Cells[4].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluno_saleprice));
+                    qtyStr = string.Format("{0:0.00}", pluno_saleprice);
                     dataGridReport.Rows[nowpluno].Cells[5].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluno_wipeprice));
+                    qtyStr = string.Format("{0:0.00}", pluno_wipeprice);
                     dataGridReport.Rows[nowpluno].Cells[6].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluno_pureprice));
+                    qtyStr = string.Format("{0:0.00}", pluno_pureprice);
                     dataGridReport.Rows[nowpluno].Cells[7].Value = qtyStr;
                 }
             }
@@ -251,16 +251,16 @@ namespace UsbApp
                                         if (nowpluno + 1 > dataGridReport.Rows.Count)
                                             dataGridReport.Rows.Add();
 
-                                        dataGridReport.Rows[nowpluno - 1].Cells[0].Value = Convert.ToDateTime(t4).ToString("yyyy-MM-dd");
+                                        dataGridReport.Rows[nowpluno - 1].Cells[0].Value = t4.ToString("yyyy-MM-dd");
                                         dataGridReport.Rows[nowpluno - 1].Cells[1].Value = plucount.ToString();
 
-                                        qtyStr = string.Format("{0:0.000}", (float)Convert.ToDouble(pluwgt));
+                                        qtyStr = string.Format("{0:0.000}", pluwgt);
                                         dataGridReport.Rows[nowpluno - 1].Cells[2].Value = qtyStr;
-                                        qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plusaleprice));
+                                        qtyStr = string.Format("{0:0.00}", plusaleprice);
                                         dataGridReport.Rows[nowpluno - 1].Cells[3].Value = qtyStr;
-                                        qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluwipeprice));
+                                        qtyStr = string.Format("{0:0.00}", pluwipeprice);
                                         dataGridReport.Rows[nowpluno - 1].Cells[4].Value = qtyStr;
-                                        qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plupureprice));
+                                        qtyStr = string.Format("{0:0.00}", plupureprice);
                                         dataGridReport.Rows[nowpluno - 1].Cells[5].Value = qtyStr;
 
                                         t4 = t3;
@@ -296,16 +296,16 @@ namespace UsbApp
                     if (nowpluno + 1 > dataGridReport.Rows.Count)
                         dataGridReport.Rows.Add();
 
-                    dataGridReport.Rows[nowpluno - 1].Cells[0].Value = Convert.ToDateTime(t4).ToString("yyyy-MM-dd");
+                    dataGridReport.Rows[nowpluno - 1].Cells[0].Value = t4.ToString("yyyy-MM-dd");
                     dataGridReport.Rows[nowpluno - 1].Cells[1].Value = plucount.ToString();
 
-                    qtyStr = string.Format("{0:0.000}", (float)Convert.ToDouble(pluwgt));
+                    qtyStr = string.Format("{0:0.000}", pluwgt);
                     dataGridReport.Rows[nowpluno - 1].Cells[2].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plusaleprice));
+                    qtyStr = string.Format("{0:0.00}", plusaleprice);
                     dataGridReport.Rows[nowpluno - 1].Cells[3].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluwipeprice));
+                    qtyStr = string.Format("{0:0.00}", pluwipeprice);
                     dataGridReport.Rows[nowpluno - 1].Cells[4].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plupureprice));
+                    qtyStr = string.Format("{0:0.00}", plupureprice);
                     dataGridReport.Rows[nowpluno - 1].Cells[5].Value = qtyStr;
                 }
 
@@ -330,13 +330,13 @@ namespace UsbApp
                     }
                     dataGridReport.Rows[nowpluno].Cells[1].Value = k.ToString();
 
-                    qtyStr = string.Format("{0:0.000}", (float)Convert.ToDouble(pluno_wgt));
+                    qtyStr = string.Format("{0:0.000}", pluno_wgt);
                     dataGridReport.Rows[nowpluno].Cells[2].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluno_saleprice));
+                    qtyStr = string.Format("{0:0.00}", pluno_saleprice);
                     dataGridReport.Rows[nowpluno].Cells[3].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluno_wipeprice));
+                    qtyStr = string.Format("{0:0.00}", pluno_wipeprice);
                     dataGridReport.Rows[nowpluno].Cells[4].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluno_pureprice));
+                    qtyStr = string.Format("{0:0.00}", pluno_pureprice);
                     dataGridReport.Rows[nowpluno].Cells[5].Value = qtyStr;
                 }
             }
@@ -387,13 +387,13 @@ namespace UsbApp
                                         dataGridReport.Rows[nowpluno - 1].Cells[0].Value = pluqty;
                                         dataGridReport.Rows[nowpluno - 1].Cells[1].Value = plucount.ToString();
 
-                                        qtyStr = string.Format("{0:0.000}", (float)Convert.ToDouble(pluwgt));
+                                        qtyStr = string.Format("{0:0.000}", pluwgt);
                                         dataGridReport.Rows[nowpluno - 1].Cells[2].Value = qtyStr;
-                                        qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plusaleprice));
+                                        qtyStr = string.Format("{0:0.00}", plusaleprice);
                                         dataGridReport.Rows[nowpluno - 1].Cells[3].Value = qtyStr;
-                                        qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluwipeprice));
+                                        qtyStr = string.Format("{0:0.00}", pluwipeprice);
                                         dataGridReport.Rows[nowpluno - 1].Cells[4].Value = qtyStr;
-                                        qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plupureprice));
+                                        qtyStr = string.Format("{0:0.00}", plupureprice);
                                         dataGridReport.Rows[nowpluno - 1].Cells[5].Value = qtyStr;
 
                                         pluqty = devno;
@@ -432,13 +432,13 @@ namespace UsbApp
                     dataGridReport.Rows[nowpluno - 1].Cells[0].Value = pluqty;
                     dataGridReport.Rows[nowpluno - 1].Cells[1].Value = plucount.ToString();
 
-                    qtyStr = string.Format("{0:0.000}", (float)Convert.ToDouble(pluwgt));
+                    qtyStr = string.Format("{0:0.000}", pluwgt);
                     dataGridReport.Rows[nowpluno - 1].Cells[2].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plusaleprice));
+                    qtyStr = string.Format("{0:0.00}", plusaleprice);
                     dataGridReport.Rows[nowpluno - 1].Cells[3].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluwipeprice));
+                    qtyStr = string.Format("{0:0.00}", pluwipeprice);
                     dataGridReport.Rows[nowpluno - 1].Cells[4].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(plupureprice));
+                    qtyStr = string.Format("{0:0.00}", plupureprice);
                     dataGridReport.Rows[nowpluno - 1].Cells[5].Value = qtyStr;
                 }
 
@@ -463,13 +463,13 @@ namespace UsbApp
                     }
                     dataGridReport.Rows[nowpluno].Cells[1].Value = k.ToString();
 
-                    qtyStr = string.Format("{0:0.000}", (float)Convert.ToDouble(pluno_wgt));
+                    qtyStr = string.Format("{0:0.000}", pluno_wgt);
                     dataGridReport.Rows[nowpluno].Cells[2].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluno_saleprice));
+                    qtyStr = string.Format("{0:0.00}", pluno_saleprice);
                     dataGridReport.Rows[nowpluno].Cells[3].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluno_wipeprice));
+                    qtyStr = string.Format("{0:0.00}", pluno_wipeprice);
                     dataGridReport.Rows[nowpluno].Cells[4].Value = qtyStr;
-                    qtyStr = string.Format("{0:0.00}", (float)Convert.ToDouble(pluno_pureprice));
+                    qtyStr = string.Format("{0:0.00}", pluno_pureprice);
                     dataGridReport.Rows[nowpluno].Cells[5].Value = qtyStr;
                 }
             }

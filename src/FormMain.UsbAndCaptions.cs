@@ -246,7 +246,7 @@ namespace UsbApp
                 if (ClassGloalVar.dev_id_conflict_flag)
                 {
                     ClassGloalVar.dev_id_conflict_flag = false;
-                    MessageBox.Show(ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.DEV_ID_CONFLICT_STR]);
+                    MessageBox.Show(ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.DEV_ID_CONFLICT_STR]);
                 }
 
                 if (this_lang_mode != ClassGloalVar.language_mode)
@@ -304,11 +304,11 @@ namespace UsbApp
                     {
                         dev_count = ClassSearchNet.net_dev_count;
 
-                        str = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.NET_DEV_COUNT_NOTE] + dev_count.ToString();
+                        str = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.NET_DEV_COUNT_NOTE] + dev_count.ToString();
 
                         if (dev_count > 0)
                         {
-                            str = str + "(" + ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.RIGHT_CLICK_NOTE] + ")";
+                            str = str + "(" + ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.RIGHT_CLICK_NOTE] + ")";
                         }
 
                         UPdateNetState(str);
@@ -494,15 +494,15 @@ namespace UsbApp
             mniLanguage.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][221];
             mniCh.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][222];
             mniEn.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][223];
-            mniSearchNetDev.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.ToolbarS_SEARCH_NET_DEV];
-            mniCommMode.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.ToolbarS_COMM_MODE];
-            mniUsbComm.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.ToolbarS_COMM_USB];
-            mniEthComm.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.ToolbarS_COMM_ETH];
-            mniCommSet.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.ToolbarS_SETTING];
-            mniUserManger.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.ToolbarS_USER_MT];
-            mniHelp.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.ToolbarS_HELP];
-            mniQrCode.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.ToolbarS_QRCODE];
-            mniAbout.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][(int)MyTag.ToolbarS_ABOUT];
+            mniSearchNetDev.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.ToolbarS_SEARCH_NET_DEV];
+            mniCommMode.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.ToolbarS_COMM_MODE];
+            mniUsbComm.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.ToolbarS_COMM_USB];
+            mniEthComm.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.ToolbarS_COMM_ETH];
+            mniCommSet.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.ToolbarS_SETTING];
+            mniUserManger.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.ToolbarS_USER_MT];
+            mniHelp.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.ToolbarS_HELP];
+            mniQrCode.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.ToolbarS_QRCODE];
+            mniAbout.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][MyTag.ToolbarS_ABOUT];
 
 
             tabWelcom.Text = ClassGloalVar.language_str_group[ClassGloalVar.language_mode][12];

@@ -576,7 +576,7 @@ namespace UsbApp
                 row = row - 1;
             }
 
-            dt.Rows[row][0] = (object)(row_disp);
+            dt.Rows[row][0] = row_disp;
             #region=======handle length============
                int lengtht_temp=str.Length;
                if (lengtht_temp > 9)
@@ -586,7 +586,7 @@ namespace UsbApp
                #endregion
                 for (int i = 0; i < lengtht_temp;i++ )
                 {
-                    dt.Rows[row][i] = (object)str[i];
+                    dt.Rows[row][i] = str[i];
                 }
          
           

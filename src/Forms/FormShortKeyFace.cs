@@ -72,7 +72,7 @@ namespace UsbApp
         {
             Graphics g = e.Graphics;
             RectangleF bounds = ClassPrintText.PageBounds(printDoc, e);
-            float cell = (float)bounds.Width / KEY_COLS;
+            float cell = bounds.Width / KEY_COLS;
 
             for (int k = 0; k < key_name.Length; k++)
             {

@@ -1910,7 +1910,7 @@ namespace UsbApp
                 {
                     if (k == 0)
                     {
-                        str_group[2] = (string)ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][181];
+                        str_group[2] = ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][181];
                     }
                     else
                     {
@@ -1934,15 +1934,15 @@ namespace UsbApp
                 {
                     i = 0;
                 }
-                str_group[4] = (string)ClassGloalVar.plu_mode_group[(int)ClassGloalVar.language_mode][i];
+                str_group[4] = ClassGloalVar.plu_mode_group[(int)ClassGloalVar.language_mode][i];
 
                 if (pFrame[1] == MyCommWaitCmd.CMD_ASK_SALE_SALE_DATA)
                 {
-                    str_group[5] = (string)ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][182];
+                    str_group[5] = ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][182];
                 }
                 else
                 {
-                    str_group[5] = (string)ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][183];
+                    str_group[5] = ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][183];
                 }
                 try
                 {
@@ -2654,15 +2654,15 @@ namespace UsbApp
             tmp_str_group[3] = str;
             if (pFrame[20] == '0')
             {
-                tmp_str_group[4] = (string)ClassGloalVar.plu_mode_group[(int)ClassGloalVar.language_mode][0];
+                tmp_str_group[4] = ClassGloalVar.plu_mode_group[(int)ClassGloalVar.language_mode][0];
             }
             else if (pFrame[20] == '1')
             {
-                tmp_str_group[4] = (string)ClassGloalVar.plu_mode_group[(int)ClassGloalVar.language_mode][1];
+                tmp_str_group[4] = ClassGloalVar.plu_mode_group[(int)ClassGloalVar.language_mode][1];
             }
             else if (pFrame[20] == '2')
             {
-                tmp_str_group[4] = (string)ClassGloalVar.plu_mode_group[(int)ClassGloalVar.language_mode][2];
+                tmp_str_group[4] = ClassGloalVar.plu_mode_group[(int)ClassGloalVar.language_mode][2];
             }
             j = 27;
             k = ((pFrame[j++] - '0') * 100) + ((pFrame[j++] - '0') * 10) + (pFrame[j++] - '0');

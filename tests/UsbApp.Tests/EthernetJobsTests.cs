@@ -131,7 +131,7 @@ namespace UsbApp.Tests
         public void Search_CountsTheScalesListsThemAndRunsTheSearchTool()
         {
             ToolStripStatusLabel count = Ui.Field<ToolStripStatusLabel>(f, "tssNetDevCount");
-            Assert.True(Ui.WaitFor(() => count.Text.Contains(ClassGloalVar.language_str_group[0][(int)MyTag.NET_DEV_COUNT_NOTE] + ClassSearchNet.net_dev_count)));
+            Assert.True(Ui.WaitFor(() => count.Text.Contains(ClassGloalVar.language_str_group[0][MyTag.NET_DEV_COUNT_NOTE] + ClassSearchNet.net_dev_count)));
             Assert.Equal(ClassSearchNet.myNetDevList.Count, ClassSearchNet.net_dev_count);
             Assert.Equal("3", Dev(IpB).str_dev_id);
 

@@ -28,7 +28,7 @@ namespace UsbApp.Tests
             FormMain f = Ui.Main;
             Ui.Call(f, "mniEn_Click", f, null);
             Assert.Equal(Str(1, 13), Ui.Field<TabPage>(f, "tabPlu").Text);
-            Assert.Equal(Str(1, (int)MyTag.ToolbarS_COMM_MODE), Ui.Field<ToolStripMenuItem>(f, "mniCommMode").Text);
+            Assert.Equal(Str(1, MyTag.ToolbarS_COMM_MODE), Ui.Field<ToolStripMenuItem>(f, "mniCommMode").Text);
             Assert.Equal("1", ClassDataRecord.GetTabel("select * from db.LanguageTab", "LanguageTab").Rows[0]["Flag"].ToString());
 
             Ui.Call(f, "mniCh_Click", f, null);
