@@ -2181,7 +2181,7 @@ namespace UsbApp
                 {
                     break;
                 }
-                if (ClassGloalVar.comm_mode == 1)
+                if (ClassGloalVar.comm_mode == (int)Comm_In.ETH_MODE)
                 {
                     if (comm_data_operate_type != MyTag.COMM_DATA_MAKE_PLU && comm_data_operate_type != MyTag.COMM_DATA_IMPORT_PLU && comm_data_operate_type != MyTag.COMM_DATA_EXPORT_PLU)
                     {

@@ -210,17 +210,17 @@ namespace UsbApp
 
             if (cboCodeSet.SelectedIndex > 4)
             {
-                if (!ClassGloalVar.grpCalssLabContent[23].code_18_flag)
+                if (!ClassGloalVar.grpCalssLabContent[(int)ID.CodeBar_Font_index].code_18_flag)
                 {
-                    ClassGloalVar.grpCalssLabContent[23].code_18_flag = true;
+                    ClassGloalVar.grpCalssLabContent[(int)ID.CodeBar_Font_index].code_18_flag = true;
                     panLabDisp.Invalidate();
                 }
             }
             else
             {
-                if (ClassGloalVar.grpCalssLabContent[23].code_18_flag)
+                if (ClassGloalVar.grpCalssLabContent[(int)ID.CodeBar_Font_index].code_18_flag)
                 {
-                    ClassGloalVar.grpCalssLabContent[23].code_18_flag = false;
+                    ClassGloalVar.grpCalssLabContent[(int)ID.CodeBar_Font_index].code_18_flag = false;
                     panLabDisp.Invalidate();
                 }
             }

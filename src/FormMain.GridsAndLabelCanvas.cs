@@ -112,18 +112,18 @@ namespace UsbApp
             string comm_mode_string = dt_getCommMode.Rows[0][1].ToString();
             int comm_mode_value = Convert.ToInt32(comm_mode_string);
 
-            if (comm_mode_value == 0)
+            if (comm_mode_value == (int)Comm_In.USB_MODE)
             {
                 mniUsbComm.Checked = true;
                 mniEthComm.Checked = false;
-                ClassGloalVar.comm_mode = 0;
+                ClassGloalVar.comm_mode = (byte)Comm_In.USB_MODE;
                 ClassGloalVar.tssDevSate_disp_index = 0;
             }
             else
             {
                 mniUsbComm.Checked = false;
                 mniEthComm.Checked = true;
-                ClassGloalVar.comm_mode = 1;
+                ClassGloalVar.comm_mode = (byte)Comm_In.ETH_MODE;
                 ClassGloalVar.tssDevSate_disp_index = 2;
             }
         }
@@ -576,7 +576,7 @@ namespace UsbApp
 
         private void btnPluDown_Click(object sender, EventArgs e)
         {
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false)
                 {
@@ -598,7 +598,7 @@ namespace UsbApp
             {
                 frmNum.Close();
 
-                if (ClassGloalVar.comm_mode == 0)
+                if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
                 {
                     FormCommState frm = new FormCommState(this, MyTag.COMM_DATA_DOWN_PLU);
                     frm.ShowDialog();

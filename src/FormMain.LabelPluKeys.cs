@@ -364,7 +364,7 @@ namespace UsbApp
 
         private void btnPluRead_Click(object sender, EventArgs e)
         {
-            if (ClassGloalVar.comm_mode == 0)//commz
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)//commz
             {
                 if (Comm.read_dev_info_sucess_flag == false)
                 {
@@ -379,7 +379,7 @@ namespace UsbApp
             if (frrnum.ShowDialog() == DialogResult.OK)
             {
                 frrnum.Close();
-                if (ClassGloalVar.comm_mode == 0)//commz
+                if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)//commz
                 {
                     FormCommState fmcomstate = new FormCommState(this, MyTag.COMM_DATA_READ_PLU); //COMM_DATA_READ_PLU
                     fmcomstate.ShowDialog();
@@ -592,7 +592,7 @@ namespace UsbApp
         #region 自定义标签-暂时无
         private void cboCodeHeight_TextChanged(object sender, EventArgs e)
         {
-            if (ClassLabContent.select_index == 23 && ClassGloalVar.grpCalssLabContent[ClassLabContent.select_index].select_flag)
+            if (ClassLabContent.select_index == (int)ID.CodeBar_Font_index && ClassGloalVar.grpCalssLabContent[ClassLabContent.select_index].select_flag)
             {
                 ClassGloalVar.grpCalssLabContent[ClassLabContent.select_index].Height = (cboCodeHeight.SelectedIndex + 1) * ClassGloalVar.code_height_unit;
                 panLabDisp.Invalidate();

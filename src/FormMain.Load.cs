@@ -386,7 +386,7 @@ namespace UsbApp
 
 
 
-            if (ClassGloalVar.comm_mode == 1)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.ETH_MODE)
             {
                 ClassGloalVar.tssDevSate_disp_index = 2;
             }

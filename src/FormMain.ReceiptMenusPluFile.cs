@@ -665,7 +665,7 @@ namespace UsbApp
             myCMD.Dispose();
             thisConnection.Close();
 
-            ClassGloalVar.comm_mode = 0;
+            ClassGloalVar.comm_mode = (byte)Comm_In.USB_MODE;
             ClassGloalVar.tssDevSate_disp_index = 0;
 
             Comm.read_dev_info_sucess_flag = false;
@@ -693,7 +693,7 @@ namespace UsbApp
             myCMD.ExecuteNonQuery();
             thisConnection.Close();
 
-            ClassGloalVar.comm_mode = 1;
+            ClassGloalVar.comm_mode = (byte)Comm_In.ETH_MODE;
             ClassGloalVar.tssDevSate_disp_index = 2;
             ClassGloalVar.tssSateInfo_disp_index = 1;
 
@@ -920,7 +920,7 @@ namespace UsbApp
                     ClassGloalVar.file_check_sum_val += ClassGloalVar.file_data[ClassGloalVar.file_data_len - 1];
                 }
             }
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 FormCommState frmproc = new FormCommState(this, MyTag.COMM_DATA_UPGRADE_FONT);
                 frmproc.ShowDialog();
@@ -1038,7 +1038,7 @@ namespace UsbApp
         private void CMDownPLu_Click(object sender, EventArgs e)
         {
 
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false) return;
                 if (Comm.this_use_flag == true) return;
@@ -1046,7 +1046,7 @@ namespace UsbApp
 
          
 
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
 
                 FormCommState frmproc = new FormCommState(this, MyTag.COMM_DATA_DOWN_ONE_PLU);

@@ -549,13 +549,13 @@ namespace UsbApp
         private void btnDownpaper_Click(object sender, System.EventArgs e)
         {
 
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false) return;
                 if (Comm.this_use_flag == true) return;
             }
 
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
 
                 FormCommState TestDlg = new FormCommState(this, MyTag.COMM_DATA_WRITE_PAPER);
@@ -597,13 +597,13 @@ namespace UsbApp
             int i;
             byte qt_flag = 0;
 
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false) return;
                 if (Comm.this_use_flag == true) return;
             }
 
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 DialogResult dr = MessageBox.Show(ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][210], "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (dr == DialogResult.No)
@@ -648,7 +648,7 @@ namespace UsbApp
                     {
 
                     }
-                    else if (61 == ClassGloalVar.factory_id && combuf[1] == 1)
+                    else if (ClassGloalVar.board_fac_id == ClassGloalVar.factory_id && combuf[1] == 1)
                     {
                         if (combuf[0] == 98 && combuf[1] == 1)
                         {

@@ -75,7 +75,7 @@ namespace UsbApp
         private void btnDownLab_Click(object sender, EventArgs e)
         {
             // USB模式下
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false)  // 如果没有读到USB设备
                 {
@@ -88,7 +88,7 @@ namespace UsbApp
             }
             // 说明：按下上位机 “装载单菜键” 按钮，显示界面。
             // USB 下载
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 FormCommState commState = new FormCommState(this, MyTag.COMM_DATA_WRITE_LAB);
                 commState.ShowDialog();
@@ -110,7 +110,7 @@ namespace UsbApp
         private void btnUpLab_Click(object sender, EventArgs e)
         {
             // USB模式下
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false)  // 如果没有读到USB设备
                 {
@@ -123,7 +123,7 @@ namespace UsbApp
             }
 
             // USB 下载
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 FormCommState commState = new FormCommState(this, MyTag.COMM_DATA_READ_LAB);
                 commState.ShowDialog();
@@ -162,7 +162,7 @@ namespace UsbApp
         private void btnSynTime_Click(object sender, EventArgs e)
         {
             // USB模式下
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false)  // 如果没有读到USB设备
                 {
@@ -180,7 +180,7 @@ namespace UsbApp
             if (result == DialogResult.OK)            
             {
                 // USB 下载
-                if (ClassGloalVar.comm_mode == 0)
+                if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
                 {
                     FormCommState commState = new FormCommState(this, MyTag.COMM_DATA_SYN_TIME);
                     commState.ShowDialog();
@@ -203,7 +203,7 @@ namespace UsbApp
         private void btnReadSysPara_Click(object sender, EventArgs e)
         {
             // USB模式下
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false)  // 如果没有读到USB设备
                 {
@@ -216,7 +216,7 @@ namespace UsbApp
             }
 
             // USB 下载
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 FormCommState commState = new FormCommState(this, MyTag.COMM_DATA_READ_PARA);
                 commState.ShowDialog();
@@ -253,7 +253,7 @@ namespace UsbApp
         private void btnDownSysPara_Click(object sender, EventArgs e)
         {
             // USB模式下
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false)  // 如果没有读到USB设备
                 {
@@ -266,7 +266,7 @@ namespace UsbApp
             }
 
             // USB 下载
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 FormCommState commState = new FormCommState(this, MyTag.COMM_DATA_WRITE_PARA);
                 commState.ShowDialog();
@@ -292,7 +292,7 @@ namespace UsbApp
         private void btnDownShortKey_Click(object sender, EventArgs e)
         {
             // USB模式下
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false)  // 如果没有读到USB设备
                 {
@@ -304,7 +304,7 @@ namespace UsbApp
                 }
             }
             // USB 下载
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 FormCommState commState = new FormCommState(this, MyTag.COMM_DATA_WRITE_SHORT_KEY);
                 commState.ShowDialog();
@@ -326,7 +326,7 @@ namespace UsbApp
         private void btnReadShortKey_Click(object sender, EventArgs e)
         {
             // USB模式下
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false)  // 如果没有读到USB设备
                 {
@@ -338,7 +338,7 @@ namespace UsbApp
                 }
             }
             // USB 下载
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 FormCommState commState = new FormCommState(this, MyTag.COMM_DATA_READ_SHORT_KEY);
                 commState.ShowDialog();
@@ -377,7 +377,7 @@ namespace UsbApp
         private void btnReadSaleData_Click(object sender, EventArgs e)
         {
             // USB模式下
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 if (Comm.read_dev_info_sucess_flag == false)  // 如果没有读到USB设备
                 {
@@ -390,7 +390,7 @@ namespace UsbApp
             }
 
             // USB 下载
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 gridSaleRecord.Rows.Clear();//只保存本次读到的记录
                 FormCommState commState = new FormCommState(this, MyTag.COMM_DATA_READ_SALE_DATA);

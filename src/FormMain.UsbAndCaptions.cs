@@ -76,7 +76,7 @@ namespace UsbApp
             }
             Comm.read_dev_info_sucess_flag = false;
 
-            if (ClassGloalVar.comm_mode != 1)
+            if (ClassGloalVar.comm_mode != (int)Comm_In.ETH_MODE)
             {
                 ClassGloalVar.tssDevSate_disp_index = 0;
             }
@@ -86,7 +86,7 @@ namespace UsbApp
         private void usb_OnSpecifiedDeviceArrived(object sender, EventArgs e)
         {
             lb_message.Items.Add("My device was found");
-            if (ClassGloalVar.comm_mode != 1)
+            if (ClassGloalVar.comm_mode != (int)Comm_In.ETH_MODE)
             {
                 ClassGloalVar.tssDevSate_disp_index = 1;
             }
@@ -270,7 +270,7 @@ namespace UsbApp
 
                 int i = 0;
 
-                if (ClassGloalVar.comm_mode == 1)
+                if (ClassGloalVar.comm_mode == (int)Comm_In.ETH_MODE)
                 {
                     if (this_comm_mode != ClassGloalVar.comm_mode)
                     {
@@ -324,7 +324,7 @@ namespace UsbApp
                     }
                     if (Comm.read_dev_info_sucess_flag == false)
                     {
-                        if (ClassGloalVar.hid_plug_in_flag == true && Comm.this_use_flag != true && ClassGloalVar.comm_mode == 0)
+                        if (ClassGloalVar.hid_plug_in_flag == true && Comm.this_use_flag != true && ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
                         {
                             StatUsbComm();
                         }

@@ -21,7 +21,7 @@ namespace UsbApp
         private void FormAbout_Load(object sender, EventArgs e)
         {
             string[] str = ClassGloalVar.language_str_group[ClassGloalVar.language_mode];
-            this.Text = str[26];
+            this.Text = str[MyTag.ToolbarS_ABOUT];
             lblName.Text = str[8];
             string ver = str[246] + ": " + ClassGloalVar.ver_str.Replace("Ver:", "");
             if (ClassGloalVar.factory_id != 0)//读到过秤的信息

@@ -34,7 +34,7 @@ namespace UsbApp
         private void btnOk_Click(object sender, EventArgs e)
         {
             // USB模式下
-            if (ClassGloalVar.comm_mode == 0)
+            if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 // 没有读到USB设备, 或目前已经在操作设备
                 if (Comm.read_dev_info_sucess_flag == false || Comm.this_use_flag == true)

@@ -33,7 +33,7 @@ namespace UsbApp
         private void FormUser_Load(object sender, EventArgs e)
         {
             string[] str = ClassGloalVar.language_str_group[ClassGloalVar.language_mode];
-            this.Text = str[10];
+            this.Text = str[MyTag.ToolbarS_USER_MT];
             ColName.HeaderText = str[6];
             ColPass.HeaderText = str[7];
             lblName.Text = str[6];

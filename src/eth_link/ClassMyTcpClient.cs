@@ -124,7 +124,7 @@ namespace UsbApp
                 {
                     break;
                 }
-                if (ClassGloalVar.comm_mode == 0)
+                if (ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
                 {
                     break;
                 }
@@ -844,7 +844,7 @@ namespace UsbApp
                 }
             }
             thread_exit_flag = true;//发送回调据此关闭连接
-            if (IsConnectionSuccessful || ClassGloalVar.comm_mode == 0)
+            if (IsConnectionSuccessful || ClassGloalVar.comm_mode == (int)Comm_In.USB_MODE)
             {
                 SendTcpData(tcp_send_buf.buf, 1);
             }

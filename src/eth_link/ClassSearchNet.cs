@@ -44,7 +44,7 @@ namespace UsbApp
             IPEndPoint remote = new IPEndPoint(IPAddress.Any, 0);
             while (true)
             {
-                if (ClassGloalVar.comm_mode != 1)
+                if (ClassGloalVar.comm_mode != (int)Comm_In.ETH_MODE)
                 {
                     Thread.Sleep(100);
                     continue;

@@ -346,7 +346,7 @@ namespace UsbApp.Tests
             public static Scale Start(params string[] args)
             {
                 FormMain f = Ui.Main;
-                if (ClassGloalVar.comm_mode != 0)
+                if (ClassGloalVar.comm_mode != (int)Comm_In.USB_MODE)
                 {
                     Ui.Call(f, "mniUsbComm_Click", f, null);
                 }
