@@ -1249,10 +1249,7 @@ namespace UsbApp
 
         public static int CodeIndexTurn(int orgin_index, int flag)
         {
-            int new_index = 0;
-            new_index = orgin_index;
-
-            return new_index;
+            return orgin_index;
         }
     }
 

@@ -136,7 +136,7 @@ namespace UsbApp
         }
         private void UsbCommSetUpData(byte comm_data_type, int frame_no)
         {
-            int index = 0, x = 0, y = 0, z = 0, check_xor_index, len = 0;
+            int index = 0, x = 0, y = 0, z = 0, check_sum_index, len = 0;
             byte[] tempBuf = new byte[0x200];
             byte[] src_dst = new byte[128];
             float f_val;
@@ -850,8 +850,8 @@ namespace UsbApp
                                 ClassGloalVar.file_check_sum_val += ClassGloalVar.file_data[16 + frame_no * 1024 + x];
                                 unit_prg_file_len++;
                             }
-                            check_xor_index = index;
-                            comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_xor_index);
+                            check_sum_index = index;
+                            comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_sum_index);
                             comm_send_data.buf[index++] = 22;
                             comm_send_data.len = index;
                         }
@@ -878,8 +878,8 @@ namespace UsbApp
                                     unit_prg_file_len++;
                                     ClassGloalVar.file_check_sum_val += comm_send_data.buf[index - 1];
                                 }
-                                check_xor_index = index;
-                                comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_xor_index);
+                                check_sum_index = index;
+                                comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_sum_index);
                                 comm_send_data.buf[index++] = 22;
                                 comm_send_data.len = index;
                             }
@@ -900,8 +900,8 @@ namespace UsbApp
                                 comm_send_data.buf[index++] = (byte)((unit_prg_file_len >> 8) & 0xFF);
                                 comm_send_data.buf[index++] = (byte)((unit_prg_file_len >> 16) & 0xFF);
                                 comm_send_data.buf[index++] = (byte)((unit_prg_file_len >> 24) & 0xFF);
-                                check_xor_index = index;
-                                comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_xor_index);
+                                check_sum_index = index;
+                                comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_sum_index);
                                 comm_send_data.buf[index++] = 22;
                                 comm_send_data.len = index;
                             }
@@ -928,8 +928,8 @@ namespace UsbApp
                             comm_send_data.buf[index++] = ClassGloalVar.file_data[frame_no * frame_length + x];
                             ClassGloalVar.file_check_sum_val += comm_send_data.buf[index - 1];
                         }
-                        check_xor_index = index;
-                        comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_xor_index);
+                        check_sum_index = index;
+                        comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_sum_index);
                         comm_send_data.buf[index++] = 22;
                         comm_send_data.len = index;
                     }
@@ -959,8 +959,8 @@ namespace UsbApp
                             }
                             comm_send_data.buf[4] = (byte)len;
                             comm_send_data.buf[5] = (byte)(len >> 8);
-                            check_xor_index = index;
-                            comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_xor_index);
+                            check_sum_index = index;
+                            comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_sum_index);
                             comm_send_data.buf[index++] = 22;
                             comm_send_data.len = index;
                         }
@@ -977,8 +977,8 @@ namespace UsbApp
                             comm_send_data.buf[index++] = (byte)((ClassGloalVar.file_check_sum_val >> 8) & 0xFF);
                             comm_send_data.buf[index++] = (byte)((ClassGloalVar.file_check_sum_val >> 16) & 0xFF);
                             comm_send_data.buf[index++] = (byte)((ClassGloalVar.file_check_sum_val >> 24) & 0xFF);
-                            check_xor_index = index;
-                            comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_xor_index);
+                            check_sum_index = index;
+                            comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_sum_index);
                             comm_send_data.buf[index++] = 22;
                             comm_send_data.len = index;
                         }
@@ -1047,8 +1047,8 @@ namespace UsbApp
                             {
                                 comm_send_data.buf[index++] = 0;
                             }
-                            check_xor_index = index;
-                            comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_xor_index);
+                            check_sum_index = index;
+                            comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_sum_index);
                             comm_send_data.buf[index++] = 22;
                             comm_send_data.len = index;
                         }
@@ -1065,8 +1065,8 @@ namespace UsbApp
                                     comm_send_data.buf[index++] = ClassGloalVar.file_data[16 + (frame_no - 1) * 1024 + x];
                                     ClassGloalVar.file_check_sum_val += comm_send_data.buf[index - 1];
                                 }
-                                check_xor_index = index;
-                                comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_xor_index);
+                                check_sum_index = index;
+                                comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_sum_index);
                                 comm_send_data.buf[index++] = 22;
                                 comm_send_data.len = index;
                             }
@@ -1090,8 +1090,8 @@ namespace UsbApp
                                         }
                                         ClassGloalVar.file_check_sum_val += comm_send_data.buf[index - 1];
                                     }
-                                    check_xor_index = index;
-                                    comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_xor_index);
+                                    check_sum_index = index;
+                                    comm_send_data.buf[index++] = Comm.CheckSum(comm_send_data.buf, (ushort)check_sum_index);
                                     comm_send_data.buf[index++] = 22;
                                     comm_send_data.len = index;
                                 }
@@ -1289,15 +1289,15 @@ namespace UsbApp
         }
         public static byte CheckSum(byte[] source, ushort len)
         {
-            byte xor;
+            byte sum;
             ushort i;
 
-            xor = 0;
+            sum = 0;
             for (i = 0; i < len; i++)
             {
-                xor += source[i];//sum
+                sum += source[i];//sum
             }
-            return xor;
+            return sum;
         }
         public static void PopAllByte(byte[] data_buf, int length)
         {
@@ -2304,10 +2304,10 @@ namespace UsbApp
                                         ClassGloalVar.file_data_len = 0;
                                         using (FileStream fs = new FileStream(ClassGloalVar.update_prg_file_name, FileMode.Open))
                                         {
-                                            BinaryReader bw = new BinaryReader(fs);
-                                            while (bw.BaseStream.Position < bw.BaseStream.Length)
+                                            BinaryReader br = new BinaryReader(fs);
+                                            while (br.BaseStream.Position < br.BaseStream.Length)
                                             {
-                                                ClassGloalVar.file_data[ClassGloalVar.file_data_len++] = bw.ReadByte();
+                                                ClassGloalVar.file_data[ClassGloalVar.file_data_len++] = br.ReadByte();
                                             }
                                         }
                                         Thread.Sleep(1000);

@@ -228,8 +228,8 @@ namespace UsbApp
 
             thisConnection.Open();
             string str = "update SysParaTab set [CodeSet]='" + cboCodeSet.SelectedIndex.ToString() + "' where PNo=1";
-            OleDbCommand cmdUpdateEditKeyTest = new OleDbCommand(str, thisConnection);
-            cmdUpdateEditKeyTest.ExecuteNonQuery();
+            OleDbCommand cmdUpdateCodeSet = new OleDbCommand(str, thisConnection);
+            cmdUpdateCodeSet.ExecuteNonQuery();
             thisConnection.Close();
         }
         #endregion

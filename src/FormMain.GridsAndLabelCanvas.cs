@@ -96,8 +96,7 @@ namespace UsbApp
 
             for (m = 0; m < dt_getPaperCol_row_count; m++)
             {
-                string paper_no_string = dt_getPaperCol.Rows[m][1].ToString();
-                dataGridPaper.Rows[m].Cells[0].Value = paper_no_string;
+                dataGridPaper.Rows[m].Cells[0].Value = dt_getPaperCol.Rows[m][1].ToString();
                 dataGridPaper.Rows[m].Cells[1].Value = dt_getPaperCol.Rows[m][2].ToString();
             }
 
@@ -353,7 +352,7 @@ namespace UsbApp
             int m = 0;
             int n = 0;
 
-            int my_int_var = 0;
+            int paper_row_count = 0;
 
         
 
@@ -363,14 +362,14 @@ namespace UsbApp
             }
 
             DataTable dt_getLabKeyCol = ClassDataRecord.GetTabel("select * from db.PaperTab Order by PNo", "PaperTab");
-            my_int_var = dt_getLabKeyCol.Rows.Count;
+            paper_row_count = dt_getLabKeyCol.Rows.Count;
 
-            if (my_int_var > 32)
+            if (paper_row_count > 32)
             {
-                my_int_var = 32;
+                paper_row_count = 32;
             }
 
-            for (n = 0; n < my_int_var; n++)
+            for (n = 0; n < paper_row_count; n++)
             {
                 string my_string = dt_getLabKeyCol.Rows[n][3].ToString();
 

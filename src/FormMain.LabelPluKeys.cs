@@ -107,16 +107,16 @@ namespace UsbApp
 
             string str_temp = ClassLabContent.lab_wid + "×" + ClassLabContent.lab_height + "mm";
             FontFamily serif_family = new FontFamily(System.Drawing.Text.GenericFontFamilies.Serif);
-            Font Arial12Font = new Font(serif_family, 24);
+            Font serif_font = new Font(serif_family, 24);
             SolidBrush black_brush = new SolidBrush(Color.Black);
-            SizeF sizef_temp = g.MeasureString(str_temp, Arial12Font);
+            SizeF sizef_temp = g.MeasureString(str_temp, serif_font);
             float x_pos = (panelSetLabSize.Width - sizef_temp.Width) / 2;
             float y_pos = (panelSetLabSize.Height - sizef_temp.Height) / 2;
 
-            g.DrawString(str_temp, Arial12Font, black_brush, x_pos, y_pos);
+            g.DrawString(str_temp, serif_font, black_brush, x_pos, y_pos);
             bufferGraphics.Render(e.Graphics);
             black_brush.Dispose();
-            Arial12Font.Dispose();
+            serif_font.Dispose();
             serif_family.Dispose();
             g.Dispose();
             bufferGraphics.Dispose();
@@ -136,12 +136,12 @@ namespace UsbApp
 
 
             string str_temp = disp_select_item_str;
-            Font Arial12Font = new Font(new FontFamily(System.Drawing.Text.GenericFontFamilies.Serif), 16);
-            SizeF sizef_temp = g.MeasureString(str_temp, Arial12Font);
+            Font serif_font = new Font(new FontFamily(System.Drawing.Text.GenericFontFamilies.Serif), 16);
+            SizeF sizef_temp = g.MeasureString(str_temp, serif_font);
             float x_pos = (panelLabDispSItem.Width - sizef_temp.Width) / 2;
             float y_pos = (panelLabDispSItem.Height - sizef_temp.Height) / 2;
 
-            g.DrawString(str_temp, Arial12Font, new SolidBrush(Color.Red), x_pos, y_pos);
+            g.DrawString(str_temp, serif_font, new SolidBrush(Color.Red), x_pos, y_pos);
             bufferGraphics.Render(e.Graphics);
             g.Dispose();
             bufferGraphics.Dispose();

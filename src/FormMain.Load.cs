@@ -24,9 +24,9 @@ namespace UsbApp
              
              过程:设置,打印
             */
-            string parentDir;
-            parentDir = System.IO.Directory.GetCurrentDirectory() + "\\db.mdb";
-            m_ConStr = "provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + parentDir; ;
+            string db_file_path;
+            db_file_path = System.IO.Directory.GetCurrentDirectory() + "\\db.mdb";
+            m_ConStr = "provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + db_file_path; ;
             thisConnection = new OleDbConnection(m_ConStr);
             string thisCommandString;
             thisCommandString = "select * from PluTab";
@@ -90,7 +90,7 @@ namespace UsbApp
             adapter_plu = new OleDbDataAdapter(thisCommandString, thisConnection);
             thisConnection.Close();
 
-            OleDbCommandBuilder gridPluAddr = new OleDbCommandBuilder(adapter_plu);//必须有这句
+            OleDbCommandBuilder pluCommandBuilder = new OleDbCommandBuilder(adapter_plu);//必须有这句
             DataSet_plu = new DataSet();
             adapter_plu.Fill(DataSet_plu, "table");
             DataTable dataTablePlu = DataSet_plu.Tables["table"];
@@ -101,7 +101,7 @@ namespace UsbApp
             adapter_lab = new OleDbDataAdapter(thisCommandString, thisConnection);
             thisConnection.Close();
 
-            OleDbCommandBuilder gridLabAddr = new OleDbCommandBuilder(adapter_lab);//必须有这句
+            OleDbCommandBuilder labCommandBuilder = new OleDbCommandBuilder(adapter_lab);//必须有这句
             DataSet_lab = new DataSet();
             adapter_lab.Fill(DataSet_lab, "table");
             dt_lab = DataSet_lab.Tables["table"];

@@ -658,8 +658,8 @@ namespace UsbApp
             tmp_id = 0;
 
             thisConnection.Open();
-            string strSQLConnection = "update CommModeTab set CommMode='" + com_mode + "'where No=" + tmp_id.ToString();
-            System.Data.OleDb.OleDbCommand myCMD = new System.Data.OleDb.OleDbCommand(strSQLConnection, thisConnection);
+            string strSQLUpdate = "update CommModeTab set CommMode='" + com_mode + "'where No=" + tmp_id.ToString();
+            System.Data.OleDb.OleDbCommand myCMD = new System.Data.OleDb.OleDbCommand(strSQLUpdate, thisConnection);
 
             myCMD.ExecuteNonQuery();
             myCMD.Dispose();
@@ -686,8 +686,8 @@ namespace UsbApp
             tmp_id = 0;
 
             thisConnection.Open();
-            string strSQLConnection = "update CommModeTab set [CommMode]='" + com_mode + "' where No=" + tmp_id.ToString();
-            System.Data.OleDb.OleDbCommand myCMD = new System.Data.OleDb.OleDbCommand(strSQLConnection, thisConnection);
+            string strSQLUpdate = "update CommModeTab set [CommMode]='" + com_mode + "' where No=" + tmp_id.ToString();
+            System.Data.OleDb.OleDbCommand myCMD = new System.Data.OleDb.OleDbCommand(strSQLUpdate, thisConnection);
 
 
             myCMD.ExecuteNonQuery();
@@ -947,10 +947,9 @@ namespace UsbApp
             ClassGloalVar.language_mode = 0;//标签内容中文
 
             thisConnection.Open();
-            string strSQLConnection1 = ClassGloalVar.language_mode.ToString();
-            string strSQLConnection = "update LanguageTab set [Flag]='" + strSQLConnection1
+            string strSQLUpdate = "update LanguageTab set [Flag]='" + ClassGloalVar.language_mode.ToString()
                             + "' where Id=" + 1.ToString();
-            System.Data.OleDb.OleDbCommand myCMD = new System.Data.OleDb.OleDbCommand(strSQLConnection, thisConnection);
+            System.Data.OleDb.OleDbCommand myCMD = new System.Data.OleDb.OleDbCommand(strSQLUpdate, thisConnection);
             myCMD.ExecuteNonQuery();
             thisConnection.Close();
 
@@ -972,10 +971,9 @@ namespace UsbApp
             ClassGloalVar.language_mode = 1;
 
             thisConnection.Open();
-            string strSQLConnection1 = ClassGloalVar.language_mode.ToString();
-            string strSQLConnection = "update LanguageTab set [Flag]='" + strSQLConnection1
+            string strSQLUpdate = "update LanguageTab set [Flag]='" + ClassGloalVar.language_mode.ToString()
                             + "' where Id=" + 1.ToString();
-            System.Data.OleDb.OleDbCommand myCMD = new System.Data.OleDb.OleDbCommand(strSQLConnection, thisConnection);
+            System.Data.OleDb.OleDbCommand myCMD = new System.Data.OleDb.OleDbCommand(strSQLUpdate, thisConnection);
             myCMD.ExecuteNonQuery();
             thisConnection.Close();
 

@@ -18,7 +18,7 @@ namespace UsbApp
         {
             int i, l, m, k, pluno, reccord, startpluno, endpluno, nowpluno, devno;
             int plucount;
-            int pluqty;
+            int cur_devno;
             float pluwgt;
             float plusaleprice;
             float pluwipeprice;
@@ -28,7 +28,7 @@ namespace UsbApp
             DateTime dt,t1,t2,t3,t4;
             bool first_grab_flag = false;
 
-            pluqty = -1;
+            cur_devno = -1;
             pluno = -1;
             plucount = 0;
             k = 0;
@@ -370,21 +370,21 @@ namespace UsbApp
                                 str1 = dataTableSearch.Rows[i]["DevNo"].ToString();
                                 if (str1 == strCompare || strCompare == "All")
                                 {
-                                    if (pluqty == -1)
+                                    if (cur_devno == -1)
                                     {
-                                        pluqty = devno;
+                                        cur_devno = devno;
                                         plucount++;
                                         pluwgt = pluwgt + (float)Convert.ToDouble(dataTableSearch.Rows[i]["PluWeight"].ToString());
                                         plusaleprice = plusaleprice + (float)Convert.ToDouble(dataTableSearch.Rows[i]["TotalPrice"].ToString());
                                         pluwipeprice = pluwipeprice + (float)Convert.ToDouble(dataTableSearch.Rows[i]["WipeZero"].ToString());
                                         plupureprice = plusaleprice - pluwipeprice;
                                     }
-                                    else if (pluqty != devno)
+                                    else if (cur_devno != devno)
                                     {
                                         if (nowpluno + 1 > dataGridReport.Rows.Count)
                                             dataGridReport.Rows.Add();
 
-                                        dataGridReport.Rows[nowpluno - 1].Cells[0].Value = pluqty;
+                                        dataGridReport.Rows[nowpluno - 1].Cells[0].Value = cur_devno;
                                         dataGridReport.Rows[nowpluno - 1].Cells[1].Value = plucount.ToString();
 
                                         qtyStr = string.Format("{0:0.000}", pluwgt);
@@ -396,7 +396,7 @@ namespace UsbApp
                                         qtyStr = string.Format("{0:0.00}", plupureprice);
                                         dataGridReport.Rows[nowpluno - 1].Cells[5].Value = qtyStr;
 
-                                        pluqty = devno;
+                                        cur_devno = devno;
                                         plucount = 0;
                                         pluwgt = 0;
                                         plusaleprice = 0;
@@ -424,12 +424,12 @@ namespace UsbApp
                         }
                     }
                 }
-                if (pluqty != -1)
+                if (cur_devno != -1)
                 {
                     if (nowpluno + 1 > dataGridReport.Rows.Count)
                         dataGridReport.Rows.Add();
 
-                    dataGridReport.Rows[nowpluno - 1].Cells[0].Value = pluqty;
+                    dataGridReport.Rows[nowpluno - 1].Cells[0].Value = cur_devno;
                     dataGridReport.Rows[nowpluno - 1].Cells[1].Value = plucount.ToString();
 
                     qtyStr = string.Format("{0:0.000}", pluwgt);
@@ -490,13 +490,13 @@ namespace UsbApp
 
         private void dataGridPaper_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            int list_clicked = e.ColumnIndex;
-            int declare_clicked = e.RowIndex;
+            int col = e.ColumnIndex;
+            int row = e.RowIndex;
 
-            if (list_clicked == 0)
+            if (col == 0)
             {
-                bk_paper_grid_col = list_clicked;
-                bk_paper_grid_row = declare_clicked;
+                bk_paper_grid_col = col;
+                bk_paper_grid_row = row;
 
                 Rectangle rectangle = this.dataGridPaper.GetCellDisplayRectangle(this.dataGridPaper.CurrentCell.ColumnIndex, this.dataGridPaper.CurrentCell.RowIndex, false);
                 if (dataGridPaper.CurrentCell.Value == null) return;
@@ -507,8 +507,8 @@ namespace UsbApp
 
                 cboPaperFont.SelectedIndex = gindex;
 
-                int x = this.dataGridPaper.GetCellDisplayRectangle(list_clicked, declare_clicked, false).X;
-                int y = this.dataGridPaper.GetCellDisplayRectangle(list_clicked, declare_clicked, false).Y;
+                int x = this.dataGridPaper.GetCellDisplayRectangle(col, row, false).X;
+                int y = this.dataGridPaper.GetCellDisplayRectangle(col, row, false).Y;
                 Point p = new Point(x, y);
                 Point pp = this.dataGridPaper.PointToClient(p);
 

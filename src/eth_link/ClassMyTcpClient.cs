@@ -1268,7 +1268,7 @@ namespace UsbApp
                 }
                 else if (comm_wait_cmd == MyCommWaitCmd.CMD_WRITE_TXT_TYPE)
                 {
-                    str_value = str_value = ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][153] + frame_no.ToString() + ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][156];
+                    str_value = ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][153] + frame_no.ToString() + ClassGloalVar.language_str_group[(int)ClassGloalVar.language_mode][156];
                     class_eth_state.SetIpState(tcp_client_index, str_value);
                     tcp_send_buf.buf[data_send_len++] = 33;
                     tcp_send_buf.buf[data_send_len++] = 48;

@@ -34,16 +34,16 @@ namespace ScaleDevice
             r.Time = DateTime.ParseExact(f[0].Trim(), "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             r.Plu = int.Parse(f[1].Trim());
             r.Mode = int.Parse(f[2].Trim());
-            r.WeightGrams = Hundredths(f[3], 1000);
-            r.PriceCents = Hundredths(f[4], 100);
-            r.TotalCents = Hundredths(f[5], 100);
-            r.WipeCents = f.Length > 6 ? Hundredths(f[6], 100) : 0;
-            r.DiscountCents = f.Length > 7 ? Hundredths(f[7], 100) : 0;
+            r.WeightGrams = Scaled(f[3], 1000);
+            r.PriceCents = Scaled(f[4], 100);
+            r.TotalCents = Scaled(f[5], 100);
+            r.WipeCents = f.Length > 6 ? Scaled(f[6], 100) : 0;
+            r.DiscountCents = f.Length > 7 ? Scaled(f[7], 100) : 0;
             r.Return = f.Length > 8 && f[8].Trim().ToUpperInvariant() == "R";
             return r;
         }
 
-        static int Hundredths(string s, int scale)
+        static int Scaled(string s, int scale)
         {
             return (int)Math.Round(decimal.Parse(s.Trim(), CultureInfo.InvariantCulture) * scale);
         }
