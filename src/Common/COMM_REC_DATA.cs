@@ -5,10 +5,10 @@ namespace UsbApp
     {
         public byte[] buf;
         public int len;
-        public COMM_REC_DATA(int x)
+        public COMM_REC_DATA(int start_len)
         {
             buf = new byte[512];
-            len = x;
+            len = start_len;
         }
     }
 }

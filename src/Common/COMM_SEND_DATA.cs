@@ -5,10 +5,10 @@ namespace UsbApp
     {
         public byte[] buf;
         public int len;
-        public COMM_SEND_DATA(int x)
+        public COMM_SEND_DATA(int start_len)
         {
             buf = new byte[2048];
-            len = x;
+            len = start_len;
         }
     }
 }
